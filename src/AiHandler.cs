@@ -5,7 +5,6 @@ using System.Text;
 using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
-using BellaRia.Protocols;
 using BellaRia.Database;
 using LockheedMartin.Prepar3D.SimConnect;
 using static BellaRia.MainDialog;
@@ -467,7 +466,7 @@ namespace BellaRia
                         // Add at most two waypoints for the first and second hop
                         if (profile.mode == OPERATION_MODE.SIMAI)
                         {
-                            if (profile.RouteType == ROUTE_TYPE.STRAIGHT || Definitions.Instance.Datasource == DATASOURCE.OPENSKY)
+                            if (profile.RouteType == ROUTING_TYPE.STRAIGHT || Definitions.Instance.Datasource == DATASOURCE.OPENSKY)
                             {
                                 // Destroy the tragetcities flight plan and build your own
                                 newAc.aifp.waypoints.Clear();
@@ -1673,7 +1672,7 @@ namespace BellaRia
                                 MainDialog.Instance.AddToCreateLog(
                                     "plan enroute <" + newAc.title + "> <" + newAc.callsign + "> <" +
                                        newAc.aifp.flightPlanFile + "> <" +
-                                       newAc.aifp.icaoDep + " - " + newAc.aifp.icaoArr + "> <" +
+                                       newAc.aifp.dicao + " - " + newAc.aifp.aicao + "> <" +
                                        MainDialog.Instance.createSimObjectFIFO.Count + "> <" +
                                        1 + ">");
                             }
@@ -3576,7 +3575,7 @@ namespace BellaRia
 
                         if (profile.mode == OPERATION_MODE.SIMAI)
                         {
-                            if (profile.RouteType == ROUTE_TYPE.STRAIGHT || Definitions.Instance.Datasource == DATASOURCE.OPENSKY)
+                            if (profile.RouteType == ROUTING_TYPE.STRAIGHT || Definitions.Instance.Datasource == DATASOURCE.OPENSKY)
                             {
                                 // Destroy the tragetcities flight plan and build your own
                                 existingAc.aifp.waypoints.Clear();

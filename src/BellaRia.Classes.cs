@@ -32,23 +32,3 @@ namespace BellaRia
         NONE, OPENSKY, REALTRAFFIC, FLIGHTAWARE
     }
 }
-namespace Ude
-{
-    public enum DetectionConfidence
-    {
-        NoAnswerYet, BestAnswer, SureAnswer, NoAnswerMatch
-    }
-}
-
-namespace Ude.Core
-{
-    public enum ProbingState
-    {
-        Detecting, FoundIt, NotMe
-    }
-
-    enum InputState
-    {
-        PureASCII, EscASCII, Highbyte
-    }
-}

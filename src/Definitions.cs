@@ -16,36 +16,11 @@ using BellaRia.UserAdjustment;
 
 namespace BellaRia
 {
-	public enum OPERATION_MODE
-	{
-		LIVE,
-		OBSERVER
-	};
-
 	public enum GlobeMode
 	{
 		GLOBE_NEW,
 		GLOBE_ALREADY_EXISTS,
 		GLOBE_CHANGE_ONLY
-	};
-
-	public enum DATASOURCE
-	{
-		OPENSKY,
-		REALTRAFFIC,
-		ADSBEXCHANGE,
-		FLIGHTAWARE_J3JSON,
-		VATSIM,
-		ROUTE_NEAR_PARKING,
-		ROUTE_ONLY,
-		HYBRID,
-		SAVED
-	};
-
-	public enum ROUTING_TYPE
-	{
-		ROUTETYPE_DEFAULT,
-		ROUTETYPE_HIGH_AIRWAYS
 	};
 
 	public class Definitions

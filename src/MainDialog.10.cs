@@ -436,6 +436,10 @@ namespace BellaRia
             GET_ENGINE_POS,
             CREATE_ENGINE_EFFECT,
             CREATE_AI_TRACKER,
+            HAS_TAXILIGHT_OBJECT_DATA,
+            HAS_TRIPOD_OBJECT_DATA,
+            HAS_POIMARKER_OBJECT_DATA,
+            HAS_TERR_PROBE_OBJECT_DATA,
             //Placeholder Requests
             NATIVE_AI_DATA_BASE = 0X000003E8, //Native AI Aircraft Loop
             /// <summary>
@@ -567,7 +571,10 @@ namespace BellaRia
             ELEVATOR_SET,
             TOGGLE_PUSHBACK,
             TUG_HEADING,
-            TUG_SPEED
+            TUG_SPEED,
+            VIEW_ZOOM,
+            WEATHERMODE_CHANGED,
+            ATC_MENU_0
         }
         public enum MENU_EVENTS
         {

@@ -115,7 +115,7 @@ namespace BellaRia
         {
             switch ((int)data.dwRequestID)
             {
-                case (int)MainDialog.DATA_REQUESTS.REQUEST_SET_TRAFFIC_BELOW_THRESHOLD:
+                case (int)MainDialog.DATA_REQUESTS.SET_AI_SLIDERS:
                     uint density = 0;
                     // Below the threshold, airline traffic is set to the profile percentage.
                     // Otherwise it is set to 0.
@@ -135,7 +135,7 @@ namespace BellaRia
                             data.eAirportVehicleDensity,
                             ((data.bIFROnly == 1) ? true : false));
                     break;
-                case (int)MainDialog.DATA_REQUESTS.REQUEST_RESET_TRAFFIC_BELOW_THRESHOLD:
+                case (int)MainDialog.DATA_REQUESTS.SET_AI_SLIDERS_ZERO:
                     // Resetting always forces airline density to 0 and keeps the other settings.
                     simconnect.SetTrafficSettings(0,
                             data.uGADensity,
@@ -368,7 +368,7 @@ namespace BellaRia
         {
             switch (recEvent.uEventID)
             {
-                case (uint)EVENTS.AIRCRAFT_HASLOADED:
+                case (uint)EVENTS.AIRCRAFT_LOADED:
                     aircraftInitialized = false;
                     if (airFile == null)
                     {
@@ -389,7 +389,7 @@ namespace BellaRia
                     }
 
                     break;
-                case (uint)EVENTS.FLIGHT_UNLOADED:
+                case (uint)EVENTS.FLIGHT_LOADED:
                     aircraftInitialized = false;
                     // the different aircraft used to be garantueed to deal with other aircraft.cfg as the simulation has been aborted...
                     simconnect.RequestSystemState(DATA_REQUESTS.SYSTEM_STATE, "Sim");
@@ -405,13 +405,13 @@ namespace BellaRia
             {
                 switch (recEvent.uEventID)
                 {
-                    case (uint)EVENTS.ADDED_AIRCRAFT:
+                    case (uint)EVENTS.ADDED_OBJECT:
                         method = "ADDED_OBJECT";
                         // A newly added object is only checked here with a one-time data request.
                         // It is classified when the reply arrives.
                         simconnect.RequestDataOnSimObject(DATA_REQUESTS.REQUEST_OBJECT_CHECK, DEFINITIONS.CHECK_OBJECT, recEvent.dwData, SIMCONNECT_PERIOD.ONCE, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
                         break;
-                    case (uint)EVENTS.REMOVED_AIRCRAFT:
+                    case (uint)EVENTS.REMOVED_OBJECT:
                         method = "REMOVED_OBJECT";
                         uint removedObjectId = recEvent.dwData;
 
@@ -508,7 +508,7 @@ namespace BellaRia
             AiAircraft followAi;
             switch (recEvent.uEventID)
             {
-                case (uint)EVENTS.PAUSED:
+                case (uint)EVENTS.PAUSE:
                     uint dwData = recEvent.dwData;
                     if (dwData == 1)
                     {
@@ -530,7 +530,7 @@ namespace BellaRia
                     }
                     break;
 
-                case (uint)EVENTS.VIEWMODE:
+                case (uint)EVENTS.VIEW_MODE:
                     break;
 
                 case (uint)EVENTS.VIEW_ZOOM:
@@ -544,20 +544,20 @@ namespace BellaRia
                     RemoveAllObjects();
                     break;
 
-                case (uint)EVENTS.TOGGLE_CUSTOM_CAMERAS:
+                case (uint)EVENTS.ZOOM_IN_KEY:
                     zoomsteps++;
                     break;
 
-                case (uint)EVENTS.TOGGLE_CUSTOM_CONTROLS:
+                case (uint)EVENTS.ZOOM_OUT_KEY:
                     zoomsteps--;
                     break;
 
-                case (uint)EVENTS.TZ_0:
+                case (uint)MENU_EVENTS.SHOW_FREQUENCIES:
                     InitFrequenciesList();
                     FrequencySelectionMenu();
 
                     break;
-                case (uint)EVENTS.TZ_1:
+                case (uint)MENU_EVENTS.SHOW_FLIGHT_INFO:
                     followAi = aiHandler.getAiAircraft(lastSelectedId);
                     if (followAi != null)
                     {
@@ -571,14 +571,13 @@ namespace BellaRia
                     break;
                 case (uint)EVENTS.ATC_MENU_0:
                     break;
-                case (uint)EVENTS.AUTOGEN_OFF:
-                case (uint)EVENTS.AUTOGEN_ON:
+                case (uint)EVENTS.MIXTURE_SET:
                     if (aircraftInitialized && profile.PreventEngineShutdown)
                     {
                         // The saved combustion state is restored only while aircraft data is
                         // initialized, the profile asks for it, the event carries 0, and a saved
                         // mixture exists. After that the elevator is restored once, on the next
-                        // JET_UP event.
+                        // ELEVATOR_SET event.
                         if (recEvent.dwData == 0 && restoreCombustion.mixture_1 != 0)
                         {
                             if (Definitions.logCreates) profile.logIt("received mixture set " + recEvent.dwData + ", current val: " + restoreCombustion.mixture_1 + " | " + restoreCombustion.combustion_1);
@@ -588,7 +587,7 @@ namespace BellaRia
                         }
                     }
                     break;
-                case (uint)EVENTS.JET_UP:
+                case (uint)EVENTS.ELEVATOR_SET:
                     if (Definitions.logCreates) profile.logIt("received elevator set, current val: " + restoreElevator.elevatorPosition);
                     // The flag is cleared before the data is set, so the elevator is restored only
                     // once for each restored combustion.

@@ -90,10 +90,10 @@ namespace BellaRia
             List<AiAircraft> delete = new List<AiAircraft>();
             foreach (AiAircraft ac in aiHandler.liveAI)
             {
-                // Only offline aircraft that are not airborne or landing are removed, and only
+                // Only live aircraft whose feed has gone quiet that are not airborne or landing are removed, and only
                 // after missing 15 or more updates, so a short gap in the feed does not delete
                 // them.
-                if (ac.mode == FLIGHT_MODE.OFFLINE && ac.trafficState != TRAFFICSTATE.ENROUTE && ac.trafficState != TRAFFICSTATE.LANDING && ac.trafficState != TRAFFICSTATE.SIMAI_ENROUTE && ac.obsoleteCount >= 15)
+                if (ac.mode == OPERATION_MODE.LIVE && ac.trafficState != TRAFFICSTATE.ENROUTE && ac.trafficState != TRAFFICSTATE.LANDING && ac.trafficState != TRAFFICSTATE.SIMAI_ENROUTE && ac.obsoleteCount >= 15)
                     delete.Add(ac);
             }
             // Removal happens in a second pass because RemoveAiAircraft may change liveAI, and
@@ -110,7 +110,7 @@ namespace BellaRia
             {
                 // A whole range of request ids belongs to chaser creation, so it is tested before
                 // the switch, which can only match single values.
-                if (data.dwRequestID >= (int)DATA_REQUESTS.CREATE_AI_LOOP && data.dwRequestID <= (int)DATA_REQUESTS.CREATE_AI_LOOP_END)
+                if (data.dwRequestID >= (int)DATA_REQUESTS.CREATE_AI_CHASER_BASE && data.dwRequestID <= (int)DATA_REQUESTS.CREATE_AI_CHASER_END)
                 {
                     // get the assigned AC from the fifo created
                     if (viewableAIObjectIds.Contains(data.dwObjectID))
@@ -130,7 +130,7 @@ namespace BellaRia
                   
                     // The chaser is put into slew mode so it can be moved by setting its position,
                     // without the AI flying it.
-                    simconnect.TransmitClientEvent(aircraft.chaserObjectId, (UInt32)EVENTS.SLEW_ON, 1, (UInt32)NOTIFICATION_GROUPS.GROUP_SLEW, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                    simconnect.TransmitClientEvent(aircraft.chaserObjectId, EVENTS.SLEW_ON, 1, NOTIFICATION_GROUPS.GROUP_SLEW, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                     aircraft.chaserTimer = DateTime.Now;
                     aircraft.chaserLoopRequest = GetFreeAiChaserLoopRequest();
                     // Each chaser needs its own request id from the loop range so that the
@@ -141,25 +141,25 @@ namespace BellaRia
                     switch (data.dwRequestID)
                     {
 
-                        case (uint)DATA_REQUESTS.CREATE_CROSSHAIR_MARKER_LOOP:
+                        case (uint)DATA_REQUESTS.MARKER_CREATE:
                             markerIds.Add(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.CREATE_TAXILIGHT_LOOP:
+                        case (uint)DATA_REQUESTS.TAXILIGHT_CREATE:
                             taxilightIds.Add(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.ASSIGN_FPLN_WAYPOINTS_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.CREATE_SIMAI_AIRCRAFT:
                             string assignFplnWP = aiHandler.createWaypointsForAi(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.ASSIGN_LIVE_ID_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.CREATE_LIVE_AIRCRAFT:
                             string assignId = aiHandler.assignIdToAi(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.SWITCH_TO_LIVE_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.SWITCH_TO_LIVE_AIRCRAFT:
                             aiHandler.SwitchToLiveAi(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.SWITCH_TO_OFFLINE_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.SWITCH_TO_SIMAI_AIRCRAFT:
                             aiHandler.SwitchToSimAi(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.CREATE_CANDIDATE_OFFLINE_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.CREATE_STATIC_AIRCRAFT:
                             {
                                 AiAircraft newAiAircraft;
                                 // DequeueCreatedAc returns false when nothing is queued; the id is
@@ -177,7 +177,7 @@ namespace BellaRia
                                 }
                             }
                             break;
-                        case (uint)DATA_REQUESTS.CREATE_SUSPENDED_OFFLINE_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.CREATE_PARKED_AIRCRAFT:
                             {
                                 AiAircraft newAiAircraft;
                                 if (DequeueCreatedAc(out newAiAircraft))
@@ -191,7 +191,7 @@ namespace BellaRia
                             }
                             break;
 
-                        case (uint)DATA_REQUESTS.CREATE_OFFLINE_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.CREATE_OFFLINE_AIRCRAFT:
                             {
                                 AiAircraft newAiAircraft;
                                 if (DequeueCreatedAc(out newAiAircraft))
@@ -210,7 +210,7 @@ namespace BellaRia
                             }
                             break;
 
-                        case (uint)DATA_REQUESTS.REPLACE_OFFLINE_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.REPLACE_OFFLINE_AIRCRAFT:
                             {
                                 AiAircraft newAiAircraft;
                                 if (DequeueCreatedAc(out newAiAircraft))
@@ -226,7 +226,7 @@ namespace BellaRia
                                 }
                             }
                             break;
-                        case (uint)DATA_REQUESTS.CREATE_OFFLINE_ENROUTE_OBJECT_DATA:
+                        case (uint)DATA_REQUESTS.CREATE_OFFLINE_ENROUTE_AIRCRAFT:
                             {
                                 AiAircraft newAiAircraft;
                                 if (DequeueCreatedAc(out newAiAircraft))
@@ -241,7 +241,7 @@ namespace BellaRia
                             // start helipad search
                             simconnect.RequestDataOnSimObject(DATA_REQUESTS.CREATE_HELIPAD_OBJECT_DATA, DEFINITIONS.REPOSITION_STRUCT, data.dwObjectID, SIMCONNECT_PERIOD.ONCE, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
                             break;
-                        case (uint)DATA_REQUESTS.HAS_ATTACHED_MODEL:
+                        case (uint)DATA_REQUESTS.ATTACH_AI_OBJECT:
                             // Same order rule as the chaser queue: the head entry belongs to the
                             // earliest attach request still unanswered.
                             AiAircraft boundAC = AttachToAiFiFo[0];
@@ -265,9 +265,9 @@ namespace BellaRia
                                 groundAssetObserver.attachedToId = data.dwObjectID;
                             }
                             break;
-                        case (uint)DATA_REQUESTS.HAS_GROUND_SERVICE:
+                        case (uint)DATA_REQUESTS.CREATE_GROUND_OBJECT:
                             // START GROUND SERVICES
-                            simconnect.TransmitClientEvent(data.dwObjectID, (UInt32)EVENTS.FREEZE_ALTITUDE_TOGGLE, 1, (UInt32)NOTIFICATION_GROUPS.GROUP_FREEZE, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
+                            simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.FREEZE_ALTITUDE_TOGGLE, 1, NOTIFICATION_GROUPS.GROUP_FREEZE, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
 
                             // Ground service objects are matched to their aircraft by request
                             // order, so the queue head is the owner of this id.
@@ -290,17 +290,17 @@ namespace BellaRia
                                 groundAssetObserver.attachedToId = data.dwObjectID;
                             }
                             break;
-                        case (uint)DATA_REQUESTS.AI_TRACKER_ATTACHED:
+                        case (uint)DATA_REQUESTS.CREATE_AI_TRACKER:
                             aiTrackerObjectId = data.dwObjectID;
                             break;
-                        case (uint)DATA_REQUESTS.HAS_ENGINE_EFFECT:
+                        case (uint)DATA_REQUESTS.CREATE_ENGINE_EFFECT:
                             // Engine effect ids are matched first in, first out against the
                             // aircraft that asked for them.
                             AiAircraft aiEE = CreateEngineEffectFiFo[0];
                             CreateEngineEffectFiFo.RemoveAt(0);
                             aiEE.engineEffects.Add(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.CREATE_TRACKER_LOOP:
+                        case (uint)DATA_REQUESTS.ATTACH_TRACKER_OBJECT:
                             attachedTrackerid = data.dwObjectID;
                             foreach (Observer o in observers)
                             {
@@ -499,11 +499,11 @@ namespace BellaRia
                 followedAi = null;
                 if (selectedCamerasCfg.vcfound)
                 {
-                    simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, (UInt32)EVENTS.VIEW_VIRTUAL_COCKPIT_FORWARD, 1, (UInt32)NOTIFICATION_GROUPS.GROUP_VIEW, 0);
+                    simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, EVENTS.VIEW_VIRTUAL_COCKPIT_FORWARD, 1, NOTIFICATION_GROUPS.GROUP_VIEW, 0);
                 }
                 else
                 {
-                    simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, (UInt32)EVENTS.VIEW_COCKPIT_FORWARD, 1, (UInt32)NOTIFICATION_GROUPS.GROUP_VIEW, 0);
+                    simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, EVENTS.VIEW_COCKPIT_FORWARD, 1, NOTIFICATION_GROUPS.GROUP_VIEW, 0);
                 }
             }
 
@@ -700,7 +700,7 @@ namespace BellaRia
                     // times reaches the chosen aircraft. With index 0 no step is sent.
                     for (int count = 0; count < selectedInt; count++)
                     {
-                        simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, (UInt32)EVENTS.NEXT_SUB_VIEW, 0, (UInt32)NOTIFICATION_GROUPS.GROUP_VIEW, 0);
+                        simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, EVENTS.NEXT_SUB_VIEW, 0, NOTIFICATION_GROUPS.GROUP_VIEW, 0);
                     }
                     viewProcess = 0;
                     if (autoSpottingOn)

@@ -710,20 +710,6 @@ namespace BellaRia
         private bool zoomIn;
         private bool zoomOut;
 
-        private struct aiDataStruct
-        {
-            public String atcId;
-            public String atcModel;
-            public UInt32 objectId;
-
-            public double lat;       // degrees
-            public double lon;       // degrees
-            public double alt;       // meters
-            public double pitch;     // radians
-            public double bank;      // radians
-            public double heading;   // radians
-        }
-
         public struct runwayPositionStruct
         {
             public double databaseLatitude;
@@ -735,22 +721,6 @@ namespace BellaRia
 
             public double userDatabaseDistance;
             public double userSimDistance;
-        }
-
-        private struct timeStruct {
-            public uint year;
-            public uint month;
-            public uint day;
-            public uint hour;
-            public uint minute;
-        }
-	
-        // SimData structs
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
-        public struct acPositionStruct {
-            public double latitude;   // degrees
-            public double longitude;  // degrees
-            public double altitude;   // meters
         }
 
         public struct weatherUpdateStruct {
@@ -769,140 +739,10 @@ namespace BellaRia
 
         }
 
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
-        private struct veloStruct {
-            public double velocity;
-        }
-
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
-        private struct holdLineStruct {
-            public double holdOn;
-        }
-
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
-        private struct turnStruct
-        {
-            public int turnOn;
-        }
-
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
-        private struct zveloStruct {
-            public double ground_speed;
-            public double dont_moove;
-            public int click;
-        }
-
-        /// <summary>
-        /// Fixed 256-character strings give SimConnect a known byte size for the marshalled struct.
-        /// </summary>
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
-        private struct setCombustionStruct {
-
-            [MarshalAs(UnmanagedType.R8)]
-            public double toggle;
-
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-            public String aircraft_varname_base;
-
-            [MarshalAs(UnmanagedType.I4)]
-            public int index;
-        }
         private setCombustionStruct restoreCombustion;
         private setElevatorStruct restoreElevator;
         private bool CombustionRestored = false;
         private bool RestoreElevator = false;
-
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
-        private struct combustionStruct {
-            public double combustion_1;
-            public double combustion_2;
-            public double combustion_3;
-            public double combustion_4;
-            public double combustion_5;
-            public double combustion_6;
-            public double combustion_7;
-            public double combustion_8;
-            public double combustion_9;
-            public double combustion_10;
-            public double rotorRpm_1;
-            public double rotorRpm_2;
-            public double rotorRpm_3;
-            public double rotorRpm_4;
-            public double rotorRpm_5;
-            public double rotorRpm_6;
-            public double rotorRpm_7;
-            public double rotorRpm_8;
-            public double rotorRpm_9;
-            public double rotorRpm_10;
-        }
-
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
-        private struct setElevatorStruct {
-
-            [MarshalAs(UnmanagedType.R8)]
-            public double toggle;
-
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-            public String aircraft_varname_base;
-        }
-
-        /// <summary>
-        /// Data aircraft type selection
-        /// </summary>
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
-        public struct acStruct {
-            public UInt32 airline_id;
-
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-            public String atc_model;
-
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-            public String atc_airline;
-
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-            public String title;
-
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-            public String category;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct cdaGaugeDataTransmitStruct
-        {
-            public int beacon;
-            public int takeoffLight;
-            public int markerLightLeft;
-            public int markerLightRight;
-            public int logoLight;
-            public int wingLight;
-            public int pulseStrobe;
-            public int engineTrigger;
-            public int taxiLightTrigger;
-            public int taxiLightLeft;
-            public int taxiLightRight;
-            public int visual;
-            public int engineActive;
-            public int taxiLightHeightActive;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct cdaGaugeKeyEventsStruct
-        {
-            public uint toggleBeacon;
-            public uint toogleTakeofflight;
-            public uint toggleMarkerLightLeft;
-            public uint toggleMarkerLightRight;
-            public uint toggleLogoLight;
-            public uint toggleWingLight;
-            public uint togglePulseStrobe;
-            public uint toggleEngineRunningTrigger;
-            public uint toggleEngineActive;
-            public uint toggleTaxiLight;
-            public uint toggleTaxiLightLeft;
-            public uint toggleTaxiLightRight;
-            public uint toggleTaxiLightHeightActive;
-            public uint toggleEngineVisual;
-        }
 
         private InputDialog taxiGuideDlg;
         private cdaGaugeDataTransmitStruct cdaGaugeData;

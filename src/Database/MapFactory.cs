@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using BellaRia.Database;
-using BellaRia.Services;
 
 namespace BellaRia.Database
 {

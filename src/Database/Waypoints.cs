@@ -4,7 +4,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Data.Common;
 using Microsoft.Win32;
-using BellaRia.Database.Navdata;
 
 namespace BellaRia.Database
 {

@@ -1,4 +1,3 @@
-using BellaRia.Tools;
 using System.Xml.Serialization;
 
 namespace BellaRia.UserAdjustment

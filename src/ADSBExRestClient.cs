@@ -1,0 +1,12 @@
+namespace BellaRia
+{
+    public class ADSBExRestClient
+    {
+        public string EndPoint { get; set; }
+
+        public ADSBExResponse MakeRequest()
+        {
+            return null;
+        }
+    }
+}

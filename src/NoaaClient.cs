@@ -1,0 +1,6 @@
+namespace BellaRia
+{
+    public class NoaaClient
+    {
+    }
+}

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BellaRia.Tests
+{
+    /// <summary>
+    /// Shared set-up: every test run gets a home folder of its own, the stand-in simulator
+    /// installation (registry key, Prepar3D.cfg) and the program's working folder.
+    /// </summary>
+    public static class TestSupport
+    {
+        public static readonly string RepoRoot;
+        public static readonly string SimFolder;
+        public static readonly string Home;
+
+        static TestSupport()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "stubs", "sim")))
+                dir = Path.GetDirectoryName(dir);
+            RepoRoot = dir;
+            SimFolder = Path.Combine(RepoRoot, "stubs", "sim");
+            Home = Path.Combine(Path.GetTempPath(), "bellaria-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, ".config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, ".local", "share"));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Home, ".registry"));
+            Environment.SetEnvironmentVariable("SIMCONNECT_STUB_SIM", SimFolder);
+            string p3dConfig = Path.Combine(Home, ".config", "Lockheed Martin", "Prepar3D v4");
+            Directory.CreateDirectory(p3dConfig);
+            File.Copy(Path.Combine(SimFolder, "Prepar3D.cfg"), Path.Combine(p3dConfig, "Prepar3D.cfg"), true);
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Lockheed Martin\Prepar3D v4"))
+                key.SetValue("SetupPath", SimFolder);
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        public static void Init()
+        {
+        }
+
+        /// <summary>
+        /// Calls a method of the program by name, private ones included.
+        /// </summary>
+        public static object Call(object target, string method, params object[] args)
+        {
+            Type type = target as Type ?? target.GetType();
+            MethodInfo mi = null;
+            for (Type t = type; t != null && mi == null; t = t.BaseType)
+                mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+            try
+            {
+                return mi.Invoke(target is Type ? null : target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        /// <summary>
+        /// Reads a field of the program by name, private ones included.
+        /// </summary>
+        public static T Get<T>(object target, string field)
+        {
+            Type type = target as Type ?? target.GetType();
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                FieldInfo fi = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (fi != null) return (T)fi.GetValue(target is Type ? null : target);
+            }
+            throw new MissingFieldException(type.Name, field);
+        }
+
+        /// <summary>
+        /// Runs the message loop until the condition holds or the time is up.
+        /// </summary>
+        public static bool Pump(Func<bool> until, int milliseconds = 5000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                if (until()) return true;
+                System.Threading.Thread.Sleep(10);
+            }
+            return until();
+        }
+
+        /// <summary>
+        /// Answers every modal window (message boxes included) that opens while action runs,
+        /// with the given result, and returns the captions of the windows answered.
+        /// </summary>
+        public static System.Collections.Generic.List<string> Answer(DialogResult result, Action action)
+        {
+            var answered = new System.Collections.Generic.List<string>();
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    if (f.Modal)
+                    {
+                        answered.Add(f.Text);
+                        f.DialogResult = result;
+                    }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            return answered;
+        }
+    }
+}
