@@ -566,6 +566,11 @@ namespace BellaRia
                     break;
                 case (uint)EVENTS.COMS_MENU:
                     ComsMenuClicked((SIMCONNECT_TEXT_RESULT)recEvent.dwData);
+                    if (reopenMenu)
+                    {
+                        reopenMenu = false;
+                        FrequencySelectionMenu();
+                    }
                     break;
                 case (uint)EVENTS.COM_RADIO_SET:
                     break;
@@ -696,7 +701,7 @@ namespace BellaRia
                     if (menuFrequencies.Count >= 9) set = menuFrequencies[8];
                     break;
                 // Slot 10 is the Next entry. It only sets reopenMenu and sends no frequency; the
-                // next page is left to whatever reads that flag.
+                // COMS_MENU event handler then shows the next page.
                 case SIMCONNECT_TEXT_RESULT.MENU_SELECT_10:
                     reopenMenu = true;
                     break;
