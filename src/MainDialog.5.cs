@@ -792,6 +792,7 @@ namespace BellaRia
             Cursor.Current = Cursors.WaitCursor;
             AircraftDatabase.Instance.StartPosition = FormStartPosition.CenterParent;
             AircraftDatabase.Instance.ShowDialog(this);
+            SetModelDbImage();
         }
 
         private void cbRemoveDefault_CheckedChanged(object sender, EventArgs e)
