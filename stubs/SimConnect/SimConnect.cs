@@ -559,6 +559,12 @@ namespace LockheedMartin.Prepar3D.SimConnect
             }, RequestID, minLat, minLon, minAlt, maxLat, maxLon, maxAlt, dwGridWidth, dwGridHeight, eLatLonFormat, eAltFormat, eSourceFlags);
         #endregion
 
+        #region weather
+        public void WeatherSetModeGlobal() => Do("WeatherSetModeGlobal", sid => { });
+
+        public void WeatherSetObservation(uint Seconds, string szMETAR) => Do("WeatherSetObservation", sid => SimWorld.Weather = szMETAR, Seconds, szMETAR);
+        #endregion
+
         #region observers and views (recorded; observers are kept in SimWorld.Observers)
         public void CreateObserver(string szName, SIMCONNECT_DATA_OBSERVER ObserverData) =>
             Do("CreateObserver", sid => SimWorld.observers[szName ?? ""] = ObserverData, szName, ObserverData);
