@@ -24,6 +24,10 @@ namespace BellaRia
         public string Description { get; set; }
         public string OnRunway { get; set; }
 
+        public GeoLocation()
+        {
+        }
+
         public GeoLocation(double latitude, double longitude)
         {
             Latitude = latitude;

@@ -22,7 +22,8 @@ namespace BellaRia.Tests
 
         static TestSupport()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string output = Path.GetDirectoryName(typeof(TestSupport).Assembly.Location);
+            string dir = output;
             while (!Directory.Exists(Path.Combine(dir, "stubs", "sim")))
                 dir = Path.GetDirectoryName(dir);
             RepoRoot = dir;
@@ -39,11 +40,31 @@ namespace BellaRia.Tests
             File.Copy(Path.Combine(SimFolder, "Prepar3D.cfg"), Path.Combine(p3dConfig, "Prepar3D.cfg"), true);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Lockheed Martin\Prepar3D v4"))
                 key.SetValue("SetupPath", SimFolder);
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            Directory.SetCurrentDirectory(output);
         }
 
+        /// <summary>
+        /// Runs the shared set-up (the static constructor) before a test touches the program.
+        /// </summary>
         public static void Init()
         {
+        }
+
+        /// <summary>
+        /// Opens the main window as the program does. The airport table gets one airport first,
+        /// so that the start does not stop at the scenery scan prompt.
+        /// </summary>
+        public static MainDialog OpenMainWindow()
+        {
+            if (Definitions.Instance.rwDB.GetNumberOfAirports() == 0)
+                Definitions.Instance.rwDB.AddAirport(new Database.AirportInformation { icao = "EHAM", latitude = 52.3086, longitude = 4.7639, altitude = -11 });
+            MainDialog dlg = MainDialog.Instance;
+            if (!dlg.Visible)
+            {
+                dlg.Show();
+                Pump(() => dlg.Visible, 2000);
+            }
+            return dlg;
         }
 
         /// <summary>
