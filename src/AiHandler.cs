@@ -3147,7 +3147,7 @@ namespace BellaRia
         public AiAircraft HandleCreateError(bool tryCreateAsObject, uint exception)
         {
             AiAircraft exAc;
-            if (MainDialog.Instance.DequeueCreatedAc(out exAc))
+            if (Instance.createSimObjectFIFO.TryDequeue(out exAc))
             {
                 if (Definitions.logRemoves)
                 {

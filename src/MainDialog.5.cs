@@ -147,10 +147,10 @@ namespace BellaRia
                         case (uint)DATA_REQUESTS.TAXILIGHT_CREATE:
                             taxilightIds.Add(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.CREATE_SIMAI_AIRCRAFT:
+                        case (uint)DATA_REQUESTS.CREATE_LIVE_AIRCRAFT:
                             string assignFplnWP = aiHandler.createWaypointsForAi(data.dwObjectID);
                             break;
-                        case (uint)DATA_REQUESTS.CREATE_LIVE_AIRCRAFT:
+                        case (uint)DATA_REQUESTS.CREATE_SIMAI_AIRCRAFT:
                             string assignId = aiHandler.assignIdToAi(data.dwObjectID);
                             break;
                         case (uint)DATA_REQUESTS.SWITCH_TO_LIVE_AIRCRAFT:

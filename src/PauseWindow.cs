@@ -4,8 +4,14 @@ using System.Windows.Forms;
 
 namespace BellaRia
 {
-    public class PauseWindow : Form
+    /// <summary>
+    /// Shown modally while the simulator is paused; the unpause event closes it.
+    /// </summary>
+    public partial class PauseWindow : Form
     {
-
+        public PauseWindow()
+        {
+            InitializeComponent();
+        }
     }
 }
