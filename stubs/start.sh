@@ -21,6 +21,8 @@ key="$MONO_REGISTRY_PATH/LocalMachine/software/lockheed martin/prepar3d v4"
 mkdir -p "$key"
 printf '<values>\n<value name="SetupPath"\ntype="string">%s</value>\n</values>\n' "$repo/stubs/sim" > "$key/values.xml"
 
+traffic_port=${TRAFFIC_PORT:-18080} weather_port=${WEATHER_PORT:-18081} realtraffic_port=${REALTRAFFIC_PORT:-49003}
+
 # a first profile pointing the online services at this machine
 profile="$XDG_DATA_HOME/MELBETRA_SI/BellaRia_P3D_V4/BellaRia_DefaultProfile.xml"
 if [ ! -f "$profile" ]; then
@@ -28,12 +30,22 @@ if [ ! -f "$profile" ]; then
   cat > "$profile" <<XML
 <?xml version="1.0" encoding="utf-8"?>
 <Parameters xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema">
+  <openSkyUrl>http://127.0.0.1:$traffic_port</openSkyUrl>
+  <adsbExUrl>http://127.0.0.1:$traffic_port</adsbExUrl>
+  <flightAwareUrl>http://127.0.0.1:$traffic_port</flightAwareUrl>
+  <realTrafficUrl>http://127.0.0.1:$traffic_port</realTrafficUrl>
+  <realTrafficPort>$realtraffic_port</realTrafficPort>
+  <metarUrl>http://127.0.0.1:$weather_port</metarUrl>
+  <timeUrl>http://127.0.0.1:$weather_port</timeUrl>
 </Parameters>
 XML
 fi
 
 pids=()
 trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
+python3 "$repo/stubs/services/traffic_server.py" "$traffic_port" "${FLIGHTAWARE_CREDENTIALS:-demo:demo}" & pids+=($!)
+python3 "$repo/stubs/services/realtraffic_sender.py" "$realtraffic_port" & pids+=($!)
+python3 "$repo/stubs/services/weather_server.py" "$weather_port" & pids+=($!)
 echo "home: $home (SimConnect record: $SIMCONNECT_STUB_LOG)"
 cd "$out"
 mono BellaRia.exe
