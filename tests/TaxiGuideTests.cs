@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using BellaRia.Database;
+using BellaRia.TaxiGuide;
+using LockheedMartin.Prepar3D.SimConnect;
+using Xunit;
+
+namespace BellaRia.Tests
+{
+    /// <summary>
+    /// Taxi guide (J27), its cockpit gauge link (J28) and the add-on menu in the simulator (J31, J32).
+    /// </summary>
+    public class TaxiGuideTests
+    {
+        static Definitions profile { get { return Definitions.Instance; } }
+
+        /// <summary>The main window, connected to the stand-in and knowing the user's position.</summary>
+        static MainDialog Connected()
+        {
+            TestSupport.Init();
+            if (profile.rwDB.GetAirport("EHAM") == null) AddEham();
+            MainDialog dlg = MainDialog.Instance;
+            if (!dlg.Visible) dlg.Show();
+            if (TestSupport.Get<SimConnect>(dlg, "simconnect") == null) dlg.buttonConnect_Click(null, null);
+            Assert.True(TestSupport.Pump(() => dlg.userPosition.Latitude != 0));
+            return dlg;
+        }
+
+        /// <summary>A small taxiway net at the user's spot, as the scenery scan would write it.</summary>
+        static void AddEham()
+        {
+            var db = profile.rwDB;
+            db.AddAirport(new AirportInformation { icao = "EHAM", latitude = 52.3086, longitude = 4.7639, altitude = -11, rwlength = 11000, numpark = 0, civillian = true });
+            double[,] pts = { { 52.3080, 4.7630 }, { 52.3086, 4.7630 }, { 52.3092, 4.7630 }, { 52.3092, 4.7645 }, { 52.3086, 4.7645 } };
+            for (int i = 0; i < 5; i++)
+                db.AddTaxiPoint(new TaxiPointInformation { icao = "EHAM", index = i, latitude = pts[i, 0], longitude = pts[i, 1], type = 1 });
+            foreach (var l in new[] { Tuple.Create(0, 1, "A"), Tuple.Create(1, 2, "A"), Tuple.Create(1, 4, "B"), Tuple.Create(2, 3, "C") })
+                db.AddTaxiLink(new TaxiLinkInformation { icao = "EHAM", sourceindex = l.Item1, targetindex = l.Item2, type = 1, taxiWayName = l.Item3 });
+            db.AddComRadio(new ComRadioInformation { icao = "EHAM", frequency = 118.275, type = 6, name = "SCHIPHOL TOWER" });
+        }
+
+        static InputDialog OpenGuide(MainDialog dlg)
+        {
+            TestSupport.Call(dlg, "bTaxiGuide_Click", null, null);
+            InputDialog guide = TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg");
+            Assert.True(TestSupport.Pump(() => Links(guide, "lbAvailableLinks").Count > 0));
+            return guide;
+        }
+
+        static ListBox.ObjectCollection Links(InputDialog guide, string list) { return TestSupport.Get<ListBox>(guide, list).Items; }
+
+        static int Lamps(string model) { return SimWorld.Objects.Values.Count(o => o.Title.StartsWith(model)); }
+
+        [Fact]
+        public void TaxiGuide_paints_lights_along_the_route_and_removes_them()
+        {
+            MainDialog dlg = Connected();
+            profile.TaxilightModelIndex = 0;
+            profile.FillInTaxilights = false;
+            profile.FillInDistance = 65;
+            InputDialog guide = OpenGuide(dlg);
+            TestSupport.Get<ListBox>(guide, "lbAvailableLinks").SelectedIndex = 0;
+            TestSupport.Call(guide, "bAddTaxiway_Click", null, null);
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_YLW_FLASH") == 2));
+            Assert.Single(Links(guide, "lbCurrentRoute"));
+
+            TestSupport.Get<CheckBox>(guide, "cbFill").Checked = true;
+            TestSupport.Call(guide, "cbFill_Click", null, null);
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_YLW_FLASH") > 2));
+            TestSupport.Call(guide, "rbConstantRed_Click", null, null);
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") > 2 && Lamps("LLTX_Taxilight_YLW_FLASH") == 0));
+            TestSupport.Get<NumericUpDown>(guide, "nudFillIn").Value = 500;
+            TestSupport.Call(guide, "mousePanel_MouseLeave", null, null);
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") == 2));
+
+            TestSupport.Call(guide, "bUndo_Click", null, null);
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_") == 0));
+            Assert.Empty(Links(guide, "lbCurrentRoute"));
+            TestSupport.Get<ListBox>(guide, "lbAvailableLinks").SelectedIndex = 0;
+            TestSupport.Call(guide, "lbAvailableLinks_MouseDoubleClick", null, null);
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") > 0));
+            guide.Close();
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_") == 0));
+            Assert.Null(TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg"));
+        }
+
+        [Fact]
+        public void Two_airports_in_range_open_the_picker_first()
+        {
+            MainDialog dlg = Connected();
+            profile.rwDB.AddAirport(new AirportInformation { icao = "EHTG", latitude = 52.3150, longitude = 4.7639 });
+            try
+            {
+                TestSupport.Call(dlg, "bTaxiGuide_Click", null, null);
+                AirportSelection picker = Application.OpenForms.OfType<AirportSelection>().Single();
+                Assert.Null(TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg"));
+                TestSupport.Get<ListBox>(picker, "lbAirports").SelectedItem = "EHAM";
+                TestSupport.Call(picker, "bSelect_Click", null, null);
+                InputDialog guide = TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg");
+                Assert.True(guide.Visible);
+                Assert.NotEmpty(Links(guide, "lbAvailableLinks"));
+                guide.Close();
+            }
+            finally { profile.rwDB.DeleteAirport("EHTG"); }
+        }
+
+        [Fact]
+        public void Gauge_client_gets_the_lists_chooses_a_row_and_undoes_it()
+        {
+            MainDialog dlg = Connected();
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            profile.GaugeServerPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            InputDialog guide = OpenGuide(dlg);
+            byte[] data = SimWorld.ReadClientData("LLTXGaugeData");
+            Assert.Equal(new double[] { profile.GaugeServerPort, profile.TaxilightModelIndex, 1 }, Enumerable.Range(0, 3).Select(i => BitConverter.ToDouble(data, 8 * i)));
+
+            var gauge = new TcpClient();
+            Assert.True(TestSupport.Pump(() => { try { gauge.Connect(IPAddress.Loopback, profile.GaugeServerPort); return true; } catch (SocketException) { return false; } }));
+            var reader = new StreamReader(gauge.GetStream());
+            var writer = new StreamWriter(gauge.GetStream()) { AutoFlush = true, NewLine = "\n" };
+            Func<string, string> ask = request =>
+            {
+                writer.WriteLine(request);
+                Task<string> reply = reader.ReadLineAsync();
+                Assert.True(TestSupport.Pump(() => reply.IsCompleted));
+                return reply.Result;
+            };
+            string first = Links(guide, "lbAvailableLinks")[0].ToString();
+            string lists = ask("TG:0:0");
+            Assert.StartsWith("A" + first + ";", lists);
+            Assert.DoesNotContain(";T", lists);
+            Assert.Contains(";T" + first + ";", ask("TG:100:0"));
+            Assert.Single(Links(guide, "lbCurrentRoute"));
+            writer.WriteLine("garbage:x:y");
+            Assert.DoesNotContain(";T", ask("TG:110:0"));
+            Assert.Empty(Links(guide, "lbCurrentRoute"));
+
+            writer.WriteLine("TG:99:0");
+            Task<string> end = reader.ReadLineAsync();
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg") == null && end.IsCompleted));
+            Assert.Null(end.Result);
+            Assert.Equal(0, BitConverter.ToDouble(SimWorld.ReadClientData("LLTXGaugeData"), 16));
+            gauge.Close();
+        }
+
+        [Fact]
+        public void Gauge_keys_open_the_guide_and_switch_the_light()
+        {
+            MainDialog dlg = Connected();
+            profile.TaxilightModelIndex = 0;
+            SimWorld.WriteClientData("LLTXKeyEvents", BitConverter.GetBytes(98.0));
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg") != null));
+            InputDialog guide = TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg");
+            Assert.True(TestSupport.Pump(() => BitConverter.ToDouble(SimWorld.ReadClientData("LLTXKeyEvents"), 0) == 0));
+            SimWorld.WriteClientData("LLTXKeyEvents", BitConverter.GetBytes(131.0));
+            Assert.True(TestSupport.Pump(() => profile.TaxilightModelIndex == 1));
+            SimWorld.WriteClientData("LLTXKeyEvents", BitConverter.GetBytes(130.0));
+            Assert.True(TestSupport.Pump(() => profile.TaxilightModelIndex == 0));
+            guide.Close();
+        }
+
+        [Fact]
+        public void Install_gauge_adds_the_window_to_panel_cfg_once_and_keeps_the_original()
+        {
+            MainDialog dlg = Connected();
+            string aircraft = Path.Combine(TestSupport.Home, "B737_800");
+            string panel = Path.Combine(aircraft, "panel", "panel.cfg");
+            Directory.CreateDirectory(Path.GetDirectoryName(panel));
+            File.Copy(Path.Combine(TestSupport.SimFolder, "SimObjects", "Airplanes", "B737_800", "panel", "panel.cfg"), panel, true);
+            string original = File.ReadAllText(panel), airFile = dlg.airFile;
+            dlg.airFile = Path.Combine(aircraft, "aircraft.cfg");
+            try
+            {
+                for (int run = 0; run < 2; run++)
+                {
+                    var installer = new GaugeInstaller();
+                    TestSupport.Call(installer, "bInstall_Click", null, null);
+                    Assert.Equal("Window01=Melbetra TaxiGuide", TestSupport.Get<ListBox>(installer, "lbWindows").Items[1]);
+                    TestSupport.Call(installer, "bSave_Click", null, null);
+                }
+                string written = File.ReadAllText(panel);
+                Assert.Equal(original, File.ReadAllText(panel + "_orig"));
+                Assert.Contains("original file has been renamed to <panel.cfg_orig>", written);
+                Assert.Single(written.Split('\n'), l => l.Trim() == "Window01=Melbetra TaxiGuide");
+                Assert.Contains("[Window01]", written);
+                Assert.Contains("gauge00=LLTX_TaxiGuide!LLTX_TaxiGuide,0,0", written);
+                Assert.Contains("[VCockpit01]", written);
+                Assert.Contains(SimWorld.Calls, c => c.Contains("RELOAD_USER_AIRCRAFT"));
+            }
+            finally { dlg.airFile = airFile; }
+        }
+
+        [Fact]
+        public void Com_menu_pages_with_next_and_tunes_com1()
+        {
+            MainDialog dlg = Connected();
+            profile.rwDB.AddAirport(new AirportInformation { icao = "EHTC", latitude = 52.3600, longitude = 4.7639 });
+            for (int i = 0; i < 10; i++)
+                profile.rwDB.AddComRadio(new ComRadioInformation { icao = "EHTC", frequency = 120.1 + i * 0.1, type = 5, name = "GROUND" });
+            try
+            {
+                Assert.True(SimWorld.SelectMenu("Show available COMs"));
+                Assert.True(TestSupport.Pump(() => SimWorld.LastText != null && SimWorld.LastText.StartsWith("LLTX\0COM:\0")));
+                string page1 = SimWorld.LastText;
+                Assert.Contains("EHAM TOWER: 118.275\0", page1);
+                Assert.EndsWith("Next\0\0", page1);
+                Assert.True(SimWorld.SelectTextMenu(SIMCONNECT_TEXT_RESULT.MENU_SELECT_10));
+                Assert.True(TestSupport.Pump(() => SimWorld.LastText != page1));
+                Assert.DoesNotContain("118.275", SimWorld.LastText);
+                Assert.DoesNotContain("Next", SimWorld.LastText);
+                Assert.StartsWith("LLTX\0COM:\0EHTC GROUND: 120.900\0EHTC GROUND: 121.000\0", SimWorld.LastText);
+                Assert.True(SimWorld.SelectTextMenu(SIMCONNECT_TEXT_RESULT.MENU_SELECT_1));
+                Assert.True(TestSupport.Pump(() => Math.Abs(SimWorld.User.Number("COM ACTIVE FREQUENCY:1") - 120.9) < 0.001));
+            }
+            finally { profile.rwDB.DeleteAirport("EHTC"); }
+        }
+
+        [Fact]
+        public void Com_choice_is_sent_as_bcd_and_an_empty_slot_sends_nothing()
+        {
+            MainDialog dlg = Connected();
+            var freqs = TestSupport.Get<List<double>>(dlg, "menuFrequencies");
+            freqs.Clear();
+            freqs.AddRange(new[] { 118.3, 122.8 });
+            TestSupport.Call(dlg, "ComsMenuClicked", SIMCONNECT_TEXT_RESULT.MENU_SELECT_1);
+            Assert.Contains("COM_RADIO_SET, " + 0x11830 + ",", SimWorld.Calls.Last());
+            Assert.Equal(118.3, SimWorld.User.Number("COM ACTIVE FREQUENCY:1"), 3);
+            TestSupport.Call(dlg, "ComsMenuClicked", SIMCONNECT_TEXT_RESULT.MENU_SELECT_2);
+            Assert.Contains("COM_RADIO_SET, " + 0x12280 + ",", SimWorld.Calls.Last());
+            int calls = SimWorld.Calls.Count;
+            TestSupport.Call(dlg, "ComsMenuClicked", SIMCONNECT_TEXT_RESULT.MENU_SELECT_3);
+            Assert.Equal(calls, SimWorld.Calls.Count);
+        }
+
+        [Fact]
+        public void Flight_info_shows_the_selected_aircraft()
+        {
+            MainDialog dlg = Connected();
+            var ai = new AiAircraft("KLM1391", "484abc", 0, "Boeing 737-800 Paint1", new GeoLocation(52.31, 4.76));
+            ai.airline = new AirlineCode("KLM", "KLM", "KLM Royal Dutch Airlines");
+            ai.fromICAO = "EHAM";
+            ai.toICAO = "EGLL";
+            ai.objectId = 4711;
+            AiHandler handler = TestSupport.Get<AiHandler>(dlg, "aiHandler");
+            handler.liveAI.Add(ai);
+            dlg.lastSelectedId = 4711;
+            try
+            {
+                Assert.True(SimWorld.SelectMenu("Show flight info"));
+                Assert.True(TestSupport.Pump(() => SimWorld.LastText == "KLM1391\nKLM Royal Dutch Airlines\nBoeing 737-800 Paint1\nEHAM-EGLL\0"));
+            }
+            finally { handler.liveAI.Remove(ai); }
+        }
+    }
+}
