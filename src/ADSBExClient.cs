@@ -18,7 +18,7 @@ namespace BellaRia
                 client = new ADSBExRestClient();
             }
             acft.title = null;
-            client.EndPoint = "http://public-api.adsbexchange.com/VirtualRadar/AircraftList.json?fCallQ=" + acft.callsign;
+            client.EndPoint = profile.AdsbExUrl + "/VirtualRadar/AircraftList.json?fCallQ=" + acft.callsign;
             ADSBExResponse response = client.MakeRequest();
             // Proceeds only when exactly one aircraft matches; none or several leave the aircraft
             // unchanged apart from the title.
