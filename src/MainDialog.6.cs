@@ -18,6 +18,7 @@ namespace BellaRia
 
         private void RouteFinderWindow_FormClosed(object sender, FormClosedEventArgs e)
         {
+            if (RouteFinderWindow == sender) RouteFinderWindow = null;
         }
 
         public void EnqueueRouteRequest(AiAircraft aiac)

@@ -453,8 +453,8 @@ namespace LockheedMartin.Prepar3D.SimConnect
             {
                 double[] pos;
                 string from, to;
-                if (!SimWorld.ReadPlan(szFlightPlanPath ?? "", out pos, out from, out to)) pos = Position(SimWorld.User);
-                Create(sid, RequestID, szContainerTitle, szTailNumber, pos, 0, 0, 0, true, 0, null, "ATC FLIGHT NUMBER", iFlightNumber.ToString(),
+                if (!SimWorld.ReadPlan(szFlightPlanPath ?? "", dFlightPlanPosition, out pos, out from, out to)) pos = Position(SimWorld.User);
+                Create(sid, RequestID, szContainerTitle, szTailNumber, pos, 0, 0, 0, dFlightPlanPosition < 1, 0, null, "ATC FLIGHT NUMBER", iFlightNumber.ToString(),
                     "AI TRAFFIC FROMAIRPORT", from, "AI TRAFFIC TOAIRPORT", to, "AI TRAFFIC STATE", "init");
             }, szContainerTitle, szTailNumber, iFlightNumber, szFlightPlanPath, dFlightPlanPosition, bTouchAndGo, RequestID);
 
@@ -471,7 +471,14 @@ namespace LockheedMartin.Prepar3D.SimConnect
             Do("AIRemoveObject", sid => { if (!SimWorld.RemoveObject(ObjectID)) Exception(EXCEPTION_UNRECOGNIZED_ID, sid); }, ObjectID, RequestID);
 
         public void AISetAircraftFlightPlan(uint ObjectID, string szFlightPlanPath, Enum RequestID) =>
-            Do("AISetAircraftFlightPlan", sid => { if (SimWorld.Find(ObjectID) == null) Exception(EXCEPTION_UNRECOGNIZED_ID, sid); }, ObjectID, szFlightPlanPath, RequestID);
+            Do("AISetAircraftFlightPlan", sid =>
+            {
+                SimObject o = SimWorld.Find(ObjectID);
+                double[] pos;
+                string from, to;
+                if (o == null) Exception(EXCEPTION_UNRECOGNIZED_ID, sid);
+                else if (SimWorld.ReadPlan(szFlightPlanPath ?? "", 0, out pos, out from, out to)) { o.Set("AI TRAFFIC FROMAIRPORT", from); o.Set("AI TRAFFIC TOAIRPORT", to); }
+            }, ObjectID, szFlightPlanPath, RequestID);
 
         public void AttachObjectToSimObject(uint dwObjectID, SIMCONNECT_DATA_XYZ vecOffsetRel, SIMCONNECT_DATA_PBH rotOffsetRel, string szContainerTitle, SIMCONNECT_DATA_XYZ vecOffsetRel2, SIMCONNECT_DATA_PBH rotOffsetRel2, Enum RequestID) =>
             Do("AttachObjectToSimObject", sid =>
@@ -557,6 +564,10 @@ namespace LockheedMartin.Prepar3D.SimConnect
                 var m = new SIMCONNECT_RECV_GROUND_INFO { dwRequestID = Id(RequestID), rgData = grid };
                 Post(() => OnRecvGroundInfo?.Invoke(this, m));
             }, RequestID, minLat, minLon, minAlt, maxLat, maxLon, maxAlt, dwGridWidth, dwGridHeight, eLatLonFormat, eAltFormat, eSourceFlags);
+
+        /// <summary>Airports: those of stubs/sim/airports.txt within 100 km of the user (the simulator's reality bubble).</summary>
+        public void RequestFacilitiesList(SIMCONNECT_FACILITY_LIST_TYPE type, Enum RequestID) =>
+            Do("RequestFacilitiesList", sid => AirportList(SimWorld.AirportsNear(100000)), type, RequestID);
         #endregion
 
         #region weather

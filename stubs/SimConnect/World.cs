@@ -176,7 +176,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
         {
             lock (Sync)
             {
-                object[] list = airports.Keys.Select(k => (object)new SIMCONNECT_DATA_FACILITY_AIRPORT { Icao = k }).ToArray();
+                object[] list = AirportsNear(-1);
                 foreach (SimConnect s in sessions) s.AirportList(list);
             }
         }
@@ -251,6 +251,13 @@ namespace LockheedMartin.Prepar3D.SimConnect
         {
             double[] a;
             return icao != null && airports.TryGetValue(icao.Trim(), out a) ? a : null;
+        }
+
+        internal static object[] AirportsNear(double meters)
+        {
+            double lat = ToDouble(User.Vars["PLANE LATITUDE"]), lon = ToDouble(User.Vars["PLANE LONGITUDE"]);
+            return airports.Where(a => meters < 0 || Distance(lat, lon, a.Value[0], a.Value[1]) <= meters)
+                .Select(a => (object)new SIMCONNECT_DATA_FACILITY_AIRPORT { Icao = a.Key }).ToArray();
         }
 
         internal static double GroundAltitude { get { return ToDouble(User.Vars.ContainsKey("GROUND ALTITUDE") ? User.Vars["GROUND ALTITUDE"] : null); } }
@@ -622,8 +629,8 @@ namespace LockheedMartin.Prepar3D.SimConnect
             User.Category = Convert.ToString(v["CATEGORY"]);
         }
 
-        /// <summary>Departure position and first/last waypoint ids of a .pln file.</summary>
-        internal static bool ReadPlan(string path, out double[] position, out string from, out string to)
+        /// <summary>Position of the waypoint at the plan position (0: the departure) and first/last waypoint ids of a .pln file.</summary>
+        internal static bool ReadPlan(string path, double planPosition, out double[] position, out string from, out string to)
         {
             position = null; from = to = "";
             try
@@ -634,7 +641,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
                 if (wps.Count == 0) return false;
                 from = wps[0].Groups[1].Value;
                 to = wps[wps.Count - 1].Groups[1].Value;
-                string[] p = Regex.Match(wps[0].Groups[2].Value, "<WorldPosition>(.*?)</WorldPosition>").Groups[1].Value.Split(',');
+                string[] p = Regex.Match(wps[(int)Math.Max(0, Math.Min(planPosition, wps.Count - 1))].Groups[2].Value, "<WorldPosition>(.*?)</WorldPosition>").Groups[1].Value.Split(',');
                 if (p.Length < 3) return false;
                 position = new[] { Dms(p[0]), Dms(p[1]), ToDouble(p[2].Trim()) };
                 return !double.IsNaN(position[0]) && !double.IsNaN(position[1]);

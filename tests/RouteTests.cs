@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LockheedMartin.Prepar3D.SimConnect;
+using BellaRia.Database;
+using BellaRia.OnlineClient;
+using Xunit;
+
+namespace BellaRia.Tests
+{
+    public class RouteTests
+    {
+        static readonly Definitions profile = Definitions.Instance;
+
+        /// <summary>
+        /// Rotterdam and Lelystad beside Schiphol, and two airways that meet at ARTIP (the stand-in
+        /// scenery's waypoint sections hold the same), with the jetway graph built from them.
+        /// </summary>
+        private static void AirwayNetwork()
+        {
+            TestSupport.Init();
+            foreach (string[] a in new[] { new[] { "EHRD", "51.9569", "4.4372" }, new[] { "EHLE", "52.4603", "5.5272" } })
+                if (profile.rwDB.GetAirport(a[0]) == null)
+                    profile.rwDB.AddAirport(new AirportInformation { icao = a[0], latitude = D(a[1]), longitude = D(a[2]) });
+            profile.routeDB.ClearDatabase();
+            foreach (string[] w in new[] { "UL620 1 SUGOL 52.5242 3.9683", "UL620 2 SPY 52.5403 4.8533", "UL620 3 ARTIP 52.5114 5.5694",
+                "UN872 1 RIVER 51.9128 4.1322", "UN872 2 PAM 52.3344 5.0922", "UN872 3 ARTIP 52.5114 5.5694" }.Select(r => r.Split(' ')))
+                profile.routeDB.InsertWaypoint(new Waypoint { airway = w[0], sequence = int.Parse(w[1]), pointname = w[2], latitude = D(w[3]), longitude = D(w[4]) });
+            new MapFactory().GenerateJetwayMap();
+        }
+
+        private static double D(string s) { return double.Parse(s, CultureInfo.InvariantCulture); }
+
+        private static MainDialog Connected(OPERATION_MODE mode)
+        {
+            SimWorld.Reset();
+            MainDialog dlg = TestSupport.OpenMainWindow();
+            profile.Datasource = DATASOURCE.NONE;
+            profile.mode = mode;
+            dlg.buttonConnect_Click(null, null);
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && SimWorld.Calls.Any(c => c.StartsWith("RequestDataOnSimObject(USER_DATA_LOOP"))));
+            return dlg;
+        }
+
+        private static OnlineAircraft Flight(string from, string to, double latitude, double longitude, double altitude)
+        {
+            return new OnlineAircraft
+            {
+                icao24 = "484a71", callsign = "KLM1234", type = "B738", from = from, to = to,
+                position = new GeoLocation(latitude, longitude, altitude) { AirSpeed = 250, GroundSpeed = 250, VerticalSpeed = 1500, Heading = 60 }
+            };
+        }
+
+        private static void Feed(MainDialog dlg, OnlineAircraft flight)
+        {
+            dlg._aircraftList.Enqueue(flight);
+            Assert.True(TestSupport.Pump(() => dlg._aircraftList.IsEmpty));
+        }
+
+        [Fact]
+        public void SimAiFlightGetsAnAirwayRouteInItsPlanFileAndFliesItAsAtcAircraft()
+        {
+            AirwayNetwork();
+            profile.RouteType = ROUTING_TYPE.ROUTEFINDER;
+            MainDialog dlg = Connected(OPERATION_MODE.SIMAI);
+            RouteFinderSC finder = TestSupport.Get<RouteFinderSC>(dlg, "RouteFinderWindow");
+            Assert.NotNull(finder);
+            Feed(dlg, Flight("EHRD", "EHLE", 52.00, 4.50, 3000));
+            Feed(dlg, Flight("EHRD", "EHLE", 52.02, 4.55, 3500));
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Count == 1, 10000));
+            Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("AICreateEnrouteATCAircraft(\"Boeing 737-800 Paint1\", \"KLM1234\""));
+            SimObject o = SimWorld.Objects.Values.Single();
+            Assert.Equal("EHRD", o.Get("AI TRAFFIC FROMAIRPORT"));
+            Assert.Equal("EHLE", o.Get("AI TRAFFIC TOAIRPORT"));
+            Assert.Equal(51.9569, o.Number("PLANE LATITUDE"), 3);
+            AiAircraft ac = dlg.aiHandler.liveAI.Single();
+            Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("AISetAircraftFlightPlan(" + o.Id + ", \"" + ac.aifp.flightPlanFile));
+            string pln = File.ReadAllText(ac.aifp.flightPlanFile);
+            Assert.Contains("<DepartureID>EHRD</DepartureID>", pln);
+            Assert.Contains("<DestinationID>EHLE</DestinationID>", pln);
+            // RIVER, PAM and ARTIP, as the plan writer puts them: truncated degrees, minutes and seconds.
+            Assert.Equal(new[] { "N51° 54' 46\",E4° 7' 55\",+000000.00", "N52° 20' 3\",E5° 5' 31\",+000000.00", "N52° 30' 41\",E5° 34' 9\",+000000.00" },
+                System.Text.RegularExpressions.Regex.Matches(pln, "<ATCWaypoint id=\"WP\\d\">\\s*<ATCWaypointType>User</ATCWaypointType>\\s*<WorldPosition>(.*?)</WorldPosition>")
+                    .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value));
+            Assert.Equal("Last route: KLM1234 EHRD - EHLE, 3 waypoints", TestSupport.Get<Label>(finder, "labelRoute").Text);
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void ComplexRoutesWalkTheAirwaysAndTheRouteFinderTakesTheShortestAirwayPath()
+        {
+            AirwayNetwork();
+            TestSupport.OpenMainWindow();
+            Func<ROUTING_TYPE, double, double, string[]> route = (type, lat, lon) =>
+            {
+                profile.RouteType = type;
+                AiFlightPlan plan = new AiFlightPlan("EHRD", 51.9569, 4.4372, "DEST", lat, lon, 20000);
+                List<GeoLocation> wps = (List<GeoLocation>)TestSupport.Call(new RouteFinderSC(), "FindRoute", plan);
+                return wps.Select(w => profile.routeDB.GetClosestWaypoint(w, 1).pointname).ToArray();
+            };
+            // To Lelystad: from the entry point nearest to it, along UN872 while each step gets closer.
+            Assert.Equal(new[] { "PAM", "ARTIP" }, route(ROUTING_TYPE.COMPLEX, 52.4603, 5.5272));
+            // Towards Texel: the complex route enters at SPY, the closest point to the destination, while
+            // the route finder follows the graph and changes airway at ARTIP, passing it once.
+            Assert.Equal(new[] { "SPY" }, route(ROUTING_TYPE.COMPLEX, 53.1153, 4.8339));
+            Assert.Equal(new[] { "RIVER", "PAM", "ARTIP", "SPY" }, route(ROUTING_TYPE.ROUTEFINDER, 53.1153, 4.8339));
+
+            // Without airway data the plan keeps the aircraft's own position as its only waypoint.
+            profile.routeDB.ClearDatabase();
+            AiAircraft ac = new AiAircraft("KLM1234", "484a71", 0, "Boeing 737-800 Paint1", new GeoLocation(52.0, 4.5, 3000));
+            ac.aifp = new AiFlightPlan("EHRD", 51.9569, 4.4372, "EHLE", 52.4603, 5.5272, 20000);
+            MainDialog.Instance._RouteRequestQueue.Enqueue(ac);
+            TestSupport.Call(new RouteFinderSC(), "timerRoute_Tick", null, EventArgs.Empty);
+            AiAircraft result;
+            Assert.True(MainDialog.Instance._RouteResultQueue.TryDequeue(out result));
+            Assert.Same(ac.startLoc, result.aifp.waypoints.Single());
+        }
+    }
+}
