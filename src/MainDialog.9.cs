@@ -22,6 +22,7 @@ namespace BellaRia
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle5 = new System.Windows.Forms.DataGridViewCellStyle();
             this.listboxContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.buttonClose = new System.Windows.Forms.Button();
+            this.bScDisp = new System.Windows.Forms.Button();
             this.buttonDisconnect = new System.Windows.Forms.Button();
             this.buttonConnect = new System.Windows.Forms.Button();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
@@ -126,6 +127,15 @@ namespace BellaRia
             this.buttonClose.Name = "buttonClose";
             this.buttonClose.UseVisualStyleBackColor = true;
             this.buttonClose.Click += new System.EventHandler(this.button1_Click);
+            // 
+            // bScDisp
+            // 
+            this.bScDisp.Location = new System.Drawing.Point(782, 12);
+            this.bScDisp.Name = "bScDisp";
+            this.bScDisp.Size = new System.Drawing.Size(100, 28);
+            this.bScDisp.Text = "Scenery";
+            this.bScDisp.UseVisualStyleBackColor = true;
+            this.bScDisp.Click += new System.EventHandler(this.bScDisp_Click);
             // 
             // buttonDisconnect
             // 
@@ -733,6 +743,7 @@ namespace BellaRia
             this.Controls.Add(this.groupBox6);
             this.Controls.Add(this.buttonDisconnect);
             this.Controls.Add(this.buttonConnect);
+            this.Controls.Add(this.bScDisp);
             this.Controls.Add(this.buttonClose);
             this.Controls.Add(this.dataGridView1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;

@@ -778,6 +778,7 @@ namespace BellaRia
         private System.Windows.Forms.Button buttonClose;
         private System.Windows.Forms.Button buttonDisconnect;
         private System.Windows.Forms.Button buttonConnect;
+        private System.Windows.Forms.Button bScDisp;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
         private System.Windows.Forms.GroupBox groupBox6;
         private System.Windows.Forms.TrackBar trBRange;

@@ -358,7 +358,7 @@ namespace BellaRia.Bgl
             numHelipads = buffer[11];
             this.longitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(buffer, 12));
             this.latitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(buffer, 16));
-            this.altitude = 0.0 + System.BitConverter.ToUInt32(buffer, 20) / 1000.0 / Definitions.FeetInMeters;
+            this.altitude = 0.0 + System.BitConverter.ToInt32(buffer, 20) / 1000.0 / Definitions.FeetInMeters;
             this.towerLongitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(buffer, 24));
             this.towerLatitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(buffer, 28));
             this.towerAltitude = BitConverter.ToInt32(buffer, 32) / 1000.0 / Definitions.FeetInMeters;

@@ -23,11 +23,11 @@ namespace BellaRia.Database
         /// </summary>
         public void ClearDatabase()
         {
-            // Only waypoints are deleted. Nodes and edges from an earlier GenerateJetwayMap stay
-            // behind.
             string sql;
             sql = "delete from waypoints";
             ExectueNonQuery(sql);
+            ExectueNonQuery("delete from nodes");
+            ExectueNonQuery("delete from edges");
         }
 
 

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BellaRia.Bgl;
+using BellaRia.Database;
+using Xunit;
+
+namespace BellaRia.Tests
+{
+    public class SceneryTests
+    {
+        private static readonly Definitions profile;
+
+        /// <summary>
+        /// Puts the stand-in scenery.cfg and add-ons.cfg where SceneryFinder reads them.
+        /// </summary>
+        static SceneryTests()
+        {
+            TestSupport.Init();
+            string common = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lockheed Martin", "Prepar3D v4");
+            Directory.CreateDirectory(common);
+            File.Copy(Path.Combine(TestSupport.SimFolder, "ProgramData", "scenery.cfg"), Path.Combine(common, "scenery.cfg"), true);
+            File.WriteAllText(Path.Combine(TestSupport.Home, ".config", "Lockheed Martin", "Prepar3D v4", "add-ons.cfg"),
+                File.ReadAllText(Path.Combine(TestSupport.SimFolder, "add-ons.cfg")).Replace("@SIM@", TestSupport.SimFolder));
+            profile = Definitions.Instance;
+        }
+
+        /// <summary>
+        /// Starts the program anew (closing a running main window) and returns the captions of the
+        /// windows that came up.
+        /// </summary>
+        private static List<string> Start()
+        {
+            MainDialog old = TestSupport.Get<MainDialog>(typeof(MainDialog), "instance");
+            if (old != null && old.Visible)
+                TestSupport.Answer(DialogResult.Yes, () => old.Close());
+            typeof(MainDialog).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            return TestSupport.Answer(DialogResult.OK, () => MainDialog.Instance.Show());
+        }
+
+        /// <summary>
+        /// Types the file name into an open file dialog and presses its Open button.
+        /// </summary>
+        private static void OpenFile(Form dialog, string file)
+        {
+            if (dialog == null)
+                return;
+            dialog.Controls.OfType<ComboBox>().First(c => c.Text == "runways.csv").Text = file;
+            dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+        }
+
+        private static void Scan()
+        {
+            using (SceneryScanner scanner = new SceneryScanner())
+                scanner.ShowDialog();
+        }
+
+        [Fact]
+        public void FirstStartWithEmptyDatabaseScansTheSceneryAndTheNextDoesNot()
+        {
+            profile.rwDB.ClearDatabase();
+            Start();
+            Assert.Equal(3, profile.rwDB.GetNumberOfAirports());
+            Assert.Equal(4, profile.rwDB.GetRunwayPointsForAirport("EHAM").Count);
+            Assert.Empty(Start());
+        }
+
+        [Fact]
+        public void ScanWritesTheAirportWithAllItsPartsAndTheAirways()
+        {
+            Scan();
+            Scan();
+            AirportInformation eham = profile.rwDB.GetAirport("EHAM");
+            Assert.Equal(12467, eham.rwlength);
+            Assert.Equal(-11, eham.altitude, 1);
+            Assert.True(eham.civillian && !eham.military);
+            List<RunwayInformation> ends = profile.rwDB.GetRunwayPoints("EHAM");
+            Assert.Equal(new[] { "18R", "36L", "9", "27" }, ends.Select(r => r.RwId));
+            Assert.Equal(52.36, ends[0].latitude, 2);
+            Assert.Equal(52.33, ends[1].latitude, 2);
+            GateInformation gate = profile.rwDB.GetGatesForAirport("EHAM")[0];
+            Assert.Equal("GATE D 7", gate.description);
+            Assert.Equal("KLM|DAL", gate.airlineCodes);
+            Assert.Equal(12, profile.rwDB.GetTaxiwayPointsForAirport("EHAM").Count);
+            List<TaxiLinkInformation> links = profile.rwDB.GetTaxiwayLinksForAirport("EHAM");
+            Assert.Equal(new[] { "A", "A", "A", "B", "B", "C", "C", "9", "Q", "Q", "Q", "18" }, links.Take(12).Select(l => l.taxiWayName));
+            Assert.Single(profile.rwDB.GetHelipadsForAirport("EHAM"));
+            Assert.Equal(5, profile.rwDB.GetComRadiosForAirport("EHAM").Count);
+            Assert.Equal(new[] { "SUGOL", "SPY", "ARTIP" }, profile.routeDB.GetAirwaysForPoint(profile.routeDB.GetClosestWaypoint(new GeoLocation(52.5403, 4.8533), 5))[0].waypoints.Select(w => w.pointname));
+            Assert.True(profile.routeDB.IsIntersection(profile.routeDB.GetClosestWaypoint(new GeoLocation(52.5114, 5.5694), 5)));
+            Assert.Equal(6, profile.routeDB.ReadWaypointMap().Nodes.Count);
+        }
+
+        [Fact]
+        public void HighestLayerWinsWhereTwoAreasHoldTheSameAirport()
+        {
+            SceneryFinder finder = new SceneryFinder();
+            finder.ReadSceneryCfgs();
+            Assert.Equal(new[] { "Amsterdam Schiphol", "Default Scenery", "Prepar3D Scenery" }, finder.sections.Select(s => s.Title));
+            Scan();
+            Assert.Equal(6, profile.rwDB.GetAirport("EHAM").numpark);
+            Assert.Equal(2, profile.rwDB.GetRunwayPointsForAirport("EHRD").Count);
+        }
+
+        [Fact]
+        public void BglClassesReadTheGeneratedAirport()
+        {
+            Header header;
+            using (FileStream fs = new FileStream(Path.Combine(TestSupport.SimFolder, "Addons", "Schiphol", "EHAM", "scenery", "EHAM.bgl"), FileMode.Open, FileAccess.Read))
+                header = new Header(fs);
+            AirportSubSection ap = (AirportSubSection)header.sections[0].subSections[0].subSectionData[0];
+            Assert.Equal("EHAM", ap.icao);
+            Assert.Equal("Amsterdam Schiphol", ap.nameRec.name);
+            Assert.Equal(52.3086, ap.latitude, 4);
+            Assert.Equal(4.7639, ap.longitude, 4);
+            Assert.Equal(-11, ap.altitude, 1);
+            RunwaySubSection rw = ap.runways[0];
+            Assert.Equal("18R", rw.rwid);
+            Assert.Equal(3800 / 0.3048, rw.length, 1);
+            Assert.Equal(3.2, rw.reverese, 3);
+            TaxiwayParking park = ap.parkings[0].parkings[3];
+            Assert.Equal("GATE B 16", park.GateName);
+            Assert.Equal("GATE_SMALL", park.GateType);
+            Assert.Equal(new[] { "KLC" }, park.icaoCodes);
+            Assert.Equal(18, park.radius);
+            TaxiwayPath path = ap.taxiPaths[0].paths[11];
+            Assert.Equal(new[] { 10, 11, 2, 18, 2 }, new int[] { path.startIndex, path.endIndex, path.type, path.rwIndex, path.runwayDesign });
+            Assert.Equal("Q", ap.taxiNames.names[3]);
+            Assert.Equal(118.1, ap.comFreqs[3].frequency, 3);
+            WayPointSubSection wp = (WayPointSubSection)header.sections[1].subSections[0].subSectionData[2];
+            Assert.Equal(new[] { "ARTIP", "UL620", "SPY", "UN872", "PAM" }, new[] { wp.ident, wp.routes[0].routeIdent, wp.routes[0].previousIdent, wp.routes[1].routeIdent, wp.routes[1].previousIdent });
+        }
+
+        [Fact]
+        public void SceneryWindowListsTheAreasAndMakerwysImportReplacesTheRunways()
+        {
+            MainDialog dlg = TestSupport.OpenMainWindow();
+            TestSupport.Call(dlg, "bScDisp_Click", null, EventArgs.Empty);
+            SceneryDisplay display = Application.OpenForms.OfType<SceneryDisplay>().Last();
+            Assert.Equal(new[] { "2", "1", "-1" }, TestSupport.Get<ListView>(display, "lvScenery").Items.Cast<ListViewItem>().Select(i => i.Text));
+            Timer fileDialog = new Timer { Interval = 100 };
+            fileDialog.Tick += (s, e) => OpenFile(Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal), Path.Combine(TestSupport.SimFolder, "runways.csv"));
+            fileDialog.Start();
+            try { TestSupport.Call(new MakerwysImporter(), "bImport_Click", null, EventArgs.Empty); }
+            finally { fileDialog.Stop(); }
+            Assert.Equal(4, profile.rwDB.GetNumberOfRunways());
+            Assert.Equal(new double[] { 183, 3, 88, 268 }, profile.rwDB.GetRunwayPointsForAirport("EHAM").Select(r => r.Heading));
+            Assert.Empty(profile.rwDB.GetGatesForAirport("EHAM"));
+            display.Close();
+            Scan();
+        }
+    }
+}
