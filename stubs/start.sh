@@ -21,6 +21,11 @@ key="$MONO_REGISTRY_PATH/LocalMachine/software/lockheed martin/prepar3d v4"
 mkdir -p "$key"
 printf '<values>\n<value name="SetupPath"\ntype="string">%s</value>\n</values>\n' "$repo/stubs/sim" > "$key/values.xml"
 
+# the scenery library: scenery.cfg where Mono puts CommonApplicationData, and the user's add-ons.cfg
+mkdir -p "/usr/share/Lockheed Martin/Prepar3D v4"
+cp "$repo/stubs/sim/ProgramData/scenery.cfg" "/usr/share/Lockheed Martin/Prepar3D v4/"
+sed "s|@SIM@|$repo/stubs/sim|" "$repo/stubs/sim/add-ons.cfg" > "$XDG_CONFIG_HOME/Lockheed Martin/Prepar3D v4/add-ons.cfg"
+
 traffic_port=${TRAFFIC_PORT:-18080} weather_port=${WEATHER_PORT:-18081} realtraffic_port=${REALTRAFFIC_PORT:-49003}
 
 # a first profile pointing the online services at this machine
