@@ -14,17 +14,9 @@ namespace BellaRia.Tests
     {
         private static readonly Definitions profile;
 
-        /// <summary>
-        /// Puts the stand-in scenery.cfg and add-ons.cfg where SceneryFinder reads them.
-        /// </summary>
         static SceneryTests()
         {
             TestSupport.Init();
-            string common = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lockheed Martin", "Prepar3D v4");
-            Directory.CreateDirectory(common);
-            File.Copy(Path.Combine(TestSupport.SimFolder, "ProgramData", "scenery.cfg"), Path.Combine(common, "scenery.cfg"), true);
-            File.WriteAllText(Path.Combine(TestSupport.Home, ".config", "Lockheed Martin", "Prepar3D v4", "add-ons.cfg"),
-                File.ReadAllText(Path.Combine(TestSupport.SimFolder, "add-ons.cfg")).Replace("@SIM@", TestSupport.SimFolder));
             profile = Definitions.Instance;
         }
 

@@ -40,6 +40,11 @@ namespace BellaRia.Tests
             File.Copy(Path.Combine(SimFolder, "Prepar3D.cfg"), Path.Combine(p3dConfig, "Prepar3D.cfg"), true);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Lockheed Martin\Prepar3D v4"))
                 key.SetValue("SetupPath", SimFolder);
+            // the scenery library: scenery.cfg where Mono keeps CommonApplicationData, the user's add-ons.cfg
+            string common = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lockheed Martin", "Prepar3D v4");
+            Directory.CreateDirectory(common);
+            File.Copy(Path.Combine(SimFolder, "ProgramData", "scenery.cfg"), Path.Combine(common, "scenery.cfg"), true);
+            File.WriteAllText(Path.Combine(p3dConfig, "add-ons.cfg"), File.ReadAllText(Path.Combine(SimFolder, "add-ons.cfg")).Replace("@SIM@", SimFolder));
             Directory.SetCurrentDirectory(output);
         }
 
