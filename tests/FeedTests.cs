@@ -33,8 +33,6 @@ namespace BellaRia.Tests
             l.Start();
             port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            OnlineAircraft ac;
-            while (main._aircraftList.TryDequeue(out ac)) { }
         }
 
         public void Dispose()
@@ -50,6 +48,8 @@ namespace BellaRia.Tests
 
         List<OnlineAircraft> Read(OnlineClientSC client)
         {
+            OnlineAircraft ac;
+            while (main._aircraftList.TryDequeue(out ac)) { }
             TestSupport.Call(client, "ReadFlights", Eham);
             return main._aircraftList.ToList();
         }

@@ -39,7 +39,6 @@ namespace BellaRia.OnlineClient
             // 
             // timerStatus
             // 
-            this.timerStatus.Enabled = true;
             this.timerStatus.Interval = 1000;
             this.timerStatus.Tick += new System.EventHandler(this.timerStatus_Tick);
             // 

@@ -25,6 +25,16 @@ namespace BellaRia.OnlineClient
             Text = GetType().Name;
         }
 
+        /// <summary>
+        /// Runs the window's own message loop on the feed thread: under Mono a modal loop would
+        /// also disable the main window, which then could not disconnect.
+        /// </summary>
+        public new DialogResult ShowDialog()
+        {
+            Application.Run(this);
+            return DialogResult;
+        }
+
         public void RequestStop()
         {
             _shouldStop = true;
@@ -41,6 +51,7 @@ namespace BellaRia.OnlineClient
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            timerStatus.Start();
             new Thread(Feed) { IsBackground = true }.Start();
         }
 
@@ -71,7 +82,8 @@ namespace BellaRia.OnlineClient
                 int count = 0;
                 foreach (OnlineAircraft ac in GetFlights(user.Latitude - dLat, user.Longitude - dLon, user.Latitude + dLat, user.Longitude + dLon))
                 {
-                    if (GeoCalc.distanceFeet(user, ac.position) / Definitions.NmInFeet > profile.RadarRange) continue;
+                    // A reply that arrives after the stop request is dropped.
+                    if (_shouldStop || GeoCalc.distanceFeet(user, ac.position) / Definitions.NmInFeet > profile.RadarRange) continue;
                     main._aircraftList.Enqueue(ac);
                     count++;
                 }

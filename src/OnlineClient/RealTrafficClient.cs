@@ -10,8 +10,8 @@ namespace BellaRia.OnlineClient
 {
     /// <summary>
     /// The RealTraffic feed: the AITFC traffic broadcasts of the RealTraffic application on its UDP
-    /// port, one flight per datagram; each read waits for the next burst and keeps the newest datagram
-    /// of each flight. The first data closes the wait window.
+    /// port, one flight per datagram; each read waits for the next burst (until 0.2 s pass without a
+    /// datagram) and keeps the newest datagram of each flight. The first data closes the wait window.
     /// </summary>
     public class RealTrafficClient : OnlineClientSC
     {
@@ -34,7 +34,7 @@ namespace BellaRia.OnlineClient
                 pos.Heading = v(7);
                 pos.GroundSpeed = v(8);
                 flights[f[1]] = new OnlineAircraft { icao24 = f[1], callsign = f[9], type = f[10], from = f[12], to = f[13], position = pos };
-            } while (udp.Available > 0);
+            } while (udp.Client.Poll(200000, SelectMode.SelectRead));
             main._closeWaitDlg = true;
             return new List<OnlineAircraft>(flights.Values);
         }
