@@ -644,6 +644,7 @@ namespace BellaRia
             autoSpottingOn = true;
             // The starting pan direction is one of four, picked at random.
             panViewDirection = rnd.Next(4);
+            panTimer.Start();
             SwitchToAiView(menuSelectedId);
         }
 

@@ -68,6 +68,7 @@ namespace BellaRia
                         };
                         restoreElevator.elevatorPosition = aircraftName.elevatorPosition;
                         aircraftInitialized = true;
+                        ReadAircraftCfg();
                         break;
                     case DATA_REQUESTS.REQUEST_OBJECT_CHECK:
                         // An added aircraft that is neither the user nor a static object can be viewed.
@@ -197,6 +198,7 @@ namespace BellaRia
             ac.velocityZ = ai.velocityBodyZ;
             ac.aiTrafficState = ai.trafficState;
             ac.aiAssignedParking = ai.assignedParking;
+            ac.comFrequency = ai.comActiveFrequency;
             ac.currentLoc = new GeoLocation(ai.latitude, ai.longitude, ai.altitude)
             {
                 AltAGL = ai.altAGL, Heading = GeoCalc.RadiansToDegrees(ai.heading), GroundSpeed = ai.groundSpeed,
