@@ -1679,7 +1679,7 @@ namespace BellaRia
 			List<AiModel> possibleModels = new List<AiModel>();
 			foreach (AiModel aimod in aiDB.models)
 			{
-				if (aimod.airlineMapping.Equals(airline) && IsAircraftTitleValid(aimod.modelName))
+				if (airline.Equals(aimod.airlineMapping) && IsAircraftTitleValid(aimod.modelName))
 				{
 					foreach (AircraftCode icao in icaoDB.AircraftCodes)
 					{

@@ -46,6 +46,8 @@ namespace LockheedMartin.Prepar3D.SimConnect
 
     public enum SIMCONNECT_GROUND_INFO_SOURCE_FLAG : uint { GROUND = 1 }
 
+    public enum SIMCONNECT_FACILITY_LIST_TYPE : uint { AIRPORT = 0 }
+
     public enum SIMCONNECT_DYNAMIC_FREQUENCY : uint { VERY_SPARSE = 0, SPARSE, NORMAL, DENSE, VERY_DENSE, EXTREMELY_DENSE }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
