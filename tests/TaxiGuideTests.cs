@@ -20,30 +20,28 @@ namespace BellaRia.Tests
     {
         static Definitions profile { get { return Definitions.Instance; } }
 
-        /// <summary>The main window, connected to the stand-in and knowing the user's position.</summary>
-        static MainDialog Connected()
+        /// <summary>The stand-in EHAM as the scenery scan writes it, whatever tests before left.</summary>
+        static TaxiGuideTests()
         {
             TestSupport.Init();
-            if (profile.rwDB.GetAirport("EHAM") == null) AddEham();
-            MainDialog dlg = MainDialog.Instance;
-            if (!dlg.Visible) dlg.Show();
-            if (TestSupport.Get<SimConnect>(dlg, "simconnect") == null) dlg.buttonConnect_Click(null, null);
-            Assert.True(TestSupport.Pump(() => dlg.userPosition.Latitude != 0));
+            using (SceneryScanner scanner = new SceneryScanner())
+                scanner.ShowDialog();
+        }
+
+        /// <summary>The main window, connected to the stand-in, with the user at lat/lon.</summary>
+        static MainDialog Connected(double lat = 52.3086, double lon = 4.7639)
+        {
+            SimWorld.User.Set("PLANE LATITUDE", lat);
+            SimWorld.User.Set("PLANE LONGITUDE", lon);
+            MainDialog dlg = TestSupport.OpenMainWindow();
+            profile.Datasource = DATASOURCE.NONE;
+            if (TestSupport.Get<Button>(dlg, "buttonConnect").Enabled) dlg.buttonConnect_Click(null, null);
+            Assert.True(TestSupport.Pump(() => Math.Abs(dlg.userPosition.Latitude - lat) + Math.Abs(dlg.userPosition.Longitude - lon) < 1e-6));
             return dlg;
         }
 
-        /// <summary>A small taxiway net at the user's spot, as the scenery scan would write it.</summary>
-        static void AddEham()
-        {
-            var db = profile.rwDB;
-            db.AddAirport(new AirportInformation { icao = "EHAM", latitude = 52.3086, longitude = 4.7639, altitude = -11, rwlength = 11000, numpark = 0, civillian = true });
-            double[,] pts = { { 52.3080, 4.7630 }, { 52.3086, 4.7630 }, { 52.3092, 4.7630 }, { 52.3092, 4.7645 }, { 52.3086, 4.7645 } };
-            for (int i = 0; i < 5; i++)
-                db.AddTaxiPoint(new TaxiPointInformation { icao = "EHAM", index = i, latitude = pts[i, 0], longitude = pts[i, 1], type = 1 });
-            foreach (var l in new[] { Tuple.Create(0, 1, "A"), Tuple.Create(1, 2, "A"), Tuple.Create(1, 4, "B"), Tuple.Create(2, 3, "C") })
-                db.AddTaxiLink(new TaxiLinkInformation { icao = "EHAM", sourceindex = l.Item1, targetindex = l.Item2, type = 1, taxiWayName = l.Item3 });
-            db.AddComRadio(new ComRadioInformation { icao = "EHAM", frequency = 118.275, type = 6, name = "SCHIPHOL TOWER" });
-        }
+        /// <summary>On runway 09 of the stand-in EHAM, between its taxiways B and C.</summary>
+        static MainDialog OnRunway() { return Connected(52.3171, 4.7590); }
 
         static InputDialog OpenGuide(MainDialog dlg)
         {
@@ -60,31 +58,45 @@ namespace BellaRia.Tests
         [Fact]
         public void TaxiGuide_paints_lights_along_the_route_and_removes_them()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = OnRunway();
             profile.TaxilightModelIndex = 0;
             profile.FillInTaxilights = false;
             profile.FillInDistance = 65;
             InputDialog guide = OpenGuide(dlg);
-            TestSupport.Get<ListBox>(guide, "lbAvailableLinks").SelectedIndex = 0;
-            TestSupport.Call(guide, "bAddTaxiway_Click", null, null);
-            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_YLW_FLASH") == 2));
-            Assert.Single(Links(guide, "lbCurrentRoute"));
+            Assert.Equal("B,C", string.Join(",", Links(guide, "lbAvailableLinks").Cast<object>().OrderBy(l => l.ToString())));
+            Action<int> add = row =>
+            {
+                int lamps = Lamps("LLTX_Taxilight_");
+                Assert.True(TestSupport.Pump(() => TestSupport.Get<List<uint>>(dlg, "taxilightIds").Count == lamps));
+                TestSupport.Get<ListBox>(guide, "lbAvailableLinks").SelectedIndex = row;
+                TestSupport.Call(guide, "bAddTaxiway_Click", null, null);
+            };
+            add(0);
+            Assert.Equal(2, Lamps("LLTX_Taxilight_YLW_FLASH"));
+            add(0);
+            int two = Lamps("LLTX_Taxilight_YLW_FLASH");
+            Assert.True(two > 4);
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<List<uint>>(dlg, "taxilightIds").Count == two));
 
             TestSupport.Get<CheckBox>(guide, "cbFill").Checked = true;
             TestSupport.Call(guide, "cbFill_Click", null, null);
-            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_YLW_FLASH") > 2));
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_YLW_FLASH") > two));
             TestSupport.Call(guide, "rbConstantRed_Click", null, null);
-            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") > 2 && Lamps("LLTX_Taxilight_YLW_FLASH") == 0));
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") > two && Lamps("LLTX_Taxilight_YLW_FLASH") == 0));
+            int every65 = Lamps("LLTX_Taxilight_RED");
             TestSupport.Get<NumericUpDown>(guide, "nudFillIn").Value = 500;
             TestSupport.Call(guide, "mousePanel_MouseLeave", null, null);
-            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") == 2));
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") < every65 && Lamps("LLTX_Taxilight_RED") >= two));
 
+            int every500 = Lamps("LLTX_Taxilight_RED");
             TestSupport.Call(guide, "bUndo_Click", null, null);
+            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") < every500 && Lamps("LLTX_Taxilight_RED") >= 2));
+            Assert.Single(Links(guide, "lbCurrentRoute"));
+            TestSupport.Call(guide, "bClearRoute_Click", null, null);
             Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_") == 0));
             Assert.Empty(Links(guide, "lbCurrentRoute"));
-            TestSupport.Get<ListBox>(guide, "lbAvailableLinks").SelectedIndex = 0;
-            TestSupport.Call(guide, "lbAvailableLinks_MouseDoubleClick", null, null);
-            Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") > 0));
+            add(0);
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<List<uint>>(dlg, "taxilightIds").Count == Lamps("LLTX_Taxilight_RED")));
             guide.Close();
             Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_") == 0));
             Assert.Null(TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg"));
@@ -93,7 +105,7 @@ namespace BellaRia.Tests
         [Fact]
         public void Two_airports_in_range_open_the_picker_first()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = OnRunway();
             profile.rwDB.AddAirport(new AirportInformation { icao = "EHTG", latitude = 52.3150, longitude = 4.7639 });
             try
             {
@@ -113,7 +125,7 @@ namespace BellaRia.Tests
         [Fact]
         public void Gauge_client_gets_the_lists_chooses_a_row_and_undoes_it()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = OnRunway();
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             profile.GaugeServerPort = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -154,7 +166,7 @@ namespace BellaRia.Tests
         [Fact]
         public void Gauge_keys_open_the_guide_and_switch_the_light()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = OnRunway();
             profile.TaxilightModelIndex = 0;
             SimWorld.WriteClientData("LLTXKeyEvents", BitConverter.GetBytes(98.0));
             Assert.True(TestSupport.Pump(() => TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg") != null));
@@ -210,15 +222,15 @@ namespace BellaRia.Tests
                 Assert.True(SimWorld.SelectMenu("Show available COMs"));
                 Assert.True(TestSupport.Pump(() => SimWorld.LastText != null && SimWorld.LastText.StartsWith("LLTX\0COM:\0")));
                 string page1 = SimWorld.LastText;
-                Assert.Contains("EHAM TOWER: 118.275\0", page1);
+                Assert.Contains("EHAM TOWER: 118.100\0", page1);
                 Assert.EndsWith("Next\0\0", page1);
                 Assert.True(SimWorld.SelectTextMenu(SIMCONNECT_TEXT_RESULT.MENU_SELECT_10));
                 Assert.True(TestSupport.Pump(() => SimWorld.LastText != page1));
-                Assert.DoesNotContain("118.275", SimWorld.LastText);
+                Assert.DoesNotContain("118.100", SimWorld.LastText);
                 Assert.DoesNotContain("Next", SimWorld.LastText);
-                Assert.StartsWith("LLTX\0COM:\0EHTC GROUND: 120.900\0EHTC GROUND: 121.000\0", SimWorld.LastText);
+                Assert.StartsWith("LLTX\0COM:\0EHTC GROUND: 120.500\0", SimWorld.LastText);
                 Assert.True(SimWorld.SelectTextMenu(SIMCONNECT_TEXT_RESULT.MENU_SELECT_1));
-                Assert.True(TestSupport.Pump(() => Math.Abs(SimWorld.User.Number("COM ACTIVE FREQUENCY:1") - 120.9) < 0.001));
+                Assert.True(TestSupport.Pump(() => Math.Abs(SimWorld.User.Number("COM ACTIVE FREQUENCY:1") - 120.5) < 0.001));
             }
             finally { profile.rwDB.DeleteAirport("EHTC"); }
         }
