@@ -94,6 +94,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
         static Dictionary<string, Dictionary<string, object>> titles;
         static Dictionary<string, double[]> airports;
         static uint nextObjectId, sendId;
+        static int inputLines;
         static TimeSpan clockOffset;
         internal static uint[] traffic;   // airline, GA, road, ships, leisure, airport vehicles, IFR only
         static Timer timer;
@@ -153,6 +154,26 @@ namespace LockheedMartin.Prepar3D.SimConnect
         public static bool SelectTextMenu(SIMCONNECT_TEXT_RESULT result)
         {
             lock (Sync) return sessions.Any(s => s.SelectTextMenu(result));
+        }
+
+        /// <summary>
+        /// Lines appended to the file named by SIMCONNECT_STUB_INPUT act as the user in the simulator, so that
+        /// a run can choose menu entries: "menu Show available COMs" (an add-on menu item by its text) or
+        /// "menu 3" (the third entry of the open text menu).
+        /// </summary>
+        static void ReadInput()
+        {
+            string f = Environment.GetEnvironmentVariable("SIMCONNECT_STUB_INPUT");
+            if (string.IsNullOrEmpty(f) || !File.Exists(f)) return;
+            string[] lines = File.ReadAllLines(f);
+            for (; inputLines < lines.Length; inputLines++)
+            {
+                string l = lines[inputLines].Trim(), arg = l.Length > 5 ? l.Substring(5).Trim() : "";
+                int n;
+                if (!l.StartsWith("menu ")) continue;
+                if (int.TryParse(arg, out n)) SelectTextMenu((SIMCONNECT_TEXT_RESULT)(n - 1));
+                else SelectMenu(arg);
+            }
         }
 
         /// <summary>Raises a system event (e.g. "SimStart", "Crashed", "AircraftLoaded" with a file name).</summary>
@@ -233,7 +254,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
         static void Tick(object state)
         {
             if (Interlocked.Exchange(ref ticking, 1) == 1) return;
-            try { lock (Sync) { DateTime now = DateTime.UtcNow; foreach (SimConnect s in sessions.ToArray()) s.Tick(now); } }
+            try { lock (Sync) { DateTime now = DateTime.UtcNow; ReadInput(); foreach (SimConnect s in sessions.ToArray()) s.Tick(now); } }
             catch { }
             finally { ticking = 0; }
         }
