@@ -24,7 +24,7 @@ namespace BellaRia.Tests
             Assert.StartsWith("BellaRia (", dlg.Text);
             Assert.True(TestSupport.Get<Button>(dlg, "buttonConnect").Enabled);
             Assert.False(TestSupport.Get<Button>(dlg, "buttonDisconnect").Enabled);
-            Assert.Equal("80", TestSupport.Get<TrackBar>(dlg, "trBRange").Value.ToString());
+            Assert.Equal(Definitions.Instance.RadarRange, TestSupport.Get<TrackBar>(dlg, "trBRange").Value);
         }
 
         [Fact]

@@ -27,6 +27,8 @@ namespace BellaRia.Tests
             Assert.Equal("/tmp/ge", profile.GeLivePath);
             Assert.Equal(52.33, profile.SavedObservers[0].ownLoc.Latitude);
             profile.SavedObservers.Clear();
+            profile.RadarRange = 80;
+            profile.mode = OPERATION_MODE.LIVE;
         }
 
         [Fact]
