@@ -16,26 +16,39 @@ namespace BellaRia.Tests
     /// <summary>
     /// Taxi guide (J27), its cockpit gauge link (J28) and the add-on menu in the simulator (J31, J32).
     /// </summary>
-    public class TaxiGuideTests
+    public class TaxiGuideTests : IDisposable
     {
         static Definitions profile { get { return Definitions.Instance; } }
+        static readonly double startLat, startLon;
 
         /// <summary>The stand-in EHAM as the scenery scan writes it, whatever tests before left.</summary>
         static TaxiGuideTests()
         {
             TestSupport.Init();
+            startLat = SimWorld.User.Number("PLANE LATITUDE");
+            startLon = SimWorld.User.Number("PLANE LONGITUDE");
             using (SceneryScanner scanner = new SceneryScanner())
                 scanner.ShowDialog();
         }
 
-        /// <summary>The main window, connected to the stand-in, with the user at lat/lon.</summary>
-        static MainDialog Connected(double lat = 52.3086, double lon = 4.7639)
+        /// <summary>The user goes back to the stand-in's start for the tests after this one.</summary>
+        public void Dispose()
         {
+            SimWorld.User.Set("PLANE LATITUDE", startLat);
+            SimWorld.User.Set("PLANE LONGITUDE", startLon);
+        }
+
+        /// <summary>The main window, connected to the stand-in, with the user at lat/lon.</summary>
+        static MainDialog Connected(double lat, double lon)
+        {
+            SimWorld.Reset();
             SimWorld.User.Set("PLANE LATITUDE", lat);
             SimWorld.User.Set("PLANE LONGITUDE", lon);
             MainDialog dlg = TestSupport.OpenMainWindow();
+            if (dlg.aiHandler != null) dlg.buttonDisconnect_Click(null, null);
             profile.Datasource = DATASOURCE.NONE;
-            if (TestSupport.Get<Button>(dlg, "buttonConnect").Enabled) dlg.buttonConnect_Click(null, null);
+            profile.mode = OPERATION_MODE.LIVE;
+            dlg.buttonConnect_Click(null, null);
             Assert.True(TestSupport.Pump(() => Math.Abs(dlg.userPosition.Latitude - lat) + Math.Abs(dlg.userPosition.Longitude - lon) < 1e-6));
             return dlg;
         }
@@ -182,7 +195,7 @@ namespace BellaRia.Tests
         [Fact]
         public void Install_gauge_adds_the_window_to_panel_cfg_once_and_keeps_the_original()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = Connected(startLat, startLon);
             string aircraft = Path.Combine(TestSupport.Home, "B737_800");
             string panel = Path.Combine(aircraft, "panel", "panel.cfg");
             Directory.CreateDirectory(Path.GetDirectoryName(panel));
@@ -213,7 +226,7 @@ namespace BellaRia.Tests
         [Fact]
         public void Com_menu_pages_with_next_and_tunes_com1()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = Connected(startLat, startLon);
             profile.rwDB.AddAirport(new AirportInformation { icao = "EHTC", latitude = 52.3600, longitude = 4.7639 });
             for (int i = 0; i < 10; i++)
                 profile.rwDB.AddComRadio(new ComRadioInformation { icao = "EHTC", frequency = 120.1 + i * 0.1, type = 5, name = "GROUND" });
@@ -238,7 +251,7 @@ namespace BellaRia.Tests
         [Fact]
         public void Com_choice_is_sent_as_bcd_and_an_empty_slot_sends_nothing()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = Connected(startLat, startLon);
             var freqs = TestSupport.Get<List<double>>(dlg, "menuFrequencies");
             freqs.Clear();
             freqs.AddRange(new[] { 118.3, 122.8 });
@@ -255,7 +268,7 @@ namespace BellaRia.Tests
         [Fact]
         public void Flight_info_shows_the_selected_aircraft()
         {
-            MainDialog dlg = Connected();
+            MainDialog dlg = Connected(startLat, startLon);
             var ai = new AiAircraft("KLM1391", "484abc", 0, "Boeing 737-800 Paint1", new GeoLocation(52.31, 4.76));
             ai.airline = new AirlineCode("KLM", "KLM", "KLM Royal Dutch Airlines");
             ai.fromICAO = "EHAM";
