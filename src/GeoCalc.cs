@@ -107,14 +107,16 @@ namespace BellaRia
 
         /// <summary>
         /// True when loc lies between start and end: its projection onto the line start-end falls
-        /// within the segment.
+        /// within the segment, no more than 200 ft to either side of it.
         /// </summary>
         public static bool IsBetween(GeoLocation loc, GeoLocation start, GeoLocation end)
         {
             double length = distanceFeet(start, end);
             if (length == 0) return distanceFeet(loc, start) == 0;
-            double along = distanceFeet(start, loc) * Math.Cos(DegreesToRadians(GetAngleBetween(degreeBearing(start, end), degreeBearing(start, loc))));
-            return along >= 0 && along <= length;
+            double angle = DegreesToRadians(GetAngleBetween(degreeBearing(start, end), degreeBearing(start, loc)));
+            double along = distanceFeet(start, loc) * Math.Cos(angle);
+            double across = distanceFeet(start, loc) * Math.Sin(angle);
+            return along >= 0 && along <= length && Math.Abs(across) <= 200;
         }
     }
 }

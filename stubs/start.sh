@@ -12,7 +12,7 @@ out="$repo/src/bin/Debug/net48"
 
 export HOME="$home" XDG_CONFIG_HOME="$home/.config" XDG_DATA_HOME="$home/.local/share"
 export MONO_REGISTRY_PATH="$home/.registry" MONO_IOMAP=all
-export SIMCONNECT_STUB_SIM="$repo/stubs/sim" SIMCONNECT_STUB_LOG="$home/simconnect.log"
+export SIMCONNECT_STUB_SIM="$repo/stubs/sim" SIMCONNECT_STUB_LOG="$home/simconnect.log" SIMCONNECT_STUB_INPUT="$home/simconnect.in"
 
 # the simulator installation: Prepar3D.cfg and the registry value SetupPath
 mkdir -p "$XDG_CONFIG_HOME/Lockheed Martin/Prepar3D v4"
@@ -51,6 +51,6 @@ trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
 python3 "$repo/stubs/services/traffic_server.py" "$traffic_port" "${FLIGHTAWARE_CREDENTIALS:-demo:demo}" & pids+=($!)
 python3 "$repo/stubs/services/realtraffic_sender.py" "$realtraffic_port" & pids+=($!)
 python3 "$repo/stubs/services/weather_server.py" "$weather_port" & pids+=($!)
-echo "home: $home (SimConnect record: $SIMCONNECT_STUB_LOG)"
+echo "home: $home (SimConnect record: $SIMCONNECT_STUB_LOG, simulator input: $SIMCONNECT_STUB_INPUT)"
 cd "$out"
 mono BellaRia.exe

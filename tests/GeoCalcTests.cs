@@ -43,6 +43,7 @@ namespace BellaRia.Tests
             Assert.True(GeoCalc.IsBetween(new GeoLocation(52.31, 4.7601), a, b));
             Assert.False(GeoCalc.IsBetween(new GeoLocation(52.34, 4.76), a, b));
             Assert.False(GeoCalc.IsBetween(new GeoLocation(52.29, 4.76), a, b));
+            Assert.False(GeoCalc.IsBetween(new GeoLocation(52.31, 4.765), a, b));
         }
     }
 }
