@@ -29,7 +29,8 @@ namespace BellaRia
             profile.ResetVirtualHelipads();
             
             // Cleared only after closeConnection, which still needs the handler to remove the
-            // injected aircraft.
+            // injected aircraft. Its route result timer stops, or it would take the next session's results.
+            if (aiHandler != null) aiHandler._StopMe = true;
             aiHandler = null;
             setButtons(true, false, false, false, false, false);
         }

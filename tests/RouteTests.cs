@@ -17,11 +17,12 @@ namespace BellaRia.Tests
 
         /// <summary>
         /// Rotterdam and Lelystad beside Schiphol, and two airways that meet at ARTIP (the stand-in
-        /// scenery's waypoint sections hold the same), with the jetway graph built from them.
+        /// scenery's waypoint sections hold the same), with the jetway graph built from them. The main
+        /// window opens first, as it reads the profile.
         /// </summary>
         private static void AirwayNetwork()
         {
-            TestSupport.Init();
+            TestSupport.OpenMainWindow();
             foreach (string[] a in new[] { new[] { "EHRD", "51.9569", "4.4372" }, new[] { "EHLE", "52.4603", "5.5272" } })
                 if (profile.rwDB.GetAirport(a[0]) == null)
                     profile.rwDB.AddAirport(new AirportInformation { icao = a[0], latitude = D(a[1]), longitude = D(a[2]) });
@@ -54,6 +55,12 @@ namespace BellaRia.Tests
             };
         }
 
+        /// <summary>The one object of the test flight (the old one is gone once a switch is done).</summary>
+        private static SimObject Klm()
+        {
+            return SimWorld.Objects.Values.SingleOrDefault(o => "KLM1234".Equals(o.Get("ATC ID")));
+        }
+
         private static void Feed(MainDialog dlg, OnlineAircraft flight)
         {
             dlg._aircraftList.Enqueue(flight);
@@ -65,18 +72,20 @@ namespace BellaRia.Tests
         {
             AirwayNetwork();
             profile.RouteType = ROUTING_TYPE.ROUTEFINDER;
+            // After a reconnect: the earlier session's handler must not take the route results.
+            Connected(OPERATION_MODE.SIMAI).buttonDisconnect_Click(null, null);
             MainDialog dlg = Connected(OPERATION_MODE.SIMAI);
             RouteFinderSC finder = TestSupport.Get<RouteFinderSC>(dlg, "RouteFinderWindow");
             Assert.NotNull(finder);
             Feed(dlg, Flight("EHRD", "EHLE", 52.00, 4.50, 3000));
             Feed(dlg, Flight("EHRD", "EHLE", 52.02, 4.55, 3500));
-            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Count == 1, 10000));
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Any(a => a.callsign == "KLM1234"), 10000));
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("AICreateEnrouteATCAircraft(\"Boeing 737-800 Paint1\", \"KLM1234\""));
-            SimObject o = SimWorld.Objects.Values.Single();
+            SimObject o = Klm();
             Assert.Equal("EHRD", o.Get("AI TRAFFIC FROMAIRPORT"));
             Assert.Equal("EHLE", o.Get("AI TRAFFIC TOAIRPORT"));
             Assert.Equal(51.9569, o.Number("PLANE LATITUDE"), 3);
-            AiAircraft ac = dlg.aiHandler.liveAI.Single();
+            AiAircraft ac = dlg.aiHandler.liveAI.Single(a => a.callsign == "KLM1234");
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("AISetAircraftFlightPlan(" + o.Id + ", \"" + ac.aifp.flightPlanFile));
             string pln = File.ReadAllText(ac.aifp.flightPlanFile);
             Assert.Contains("<DepartureID>EHRD</DepartureID>", pln);
@@ -93,7 +102,6 @@ namespace BellaRia.Tests
         public void ComplexRoutesWalkTheAirwaysAndTheRouteFinderTakesTheShortestAirwayPath()
         {
             AirwayNetwork();
-            TestSupport.OpenMainWindow();
             Func<ROUTING_TYPE, double, double, string[]> route = (type, lat, lon) =>
             {
                 profile.RouteType = type;
@@ -117,6 +125,101 @@ namespace BellaRia.Tests
             AiAircraft result;
             Assert.True(MainDialog.Instance._RouteResultQueue.TryDequeue(out result));
             Assert.Same(ac.startLoc, result.aifp.waypoints.Single());
+        }
+
+        [Fact]
+        public void SimAiSettingsSetTheRouteTypeAndClosingStartsTheRouteFinder()
+        {
+            AirwayNetwork();
+            profile.RouteType = ROUTING_TYPE.STRAIGHT;
+            MainDialog dlg = Connected(OPERATION_MODE.SIMAI);
+            Assert.Null(TestSupport.Get<RouteFinderSC>(dlg, "RouteFinderWindow"));
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Helpers.SimAISettings f in Application.OpenForms.OfType<Helpers.SimAISettings>().Where(f => f.Visible).ToList())
+                {
+                    TestSupport.Get<RadioButton>(f, "rbComplex").PerformClick();
+                    TestSupport.Get<Button>(f, "buttonClose").PerformClick();
+                }
+            };
+            timer.Start();
+            TestSupport.Call(dlg, "bSimAiSettings_Click", null, EventArgs.Empty);
+            timer.Stop();
+            Assert.Equal(ROUTING_TYPE.COMPLEX, profile.RouteType);
+            RouteFinderSC finder = TestSupport.Get<RouteFinderSC>(dlg, "RouteFinderWindow");
+            Assert.NotNull(finder);
+            // Closing the route finder window sends the flights straight to creation again.
+            finder._StopMe = true;
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<RouteFinderSC>(dlg, "RouteFinderWindow") == null));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void HybridFlightTurnsLiveAboveTheDepartureThresholdAndBackToAFlightPlanOnApproach()
+        {
+            AirwayNetwork();
+            profile.HybridApproachThreshold = 20;
+            profile.HybridDepartureSwitchByDist = false;
+            profile.HybridDepartureThresholdAlt = 1000;
+            MainDialog dlg = Connected(OPERATION_MODE.HYBRID);
+            // From Lelystad to Schiphol, 22 nm out at 12000 ft: created with a flight plan, then live.
+            Feed(dlg, Flight("EHLE", "EHAM", 52.05, 5.20, 12000));
+            Feed(dlg, Flight("EHLE", "EHAM", 52.06, 5.19, 12000));
+            Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AICreateNonATCAircraft(") && c.EndsWith("SWITCH_TO_LIVE_AIRCRAFT)")), 10000));
+            AiAircraft ac = dlg.aiHandler.liveAI.Single(a => a.callsign == "KLM1234");
+            Assert.True(TestSupport.Pump(() => Klm() != null && ac.objectId == Klm().Id));
+            Assert.Equal(OPERATION_MODE.LIVE, ac.mode);
+
+            profile.HybridApproachThreshold = 30;
+            Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AICreateEnrouteATCAircraft(") && c.EndsWith("SWITCH_TO_SIMAI_AIRCRAFT)")), 10000));
+            Assert.True(TestSupport.Pump(() => Klm() != null && ac.objectId == Klm().Id));
+            Assert.Equal(OPERATION_MODE.SIMAI, ac.mode);
+            SimObject o = Klm();
+            Assert.Equal("EHAM", o.Get("AI TRAFFIC TOAIRPORT"));
+            Assert.Equal(52.05, o.Number("PLANE LATITUDE"), 1);
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void HybridDepartureSwitchFollowsTheHeightOrDistanceThresholdOutsideTheApproach()
+        {
+            AirwayNetwork();
+            profile.HybridApproachThreshold = 20;
+            profile.HybridDepartureThresholdAlt = 1000;
+            profile.HybridDepartureThresholdDist = 5;
+            MainDialog dlg = Connected(OPERATION_MODE.HYBRID);
+            // Schiphol to Lelystad; the position lies the given nm east of Schiphol.
+            Func<OPERATION_MODE, double, double, AiAircraft> fly = (mode, nm, agl) =>
+            {
+                GeoLocation pos = GeoCalc.FindPointAtDistanceFrom(new GeoLocation(52.3086, 4.7639), 90, nm);
+                pos.AltAGL = pos.Altitude = agl;
+                AiAircraft ac = new AiAircraft("KLM1234", "484a71", 0, "Boeing 737-800 Paint1", pos) { fromICAO = "EHAM", toICAO = "EHLE", mode = mode, currentLoc = pos };
+                if (mode == OPERATION_MODE.HYBRID) dlg.aiHandler.offlineTraffic.Add(ac);
+                TestSupport.Call(dlg, "HybridLoop", ac);
+                return ac;
+            };
+            Func<int> switches = () => SimWorld.Calls.Count(c => c.EndsWith("SWITCH_TO_LIVE_AIRCRAFT)"));
+
+            profile.HybridDepartureSwitchByDist = false;
+            Assert.Equal(OPERATION_MODE.SIMAI, fly(OPERATION_MODE.SIMAI, 3, 800).mode);
+            Assert.Equal(OPERATION_MODE.LIVE, fly(OPERATION_MODE.SIMAI, 3, 1500).mode);
+            Assert.Equal(1, switches());
+            // Within the approach distance of Lelystad the flight plan stays, however high.
+            Assert.Equal(OPERATION_MODE.SIMAI, fly(OPERATION_MODE.SIMAI, 14, 9000).mode);
+
+            profile.HybridDepartureSwitchByDist = true;
+            Assert.Equal(OPERATION_MODE.SIMAI, fly(OPERATION_MODE.SIMAI, 3, 3000).mode);
+            Assert.Equal(OPERATION_MODE.LIVE, fly(OPERATION_MODE.SIMAI, 7, 3000).mode);
+            Assert.Equal(2, switches());
+
+            // Offline traffic becomes live in place, without a new object.
+            AiAircraft offline = fly(OPERATION_MODE.HYBRID, 7, 3000);
+            Assert.Equal(OPERATION_MODE.LIVE, offline.mode);
+            Assert.Contains(offline, dlg.aiHandler.liveAI);
+            Assert.Equal(2, switches());
+            Assert.True(TestSupport.Pump(() => dlg.createSimObjectFIFO.IsEmpty));
+            dlg.buttonDisconnect_Click(null, null);
         }
     }
 }
