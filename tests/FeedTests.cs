@@ -21,13 +21,16 @@ namespace BellaRia.Tests
         static readonly GeoLocation Eham = new GeoLocation(52.3086, 4.7639);
         readonly Definitions profile;
         readonly MainDialog main;
-        readonly int port;
+        readonly int port, range;
+        readonly DATASOURCE source;
         Process service;
 
         public FeedTests()
         {
             main = TestSupport.OpenMainWindow();
             profile = Definitions.Instance;
+            range = profile.RadarRange;
+            source = profile.Datasource;
             profile.RadarRange = 40;
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -38,6 +41,8 @@ namespace BellaRia.Tests
         public void Dispose()
         {
             if (service != null) service.Kill();
+            profile.RadarRange = range;
+            profile.Datasource = source;
         }
 
         void Start(string script, string args = "")
