@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace BellaRia.OnlineClient
 {
     /// <summary>
-    /// Window of a live traffic feed, shown modally on the feed's own thread. Each time the main
+    /// Window of a live traffic feed, shown on the feed's own thread. Each time the main
     /// window signals, the flights that the service reports within radar range of the last user
     /// position go onto the main window's queue. Closing the window by hand disconnects.
     /// </summary>
