@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using LockheedMartin.Prepar3D.SimConnect;
 using Xunit;
@@ -37,7 +36,7 @@ namespace BellaRia.Tests
         public void Dispose() { process.Kill(); }
     }
 
-    public class WeatherTests : IClassFixture<WeatherServer>
+    public class WeatherTests : IClassFixture<WeatherServer>, IDisposable
     {
         readonly MainDialog dlg;
 
@@ -46,12 +45,19 @@ namespace BellaRia.Tests
             Definitions.Instance.parameters.metarUrl = Definitions.Instance.parameters.timeUrl = server.Url;
             dlg = TestSupport.OpenMainWindow();
             Definitions.Instance.parameters.metarUrl = Definitions.Instance.parameters.timeUrl = server.Url;
-            if (TestSupport.Get<SimConnect>(dlg, "simconnect") == null)
-            {
-                Definitions.Instance.Datasource = DATASOURCE.NONE;
-                dlg.buttonConnect_Click(null, null);
-            }
+            Definitions.Instance.Datasource = DATASOURCE.NONE;
+            dlg.buttonConnect_Click(null, null);
             dlg.userPosition = new GeoLocation(52.3086, 4.7639);
+        }
+
+        public void Dispose()
+        {
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        void Set(string field, object value)
+        {
+            typeof(MainDialog).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dlg, value);
         }
 
         static string Xml(string metar)
@@ -59,7 +65,7 @@ namespace BellaRia.Tests
             return "<response version=\"1.2\"><data num_results=\"1\"><METAR>" + metar + "</METAR></data></response>";
         }
 
-        // J25: METAR shows the stations near the user; Set weather sends the closest one's METAR.
+        // J25: METAR shows the stations near the user; Set weather sends the closest one's METAR; QNH feeds the profile.
         [Fact]
         public void MetarAndSetWeather_SendTheClosestStationsMetar()
         {
@@ -70,6 +76,10 @@ namespace BellaRia.Tests
             TestSupport.Call(dlg, "bSetWeather_Click", null, EventArgs.Empty);
             Assert.Contains("WeatherSetModeGlobal()", SimWorld.Calls);
             Assert.Matches(@"^GLOB METAR \d{6}Z 240012G22KT.* -RA FEW015 BKN035 12/08 Q1009$", SimWorld.Weather);
+
+            TestSupport.Get<NumericUpDown>(dlg, "nudQnH").Value = 1020;
+            Assert.Equal(1020, Definitions.Instance.QNH);
+            TestSupport.Get<NumericUpDown>(dlg, "nudQnH").Value = 1013;
         }
 
         // J26: Set time sends the online UTC; the sim's reply and the online time show in the label.
@@ -78,7 +88,7 @@ namespace BellaRia.Tests
         {
             TestSupport.Call(dlg, "GetCurrentTime");
             Assert.InRange(TestSupport.Get<DateTime>(dlg, "dateTimeUtc"), DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
-            typeof(MainDialog).GetField("dateTimeUtc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dlg, new DateTime(2024, 3, 5, 14, 37, 20, DateTimeKind.Utc));
+            Set("dateTimeUtc", new DateTime(2024, 3, 5, 14, 37, 20, DateTimeKind.Utc));
 
             TestSupport.Call(dlg, "bSetTime_Click", null, EventArgs.Empty);
             foreach (string call in new[] { "ZULU_YEAR_SET, 2024", "ZULU_DAY_SET, 65", "ZULU_HOURS_SET, 14", "ZULU_MINUTES_SET, 37" })
@@ -102,8 +112,8 @@ namespace BellaRia.Tests
                 TestSupport.Call(dlg, box + "_Click", null, EventArgs.Empty);
             }
             Assert.True(Definitions.Instance.AutoRefreshWeather && Definitions.Instance.AutoRefreshTime);
-            typeof(MainDialog).GetField("lastMetar", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dlg, DateTime.Now.AddMinutes(-1));
-            typeof(MainDialog).GetField("lastTimeSet", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dlg, DateTime.Now.AddMinutes(-16));
+            Set("lastMetar", DateTime.Now.AddMinutes(-1));
+            Set("lastTimeSet", DateTime.Now.AddMinutes(-16));
             SimWorld.Calls.Clear();
 
             TestSupport.Call(dlg, "WeatherTimeLoop");
