@@ -36,12 +36,14 @@ namespace BellaRia.Tests
         {
             TestSupport.OpenMainWindow();
             Definitions profile = Definitions.Instance;
+            Parameters saved = profile.parameters;
             File.WriteAllText(profile.configFile, "<Parameters><radarRange>x");
             profile.ReadXML();
             Assert.Equal(new Parameters().radarRange, profile.RadarRange);
             Assert.Equal(OPERATION_MODE.LIVE, profile.mode);
             Assert.Equal(profile.documentsPath, profile.GeLivePath);
-            File.Delete(profile.configFile);
+            profile.parameters = saved;
+            profile.WriteXML();
         }
     }
 }

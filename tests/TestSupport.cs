@@ -46,6 +46,13 @@ namespace BellaRia.Tests
             File.Copy(Path.Combine(SimFolder, "ProgramData", "scenery.cfg"), Path.Combine(common, "scenery.cfg"), true);
             File.WriteAllText(Path.Combine(p3dConfig, "add-ons.cfg"), File.ReadAllText(Path.Combine(SimFolder, "add-ons.cfg")).Replace("@SIM@", SimFolder));
             Directory.SetCurrentDirectory(output);
+            // a first profile that points every online service at this machine (nothing listens
+            // there unless a test starts a replacement server and sets the address)
+            string config = Path.Combine(Home, ".local", "share", "MELBETRA_SI", "BellaRia_P3D_V4");
+            Directory.CreateDirectory(config);
+            File.WriteAllText(Path.Combine(config, "BellaRia_DefaultProfile.xml"), "<Parameters>" +
+                string.Concat(new[] { "openSkyUrl", "adsbExUrl", "flightAwareUrl", "realTrafficUrl", "metarUrl", "timeUrl" }
+                    .Select(url => "<" + url + ">http://127.0.0.1:9</" + url + ">")) + "</Parameters>");
         }
 
         /// <summary>
