@@ -11,9 +11,16 @@ using Xunit;
 
 namespace BellaRia.Tests
 {
-    public class RouteTests
+    public class RouteTests : IDisposable
     {
         static readonly Definitions profile = Definitions.Instance;
+
+        /// <summary>The profile is shared: later tests start in live mode with straight routes.</summary>
+        public void Dispose()
+        {
+            profile.mode = OPERATION_MODE.LIVE;
+            profile.RouteType = ROUTING_TYPE.STRAIGHT;
+        }
 
         /// <summary>
         /// Rotterdam and Lelystad beside Schiphol, and two airways that meet at ARTIP (the stand-in

@@ -51,7 +51,7 @@ namespace BellaRia.OnlineClient
             this.Controls.Add(this.labelQueue);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
             this.Name = "RouteFinderSC";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.WindowsDefaultLocation;
             this.Text = "Route finder";
             this.Load += new System.EventHandler(this.RouteFinderSC_Load);
             this.ResumeLayout(false);
