@@ -17,6 +17,7 @@ namespace BellaRia.Tests
             TestSupport.Init();
             Definitions p = Definitions.Instance;
             p.ReadXML();
+            File.Delete(Path.Combine(p.documentsPath, "BellaRia_Aircraft_DB_custom.xml"));
             p.ReadAircraftDatabase();
             p.InitializeAircraftModels();
             return p;
