@@ -2435,9 +2435,8 @@ namespace BellaRia
 				try
 				{
 					XmlSerializer x = new XmlSerializer(typeof(Parameters));
-					sr = new StreamReader(configFile);
-					parameters = (Parameters)x.Deserialize(sr);
-					sr.Close();
+					using (sr = new StreamReader(configFile))
+						parameters = (Parameters)x.Deserialize(sr);
 				}
 				catch
 				{
