@@ -19,6 +19,8 @@ namespace BellaRia
             closeConnection();
             removedAi.Clear();
             deletedAi.Clear();
+            createAiBuffer.Clear();
+            createSimObjectFIFO = new System.Collections.Concurrent.ConcurrentQueue<AiAircraft>();
             airportMaps.Clear();
             viewableAIObjectIds.Clear();
             // clear table

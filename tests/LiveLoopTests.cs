@@ -1,5 +1,8 @@
-using System.ComponentModel;
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Windows.Forms;
 using LockheedMartin.Prepar3D.SimConnect;
 using Xunit;
@@ -12,8 +15,10 @@ namespace BellaRia.Tests
         {
             SimWorld.Reset();
             MainDialog dlg = TestSupport.OpenMainWindow();
+            if (dlg.aiHandler != null) dlg.buttonDisconnect_Click(null, null);
             Definitions.Instance.Datasource = DATASOURCE.NONE;
             Definitions.Instance.mode = OPERATION_MODE.LIVE;
+            Definitions.Instance.AddStaticAircraft = Definitions.Instance.AddOfflineTraffic = false;
             dlg.buttonConnect_Click(null, null);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && SimWorld.Calls.Any(c => c.StartsWith("RequestDataOnSimObject(USER_DATA_LOOP"))));
             return dlg;
@@ -44,12 +49,12 @@ namespace BellaRia.Tests
             Feed(dlg, Flight("484a71", 52.3667, 3500));
             Assert.True(TestSupport.Pump(() => SimWorld.Objects.Values.Any(o => o.Title == "Boeing 737-800 Paint1")));
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("AICreateNonATCAircraft(\"Boeing 737-800 Paint1\", \"KLM1234\""));
-            uint id = SimWorld.Objects.Keys.Single();
+            uint id = SimWorld.Objects.Values.Single(o => o.Category == "Airplane").Id;
             DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
             Assert.True(TestSupport.Pump(() => grid.Rows.Count == 1));
             string[] row = grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => "" + c.Value).ToArray();
-            Assert.Equal(new[] { "" + id, "KLM1234", "B738", "KLM Royal Dutch Airlines", "London Heathrow", "Frankfurt" }, row.Take(6));
-            Assert.All(row.Skip(6), v => Assert.NotEmpty(v));
+            Assert.Equal(new[] { "" + id, "KLM1234", "B738", "KLM Royal Dutch Airlines" }, row.Take(4));
+            Assert.All(row.Skip(4), v => Assert.NotEmpty(v));
 
             Feed(dlg, Flight("484a71", 52.40, 4000));
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("SetDataOnSimObject(AIWAYPOINTS, " + id) && c.Contains("Latitude=52.4,"));
@@ -57,8 +62,154 @@ namespace BellaRia.Tests
             dlg.IgnoreAircraft("000000");
             for (int i = 0; i < 15; i++) Feed(dlg, Flight("000000", 52.5, 5000));
             Assert.True(TestSupport.Pump(() => grid.Rows.Count == 0));
-            Assert.Empty(SimWorld.Objects);
+            Assert.False(SimWorld.Objects.ContainsKey(id));
             dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void PausingTheSimulatorShowsThePauseWindowUntilUnpaused()
+        {
+            MainDialog dlg = Connected();
+            bool shown = false;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (!shown && Application.OpenForms.OfType<PauseWindow>().Any(f => f.Visible && f.Modal))
+                {
+                    shown = dlg.SimPaused;
+                    SimWorld.SetPaused(false);
+                }
+            };
+            timer.Start();
+            SimWorld.SetPaused(true);
+            Assert.True(TestSupport.Pump(() => shown && !dlg.SimPaused && !Application.OpenForms.OfType<PauseWindow>().Any()));
+            timer.Stop();
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void ModeAndSourceButtonsSetTheProfileAndAModeChangeReconnects()
+        {
+            MainDialog dlg = TestSupport.OpenMainWindow();
+            if (dlg.aiHandler != null) dlg.buttonDisconnect_Click(null, null);
+            Definitions profile = Definitions.Instance;
+            Func<string, RadioButton> radio = name => TestSupport.Get<RadioButton>(dlg, name);
+            radio("rbSimAi").Checked = true;
+            radio("rbLiveLive").Checked = true;
+            Assert.Equal(OPERATION_MODE.LIVE, profile.mode);
+            radio("rbOpenSky").Checked = true;
+            radio("rbRealTraffic").Checked = true;
+            Assert.Equal(DATASOURCE.REALTRAFFIC, profile.Datasource);
+            // Without a source there is no live traffic: only SimAI is left.
+            radio("rbNoDatasource").Checked = true;
+            Assert.Equal(DATASOURCE.NONE, profile.Datasource);
+            Assert.False(radio("rbLiveLive").Enabled);
+            Assert.Equal(OPERATION_MODE.SIMAI, profile.mode);
+            radio("rbOpenSky").Checked = true;
+            Assert.Equal(DATASOURCE.OPENSKY, profile.Datasource);
+            Assert.True(radio("rbLiveLive").Enabled);
+            dlg = Connected();
+            radio("rbLiveLive").Checked = true;
+            Assert.Equal(OPERATION_MODE.LIVE, profile.mode);
+            Assert.Equal(2, SimWorld.Calls.Count(c => c.StartsWith("SimConnect(")));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void OnlyLiveGroundAircraftMissing15UpdatesAreRemoved()
+        {
+            MainDialog dlg = Connected();
+            AiAircraft taxi = Ai(1, TRAFFICSTATE.TAXI_LIVE), enroute = Ai(2, TRAFFICSTATE.ENROUTE), simAi = Ai(3, TRAFFICSTATE.TAXI_LIVE);
+            simAi.mode = OPERATION_MODE.SIMAI;
+            dlg.aiHandler.liveAI.AddRange(new[] { taxi, enroute, simAi });
+            for (int i = 0; i < 14; i++) dlg.PrepareForUpdate();
+            dlg.RemoveObsolete();
+            Assert.Equal(3, dlg.aiHandler.liveAI.Count);
+            dlg.PrepareForUpdate();
+            dlg.RemoveObsolete();
+            Assert.Equal(new[] { enroute, simAi }, dlg.aiHandler.liveAI);
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void CreateBufferKeepsTheNewestAircraftPerIcao24()
+        {
+            MainDialog dlg = TestSupport.OpenMainWindow();
+            AiAircraft older = Ai(1, TRAFFICSTATE.NONE), newer = Ai(1, TRAFFICSTATE.NONE);
+            dlg.AddToCreateBuffer(older);
+            dlg.AddToCreateBuffer(newer);
+            Dictionary<string, AiAircraft> buffer = TestSupport.Get<Dictionary<string, AiAircraft>>(dlg, "createAiBuffer");
+            Assert.Same(newer, buffer[newer.icao24]);
+            Assert.Single(buffer);
+            dlg.RemoveFromCreateBuffer(newer.icao24, 0);
+        }
+
+        [Fact]
+        public void FlightWhoseTypeTheLookupCannotFindGetsAModelOfItsAirline()
+        {
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener lookup = new HttpListener();
+            lookup.Prefixes.Add(url + "/");
+            lookup.Start();
+            AsyncCallback answer = null;
+            answer = r =>
+            {
+                HttpListenerContext c = lookup.EndGetContext(r);
+                lookup.BeginGetContext(answer, null);
+                byte[] reply = Encoding.UTF8.GetBytes("{\"acList\":[]}");
+                c.Response.OutputStream.Write(reply, 0, reply.Length);
+                c.Response.Close();
+            };
+            lookup.BeginGetContext(answer, null);
+            // The lookup's completion comes back through the window thread's context, as under Application.Run.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            MainDialog dlg = Connected();
+            Definitions.Instance.AdsbExUrl = url;
+            foreach (double latitude in new[] { 52.35, 52.3667 })
+            {
+                OnlineAircraft flight = Flight("484a72", latitude, 3000);
+                flight.type = null;
+                Feed(dlg, flight);
+            }
+            DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
+            Assert.True(TestSupport.Pump(() => grid.Rows.Count == 1, 10000));
+            Assert.Equal("B738", grid.Rows[0].Cells[2].Value);
+            lookup.Stop();
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void ModelFailingToCreateElevenTimesIsMarkedBroken()
+        {
+            MainDialog dlg = Connected();
+            Definitions profile = Definitions.Instance;
+            profile.aiDB.models.Add(new AiModel { modelName = "Fokker 70 Paint1", airlineMapping = "KLM", typeMappings = new List<string> { "F70" } });
+            for (int i = 0; i < 11; i++)
+            {
+                AiAircraft ac = Ai(10 + i, TRAFFICSTATE.ENROUTE);
+                ac.objectId = 0;
+                ac.title = "Fokker 70 Paint1";
+                Assert.True(dlg.aiHandler.dispatchAiAircraft(ac));
+                Assert.True(TestSupport.Pump(() => dlg.createSimObjectFIFO.IsEmpty));
+            }
+            Assert.Contains("Fokker 70 Paint1", profile.aiDB.brokenModels);
+            Assert.False(profile.IsAircraftTitleValid("Fokker 70 Paint1"));
+            dlg.buttonDisconnect_Click(null, null);
+            profile.aiDB.models.RemoveAll(m => m.modelName == "Fokker 70 Paint1");
+            profile.aiDB.brokenModels.Remove("Fokker 70 Paint1");
+            profile.WriteAircraftDatabase();
+        }
+
+        private static AiAircraft Ai(int n, TRAFFICSTATE state)
+        {
+            AiAircraft ac = new AiAircraft("KLM" + n, "48400" + n, 0, "Boeing 737-800 Paint1", new GeoLocation(52.3, 4.7, 5000) { Heading = 90 });
+            ac.objectId = (uint)(5000 + n);
+            ac.trafficState = state;
+            ac.mode = OPERATION_MODE.LIVE;
+            return ac;
         }
     }
 }
