@@ -30,7 +30,8 @@ namespace BellaRia
         /// destination a live aircraft gets a flight plan to land with. Beyond it, an aircraft past the
         /// departure threshold (height above ground, or distance from its departure) becomes live: a
         /// flight-plan aircraft through a new object, an offline one (still in mode HYBRID) in place.
-        /// A new object's reply (SWITCH_TO_SIMAI_AIRCRAFT / SWITCH_TO_LIVE_AIRCRAFT) removes the old.
+        /// A new object's reply (SWITCH_TO_SIMAI_AIRCRAFT / SWITCH_TO_LIVE_AIRCRAFT) removes the old;
+        /// the grid row of the old object goes at once.
         /// </summary>
         private void HybridLoop(AiAircraft ac)
         {
@@ -48,6 +49,7 @@ namespace BellaRia
                 ac.aifp.writeIFRPlanToFile();
                 int id;
                 if (!int.TryParse(ac.flightnumber, out id)) id = 1;
+                ac.removeFromView(dataGridView1);
                 createSimObjectFIFO.Enqueue(ac);
                 simconnect.AICreateEnrouteATCAircraft(ac.title, ac.callsign, id, ac.aifp.flightPlanFile, ac.aifp.fpPos, false, DATA_REQUESTS.SWITCH_TO_SIMAI_AIRCRAFT);
             }
@@ -67,6 +69,7 @@ namespace BellaRia
                     Latitude = ac.currentLoc.Latitude, Longitude = ac.currentLoc.Longitude, Altitude = ac.currentLoc.Altitude,
                     Pitch = ac.currentLoc.Pitch, Bank = ac.currentLoc.Bank, Heading = ac.currentLoc.Heading, Airspeed = Convert.ToUInt32(ac.currentLoc.AirSpeed)
                 };
+                ac.removeFromView(dataGridView1);
                 createSimObjectFIFO.Enqueue(ac);
                 simconnect.AICreateNonATCAircraft(ac.title, ac.callsign, ac.startLocation, DATA_REQUESTS.SWITCH_TO_LIVE_AIRCRAFT);
             }

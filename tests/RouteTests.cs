@@ -185,6 +185,9 @@ namespace BellaRia.Tests
             SimObject o = Klm();
             Assert.Equal("EHAM", o.Get("AI TRAFFIC TOAIRPORT"));
             Assert.Equal(52.05, o.Number("PLANE LATITUDE"), 1);
+            DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
+            Assert.True(TestSupport.Pump(() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value).Contains(ac.objectId)));
+            Assert.Single(grid.Rows.Cast<DataGridViewRow>(), r => "KLM1234".Equals(r.Cells[1].Value));
             dlg.buttonDisconnect_Click(null, null);
         }
 
