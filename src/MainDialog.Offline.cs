@@ -120,6 +120,7 @@ namespace BellaRia
                 return;
             }
             ac.addToView(dataGridView1, userPosition, ac.currentLoc, 'O');
+            if (profile.mode == OPERATION_MODE.HYBRID) HybridLoop(ac);
             if (ac.trafficState == TRAFFICSTATE.HOVER_TO_DEPART_PREPARED)
             {
                 ac.trafficState = TRAFFICSTATE.HOVER_TO_DEPART;
