@@ -159,7 +159,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
         /// <summary>
         /// Lines appended to the file named by SIMCONNECT_STUB_INPUT act as the user in the simulator, so that
         /// a run can choose menu entries: "menu Show available COMs" (an add-on menu item by its text) or
-        /// "menu 3" (the third entry of the open text menu).
+        /// "menu 3" (the third entry of the open text menu); "pause" and "unpause" pause and resume.
         /// </summary>
         static void ReadInput()
         {
@@ -170,6 +170,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
             {
                 string l = lines[inputLines].Trim(), arg = l.Length > 5 ? l.Substring(5).Trim() : "";
                 int n;
+                if (l == "pause" || l == "unpause") SetPaused(l == "pause");
                 if (!l.StartsWith("menu ")) continue;
                 if (int.TryParse(arg, out n)) SelectTextMenu((SIMCONNECT_TEXT_RESULT)(n - 1));
                 else SelectMenu(arg);
