@@ -211,6 +211,7 @@ namespace BellaRia
                 return;
             }
             if (profile.ShowEngineExhaust) ac.AttachEngineEffects(simconnect);
+            GroundServices(ac);
             AiAircraft conflict = aiHandler.GetTrafficConflict(ac);
             if (conflict != null && ac.trafficState != TRAFFICSTATE.HOLD_FOR_AI)
             {

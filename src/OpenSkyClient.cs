@@ -36,7 +36,7 @@ namespace BellaRia
                 bool onGround = (bool)s[8];
                 GeoLocation pos = new GeoLocation(Convert.ToDouble(s[6]), Convert.ToDouble(s[5]), onGround ? 0 : Convert.ToDouble(s[7]) * Definitions.MetersInFeet);
                 pos.Heading = Convert.ToDouble(s[10]);
-                pos.GroundSpeed = Convert.ToDouble(s[9]) * Definitions.MetersPerSecondInKnots;
+                pos.AirSpeed = pos.GroundSpeed = Convert.ToDouble(s[9]) * Definitions.MetersPerSecondInKnots;
                 pos.VerticalSpeed = Convert.ToDouble(s[11]) * Definitions.MetersInFeet * 60;
                 pos.OnGround = onGround ? 1 : 0;
                 flights.Add(new OnlineAircraft { icao24 = (string)s[0], callsign = Convert.ToString(s[1]).Trim(), position = pos });

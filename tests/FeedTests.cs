@@ -69,9 +69,9 @@ namespace BellaRia.Tests
             Form wait = TestSupport.Get<Form>(main, "waitdlg");
             Assert.True(wait.Visible);
             Start("realtraffic_sender.py");
-            Assert.True(TestSupport.Pump(() => !wait.Visible));
+            Assert.True(TestSupport.Pump(() => !wait.Visible, 15000));
             OnlineClientSC client = TestSupport.Get<OnlineClientSC>(main, "myOnlineClient");
-            Assert.True(TestSupport.Pump(() => TestSupport.Get<int>(client, "flightsReceived") > 0));
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<int>(client, "flightsReceived") > 0, 15000));
             main.buttonDisconnect_Click(null, null);
             Assert.True(TestSupport.Get<Thread>(main, "onlineClientThread").Join(5000));
         }

@@ -184,7 +184,7 @@ namespace BellaRia.Tests
             Assert.Equal(OPERATION_MODE.SIMAI, ac.mode);
             SimObject o = Klm();
             Assert.Equal("EHAM", o.Get("AI TRAFFIC TOAIRPORT"));
-            Assert.Equal(52.05, o.Number("PLANE LATITUDE"), 1);
+            Assert.InRange(o.Number("PLANE LATITUDE"), 52.0, 52.1);
             DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
             Assert.True(TestSupport.Pump(() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value).Contains(ac.objectId)));
             Assert.Single(grid.Rows.Cast<DataGridViewRow>(), r => "KLM1234".Equals(r.Cells[1].Value));

@@ -60,7 +60,7 @@ namespace BellaRia.OnlineClient
             {
                 GeoLocation pos = new GeoLocation(f.latitude, f.longitude, f.altitude * 100);
                 pos.Heading = f.heading;
-                pos.GroundSpeed = f.groundspeed;
+                pos.AirSpeed = pos.GroundSpeed = f.groundspeed;
                 pos.OnGround = f.altitude == 0 ? 1 : 0;
                 flights.Add(new OnlineAircraft { icao24 = f.ident, callsign = f.ident, type = f.type, from = f.origin, to = f.destination, position = pos });
             }

@@ -32,7 +32,7 @@ namespace BellaRia.OnlineClient
                 pos.VerticalSpeed = v(5);
                 pos.OnGround = v(6) == 0 ? 1 : 0;
                 pos.Heading = v(7);
-                pos.GroundSpeed = v(8);
+                pos.AirSpeed = pos.GroundSpeed = v(8);
                 flights[f[1]] = new OnlineAircraft { icao24 = f[1], callsign = f[9], type = f[10], from = f[12], to = f[13], position = pos };
             } while (udp.Client.Poll(200000, SelectMode.SelectRead));
             main._closeWaitDlg = true;

@@ -255,9 +255,34 @@ namespace LockheedMartin.Prepar3D.SimConnect
         static void Tick(object state)
         {
             if (Interlocked.Exchange(ref ticking, 1) == 1) return;
-            try { lock (Sync) { DateTime now = DateTime.UtcNow; ReadInput(); foreach (SimConnect s in sessions.ToArray()) s.Tick(now); } }
+            try { lock (Sync) { DateTime now = DateTime.UtcNow; ReadInput(); Fly(now); foreach (SimConnect s in sessions.ToArray()) s.Tick(now); } }
             catch { }
             finally { ticking = 0; }
+        }
+
+        static DateTime lastFly = DateTime.UtcNow;
+
+        /// <summary>AI objects fly straight to the first point of their AI WAYPOINT LIST at its speed; a reached point is dropped.</summary>
+        static void Fly(DateTime now)
+        {
+            double seconds = (now - lastFly).TotalSeconds;
+            lastFly = now;
+            foreach (SimObject o in objects.Values)
+            {
+                object list;
+                if (!o.Vars.TryGetValue("AI WAYPOINT LIST", out list) || !(list is Array) || ((Array)list).Length == 0) continue;
+                Array wps = (Array)list;
+                var wp = (SIMCONNECT_DATA_WAYPOINT)wps.GetValue(0);
+                double lat = ToDouble(o.Vars["PLANE LATITUDE"]), lon = ToDouble(o.Vars["PLANE LONGITUDE"]), alt = ToDouble(o.Vars["PLANE ALTITUDE"]);
+                double dist = Distance(lat, lon, wp.Latitude, wp.Longitude), step = wp.ktsSpeed * 1852 / 3600 * seconds, f = dist <= step ? 1 : step / dist;
+                double toAlt = wp.Altitude + ((wp.Flags & (uint)SIMCONNECT_WAYPOINT_FLAGS.ALTITUDE_IS_AGL) != 0 ? GroundAltitude : 0);
+                if (dist > 0) o.Vars["PLANE HEADING DEGREES TRUE"] = (Math.Atan2((wp.Longitude - lon) * Math.Cos(lat * Math.PI / 180), wp.Latitude - lat) * 180 / Math.PI + 360) % 360;
+                o.Vars["PLANE LATITUDE"] = lat + (wp.Latitude - lat) * f;
+                o.Vars["PLANE LONGITUDE"] = lon + (wp.Longitude - lon) * f;
+                o.Vars["PLANE ALTITUDE"] = alt + (toAlt - alt) * f;
+                o.Vars["AIRSPEED INDICATED"] = o.Vars["GROUND VELOCITY"] = wp.ktsSpeed;
+                if (f == 1) o.Vars["AI WAYPOINT LIST"] = wps.Cast<object>().Skip(1).ToArray();
+            }
         }
 
         internal static SimObject Find(uint id)
