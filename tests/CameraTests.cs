@@ -21,7 +21,7 @@ namespace BellaRia.Tests
             Definitions.Instance.mode = OPERATION_MODE.LIVE;
             dlg.buttonConnect_Click(null, null);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && SimWorld.Calls.Any(c => c.StartsWith("RequestSystemState(SYSTEM_STATE"))));
-            Definitions.Instance.simDocumentsPath = Path.Combine(TestSupport.Home, "Prepar3D v4 Files");
+            Definitions.Instance.simDocumentsPath = Path.Combine(TestSupport.Home, "Prepar3D V4 Files");
             Directory.CreateDirectory(Definitions.Instance.simDocumentsPath);
             cfg = Path.Combine(Definitions.Instance.simDocumentsPath, "cameras.cfg");
             File.Delete(cfg + "_orig");
