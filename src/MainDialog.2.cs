@@ -23,6 +23,8 @@ namespace BellaRia
             createSimObjectFIFO = new System.Collections.Concurrent.ConcurrentQueue<AiAircraft>();
             airportMaps.Clear();
             viewableAIObjectIds.Clear();
+            // Observers belong to the connection; the saved ones are created again at connect.
+            observers.Clear();
             // clear table
             dataGridView1.Rows.Clear();
             // stopping timer which controls removal of a/c from table

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using BellaRia.RunwayCam;
 using LockheedMartin.Prepar3D.SimConnect;
 using Xunit;
 
@@ -98,6 +99,43 @@ namespace BellaRia.Tests
 
             MenuClick(dlg, grid, third.callsign, "Autotune radios");
             Assert.True(TestSupport.Pump(() => SimWorld.User.Number("COM ACTIVE FREQUENCY:1") == 118.3));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void RunwayCamerasAreCreatedMovedSavedAndCreatedAgainAtTheNextConnect()
+        {
+            Definitions profile = Definitions.Instance;
+            if (profile.rwDB.GetRunwayPointsForAirport("EHAM").Count == 0)
+                foreach (double[] end in new[] { new[] { 52.3625, 4.7120, 183 }, new[] { 52.3283, 4.7088, 3 } })
+                    profile.rwDB.AddRunway(new Database.RunwayInformation { icao = "EHAM", latitude = end[0], longitude = end[1], heading = end[2], rwid = "18R" });
+            MainDialog dlg = Connected(out string cfg);
+            Observer saved = null;
+            Timer use = new Timer { Interval = 100 };
+            use.Tick += (s, e) =>
+            {
+                RunwayCameras rc = Application.OpenForms.OfType<RunwayCameras>().FirstOrDefault(f => f.Visible);
+                if (rc == null) return;
+                use.Stop();
+                TestSupport.Get<TextBox>(rc, "tbIcao").Text = "EHAM";
+                TestSupport.Call(rc, "bCreateObs_Click", null, EventArgs.Empty);
+                ComboBox cameras = TestSupport.Get<ComboBox>(rc, "cbCameras");
+                Assert.True(TestSupport.Pump(() => SimWorld.Observers.Count == 4 && cameras.Items.Count == 4));
+                saved = (Observer)cameras.SelectedItem;
+                TestSupport.Call(rc, "pbUp_Click", null, EventArgs.Empty);
+                TestSupport.Call(rc, "bAddToDb_Click", null, EventArgs.Empty);
+                rc.Close();
+            };
+            use.Start();
+            TestSupport.Call(dlg, "bRunwayCameras_Click", null, EventArgs.Empty);
+            Assert.Equal(saved.ownLoc.Latitude, SimWorld.Observers[saved.szName].Position.Latitude);
+            Assert.Equal(new[] { saved }, profile.SavedObservers);
+
+            dlg.buttonDisconnect_Click(null, null);
+            Connected(out cfg);
+            Assert.True(TestSupport.Pump(() => SimWorld.Observers.ContainsKey(saved.szName)));
+            Assert.Equal(new[] { saved }, TestSupport.Get<System.Collections.Generic.List<Observer>>(dlg, "observers"));
+            profile.SavedObservers.Clear();
             dlg.buttonDisconnect_Click(null, null);
         }
 
