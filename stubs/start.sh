@@ -7,6 +7,8 @@ set -eu
 repo=$(cd "$(dirname "$0")/.." && pwd)
 home=${1:-$(mktemp -d /tmp/bellaria-home.XXXXXX)}
 mkdir -p "$home"
+# the simulator's documents folder (the program reads Documents\Prepar3D V4 Files) with its cameras.cfg
+mkdir -p "$home/Prepar3D V4 Files" && cp -n "$repo/stubs/sim/cameras.cfg" "$home/Prepar3D V4 Files/"
 dotnet build "$repo/src/BellaRia.csproj" -v q -nologo >/dev/null
 out="$repo/src/bin/Debug/net48"
 
