@@ -64,6 +64,7 @@ namespace BellaRia.Tests
         {
             profile.Datasource = DATASOURCE.REALTRAFFIC;
             profile.parameters.realTrafficPort = port;
+            profile.MainRefreshClock = 2;
             main._userPosition.Enqueue(Eham);
             main.buttonConnect_Click(null, null);
             Form wait = TestSupport.Get<Form>(main, "waitdlg");
@@ -73,6 +74,7 @@ namespace BellaRia.Tests
             OnlineClientSC client = TestSupport.Get<OnlineClientSC>(main, "myOnlineClient");
             Assert.True(TestSupport.Pump(() => TestSupport.Get<int>(client, "flightsReceived") > 0, 15000));
             main.buttonDisconnect_Click(null, null);
+            profile.MainRefreshClock = 15;
             Assert.True(TestSupport.Get<Thread>(main, "onlineClientThread").Join(5000));
         }
 

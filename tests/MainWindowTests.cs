@@ -20,6 +20,9 @@ namespace BellaRia.Tests
         [Fact]
         public void StartShowsTheMainWindowReadyToConnect()
         {
+            MainDialog running = TestSupport.Get<MainDialog>(typeof(MainDialog), "instance");
+            if (running != null)
+                TestSupport.Answer(DialogResult.Yes, () => running.Close());
             MainDialog dlg = TestSupport.OpenMainWindow();
             Assert.StartsWith("BellaRia (", dlg.Text);
             Assert.True(TestSupport.Get<Button>(dlg, "buttonConnect").Enabled);

@@ -20,6 +20,9 @@ namespace BellaRia.Tests
         {
             profile.mode = OPERATION_MODE.LIVE;
             profile.RouteType = ROUTING_TYPE.STRAIGHT;
+            foreach (RouteFinderSC finder in Application.OpenForms.OfType<RouteFinderSC>().ToList())
+                finder._StopMe = true;
+            TestSupport.Pump(() => !Application.OpenForms.OfType<RouteFinderSC>().Any());
         }
 
         /// <summary>

@@ -46,6 +46,8 @@ namespace BellaRia.Tests
             File.Copy(Path.Combine(SimFolder, "ProgramData", "scenery.cfg"), Path.Combine(common, "scenery.cfg"), true);
             File.WriteAllText(Path.Combine(p3dConfig, "add-ons.cfg"), File.ReadAllText(Path.Combine(SimFolder, "add-ons.cfg")).Replace("@SIM@", SimFolder));
             Directory.SetCurrentDirectory(output);
+            // a failing assertion inside a window's event fails its test instead of opening a dialog
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
             // a first profile that points every online service at this machine (nothing listens
             // there unless a test starts a replacement server and sets the address)
             string config = Path.Combine(Home, ".local", "share", "MELBETRA_SI", "BellaRia_P3D_V4");
