@@ -20,7 +20,7 @@ namespace BellaRia.Tests
             MainDialog dlg = TestSupport.OpenMainWindow();
             Definitions.Instance.Datasource = DATASOURCE.NONE;
             Definitions.Instance.mode = OPERATION_MODE.LIVE;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && SimWorld.Calls.Any(c => c.StartsWith("RequestSystemState(SYSTEM_STATE"))));
             Definitions.Instance.simDocumentsPath = Path.Combine(TestSupport.Home, "Prepar3D V4 Files");
             Directory.CreateDirectory(Definitions.Instance.simDocumentsPath);

@@ -66,7 +66,7 @@ namespace BellaRia.Tests
             profile.parameters.realTrafficPort = port;
             profile.MainRefreshClock = 2;
             main._userPosition.Enqueue(Eham);
-            main.buttonConnect_Click(null, null);
+            TestSupport.Connect(main);
             Form wait = TestSupport.Get<Form>(main, "waitdlg");
             Assert.True(wait.Visible);
             Start("realtraffic_sender.py");
@@ -84,7 +84,7 @@ namespace BellaRia.Tests
             Start("traffic_server.py");
             profile.Datasource = DATASOURCE.OPENSKY;
             profile.OpenSkyUrl = "http://127.0.0.1:" + port;
-            main.buttonConnect_Click(null, null);
+            TestSupport.Connect(main);
             OnlineClientSC client = null;
             Assert.True(TestSupport.Pump(() => (client = TestSupport.Get<OnlineClientSC>(main, "myOnlineClient")) != null && client.IsHandleCreated));
             client.Invoke(new Action(client.Close));

@@ -37,7 +37,7 @@ namespace BellaRia.Tests
             profile.GeLivePath = Path.Combine(TestSupport.Home, "ge");
             profile.GeLiveInterval = 1;
             profile.GeLiveShowAllRoutes = true;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => TestSupport.Get<AiHandler>(dlg, "aiHandler") != null));
             TestSupport.Get<AiHandler>(dlg, "aiHandler").liveAI.Add(Flight("KLM1391", 1001, 52.4));
 

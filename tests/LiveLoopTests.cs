@@ -19,7 +19,7 @@ namespace BellaRia.Tests
             Definitions.Instance.Datasource = DATASOURCE.NONE;
             Definitions.Instance.mode = OPERATION_MODE.LIVE;
             Definitions.Instance.AddStaticAircraft = Definitions.Instance.AddOfflineTraffic = false;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && SimWorld.Calls.Any(c => c.StartsWith("RequestDataOnSimObject(USER_DATA_LOOP"))));
             return dlg;
         }

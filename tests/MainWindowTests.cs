@@ -12,7 +12,7 @@ namespace BellaRia.Tests
         {
             MainDialog dlg = TestSupport.OpenMainWindow();
             Definitions.Instance.Datasource = DATASOURCE.NONE;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => TestSupport.Get<Button>(dlg, "buttonDisconnect").Enabled));
             return dlg;
         }

@@ -17,7 +17,7 @@ namespace BellaRia.Tests
             SimWorld.Reset();
             MainDialog dlg = TestSupport.OpenMainWindow();
             Definitions.Instance.Datasource = DATASOURCE.NONE;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && dlg.userPosition.Latitude > 50));
             return dlg;
         }

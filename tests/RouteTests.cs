@@ -47,11 +47,14 @@ namespace BellaRia.Tests
 
         private static MainDialog Connected(OPERATION_MODE mode)
         {
+            MainDialog running = TestSupport.Get<MainDialog>(typeof(MainDialog), "instance");
+            if (running != null)
+                TestSupport.Answer(DialogResult.Yes, () => running.Close());
             SimWorld.Reset();
             MainDialog dlg = TestSupport.OpenMainWindow();
             profile.Datasource = DATASOURCE.NONE;
             profile.mode = mode;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && SimWorld.Calls.Any(c => c.StartsWith("RequestDataOnSimObject(USER_DATA_LOOP"))));
             return dlg;
         }

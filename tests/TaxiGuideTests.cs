@@ -48,7 +48,7 @@ namespace BellaRia.Tests
             if (dlg.aiHandler != null) dlg.buttonDisconnect_Click(null, null);
             profile.Datasource = DATASOURCE.NONE;
             profile.mode = OPERATION_MODE.LIVE;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => Math.Abs(dlg.userPosition.Latitude - lat) + Math.Abs(dlg.userPosition.Longitude - lon) < 1e-6));
             return dlg;
         }

@@ -82,6 +82,17 @@ namespace BellaRia.Tests
         }
 
         /// <summary>
+        /// Clicks Connect as a user can: only when not connected (a test before may have left the
+        /// window connected).
+        /// </summary>
+        public static void Connect(MainDialog dlg)
+        {
+            if (Get<Button>(dlg, "buttonDisconnect").Enabled)
+                dlg.buttonDisconnect_Click(null, null);
+            dlg.buttonConnect_Click(null, null);
+        }
+
+        /// <summary>
         /// Calls a method of the program by name, private ones included.
         /// </summary>
         public static object Call(object target, string method, params object[] args)

@@ -46,7 +46,7 @@ namespace BellaRia.Tests
             dlg = TestSupport.OpenMainWindow();
             Definitions.Instance.parameters.metarUrl = Definitions.Instance.parameters.timeUrl = server.Url;
             Definitions.Instance.Datasource = DATASOURCE.NONE;
-            dlg.buttonConnect_Click(null, null);
+            TestSupport.Connect(dlg);
             dlg.userPosition = new GeoLocation(52.3086, 4.7639);
         }
 
