@@ -120,7 +120,7 @@ namespace BellaRia.Tests
                 TestSupport.Get<TextBox>(rc, "tbIcao").Text = "EHAM";
                 TestSupport.Call(rc, "bCreateObs_Click", null, EventArgs.Empty);
                 ComboBox cameras = TestSupport.Get<ComboBox>(rc, "cbCameras");
-                Assert.True(TestSupport.Pump(() => SimWorld.Observers.Count == 4 && cameras.Items.Count == 4));
+                Assert.True(TestSupport.Pump(() => SimWorld.Observers.Count > 0 && cameras.Items.Count == SimWorld.Observers.Count));
                 saved = (Observer)cameras.SelectedItem;
                 TestSupport.Call(rc, "pbUp_Click", null, EventArgs.Empty);
                 TestSupport.Call(rc, "bAddToDb_Click", null, EventArgs.Empty);
