@@ -151,8 +151,9 @@ namespace BellaRia.Tests
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
+                // windows of other threads (feed, route finder) are left alone
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.Modal)
+                    if (f.Modal && !f.InvokeRequired)
                     {
                         answered.Add(f.Text);
                         f.DialogResult = result;
