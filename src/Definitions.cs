@@ -1890,10 +1890,13 @@ namespace BellaRia
 		/// <summary>
 		/// Returns a stored assignment only if its title is still installed and not broken.
 		/// Otherwise it returns null, so that aircraft gets a fresh model choice. The ICAO24 match
-		/// ignores case.
+		/// ignores case. Assignments hold the ICAO24 as a decimal string, as RealTraffic sends it;
+		/// OpenSky's hex code is converted first, as in GetTypeForIcao24.
 		/// </summary>
 		public Icao24Assignment GetModelForIcao24(string icao24Code)
 		{
+			if (Datasource == DATASOURCE.OPENSKY)
+				icao24Code = Convert.ToInt64(icao24Code, 16).ToString();
 			foreach (Icao24Assignment icao24 in transponderDB.TransponderAssignments)
 			{
 				if (icao24.icao24.ToUpper().Equals(icao24Code.ToUpper()))

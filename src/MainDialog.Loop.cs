@@ -178,7 +178,14 @@ namespace BellaRia
                 }
                 else
                 {
-                    profile.GetModelFromDatabase(ac);
+                    // A transponder assignment overrides the feed's type, as in the online lookup.
+                    Icao24Assignment map = profile.GetModelForIcao24(ac.icao24);
+                    if (map != null)
+                    {
+                        ac.displayedType = map.typeIcao;
+                        ac.title = map.title;
+                    }
+                    else profile.GetModelFromDatabase(ac);
                     backgroundWorker1_RunWorkerCompleted(null, new RunWorkerCompletedEventArgs(ac, null, false));
                 }
                 if (profile.SpreadOutCreates) break;

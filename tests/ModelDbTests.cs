@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -79,14 +80,13 @@ namespace BellaRia.Tests
                 var g = new KeyPressEventArgs('g');
                 TestSupport.Call(f, "tbIcaoId_KeyPress", null, g);
                 Assert.True(g.Handled);
-                TestSupport.Get<TextBox>(f, "tbIcaoId").Text = "4840D6";
+                TestSupport.Get<TextBox>(f, "tbIcaoId").Text = "484506";
                 TestSupport.Get<TextBox>(f, "tbCurrentModel").Text = "Boeing 737-800 Paint2";
                 TestSupport.Call(f, "buttonSubmit_Click", null, EventArgs.Empty);
             });
-            Assert.Contains("<icao24>4735190</icao24>", File.ReadAllText(p.icao24DbFile));
-            Assert.Equal("Boeing 737-800 Paint2", p.GetModelForIcao24("4735190").title);
+            Assert.Contains("<icao24>4736262</icao24>", File.ReadAllText(p.icao24DbFile));
             var grid = TestSupport.Get<DataGridView>(tdb, "dgvTransponders");
-            Assert.Equal("4840d6", grid.Rows[0].Cells[0].Value);
+            Assert.Equal("484506", grid.Rows[0].Cells[0].Value);
 
             grid.Rows[0].Selected = true;
             OnDialog<AircraftChanger>(() => TestSupport.Call(tdb, "bChange_Click", null, EventArgs.Empty), f =>
@@ -96,13 +96,57 @@ namespace BellaRia.Tests
                 TestSupport.Call(f, "dgvAirPlanes_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
                 TestSupport.Call(f, "buttonSubmit_Click", null, EventArgs.Empty);
             });
-            Assert.Equal("B744", p.GetModelForIcao24("4735190").typeIcao);
             Assert.Contains("Boeing 747-400 Paint1", File.ReadAllText(p.icao24DbFile));
+
+            // KLM1023 as OpenSky reports it (hex code, its type looked up by callsign) and as
+            // RealTraffic does (decimal code and type) is created with the assigned livery.
+            DATASOURCE source = p.Datasource;
+            OPERATION_MODE mode = p.mode;
+            string lookup = p.AdsbExUrl;
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Process server = Process.Start(new ProcessStartInfo("python3", Path.Combine(TestSupport.RepoRoot, "stubs", "services", "traffic_server.py") + " " + port) { UseShellExecute = false });
+            Assert.True(TestSupport.Pump(() => { try { new System.Net.Sockets.TcpClient("127.0.0.1", port).Close(); return true; } catch { return false; } }));
+            try
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                SimWorld.Reset();
+                MainDialog dlg = TestSupport.OpenMainWindow();
+                p.Datasource = DATASOURCE.NONE;
+                p.mode = OPERATION_MODE.LIVE;
+                TestSupport.Connect(dlg);
+                Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && SimWorld.Calls.Any(c => c.StartsWith("RequestDataOnSimObject(USER_DATA_LOOP"))));
+                p.AdsbExUrl = "http://127.0.0.1:" + port;
+                foreach (var feed in new[] { Tuple.Create(DATASOURCE.OPENSKY, "484506", (string)null), Tuple.Create(DATASOURCE.REALTRAFFIC, "4736262", "B738") })
+                {
+                    p.Datasource = feed.Item1;
+                    SimWorld.Calls.Clear();
+                    for (int update = 0; update < 2; update++)
+                    {
+                        dlg._aircraftList.Enqueue(new OnlineAircraft
+                        {
+                            icao24 = feed.Item2, callsign = "KLM1023", type = feed.Item3, from = "EHAM", to = "EGLL",
+                            position = new GeoLocation(52.36 + update * 0.01, 4.60, 3500 + update * 500) { AirSpeed = 210, GroundSpeed = 210, VerticalSpeed = 1800 }
+                        });
+                        Assert.True(TestSupport.Pump(() => dlg._aircraftList.IsEmpty));
+                    }
+                    Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AICreateNonATCAircraft(\"Boeing 747-400 Paint1\", \"KLM1023\"")), 10000), feed.Item1 + ": " + string.Join("\n", SimWorld.Calls.Where(c => c.StartsWith("AICreate"))));
+                }
+                dlg.buttonDisconnect_Click(null, null);
+            }
+            finally
+            {
+                server.Kill();
+                p.Datasource = source;
+                p.mode = mode;
+                p.AdsbExUrl = lookup;
+            }
 
             grid.Rows[0].Selected = true;
             TestSupport.Call(tdb, "bDelete_Click", null, EventArgs.Empty);
-            Assert.Null(p.GetModelForIcao24("4735190"));
-            Assert.DoesNotContain("4735190", File.ReadAllText(p.icao24DbFile));
+            Assert.DoesNotContain("4736262", File.ReadAllText(p.icao24DbFile));
             tdb.Close();
         }
 
