@@ -15,7 +15,8 @@ namespace BellaRia
             InitializeComponent();
             SceneryFinder finder = new SceneryFinder();
             finder.ReadSceneryCfgs();
-            foreach (SceneryElement el in finder.sections)
+            // scenery.cfg's [General] section has no scenery path: only the areas are listed.
+            foreach (SceneryElement el in finder.sections.FindAll(s => s.Local != null))
                 lvScenery.Items.Add(new ListViewItem(new string[] { "" + el.Layer, el.Title, el.Local, el.Active ? "yes" : "no" }));
         }
 

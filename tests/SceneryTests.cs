@@ -132,7 +132,7 @@ namespace BellaRia.Tests
             MainDialog dlg = TestSupport.OpenMainWindow();
             TestSupport.Call(dlg, "bScDisp_Click", null, EventArgs.Empty);
             SceneryDisplay display = Application.OpenForms.OfType<SceneryDisplay>().Last();
-            Assert.Equal(new[] { "2", "1", "-1" }, TestSupport.Get<ListView>(display, "lvScenery").Items.Cast<ListViewItem>().Select(i => i.Text));
+            Assert.Equal(new[] { "2", "1" }, TestSupport.Get<ListView>(display, "lvScenery").Items.Cast<ListViewItem>().Select(i => i.Text));
             Timer fileDialog = new Timer { Interval = 100 };
             fileDialog.Tick += (s, e) => OpenFile(Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal), Path.Combine(TestSupport.SimFolder, "runways.csv"));
             fileDialog.Start();
