@@ -87,7 +87,6 @@ namespace BellaRia.Tests
             TestSupport.Call(dlg, "AdjustCamerasCfg");
             DataGridView grid = Flights(dlg, "KLM1001", "KLM1002", "KLM1003");
             AiAircraft third = dlg.aiHandler.liveAI.OrderBy(a => a.objectId).Last();
-            SimWorld.Objects[third.objectId].Set("COM ACTIVE FREQUENCY:1", (double)0x1830);
             SimWorld.Calls.Clear();
 
             MenuClick(dlg, grid, third.callsign, "Follow AI");
@@ -98,7 +97,8 @@ namespace BellaRia.Tests
             Assert.StartsWith("RequestDataOnSimObject(CHANGE_VIEW_LOOP, AC_LLASTRUCT, 0, SECOND", calls.Last());
 
             MenuClick(dlg, grid, third.callsign, "Autotune radios");
-            Assert.True(TestSupport.Pump(() => SimWorld.User.Number("COM ACTIVE FREQUENCY:1") == 118.3));
+            // the stand-in aircraft listen to the tower of the nearest airport, Schiphol's 118.100
+            Assert.True(TestSupport.Pump(() => Math.Abs(SimWorld.User.Number("COM ACTIVE FREQUENCY:1") - 118.1) < 0.001));
             dlg.buttonDisconnect_Click(null, null);
         }
 

@@ -93,6 +93,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
         static readonly Dictionary<string, ClientArea> areas = new Dictionary<string, ClientArea>(StringComparer.OrdinalIgnoreCase);
         static Dictionary<string, Dictionary<string, object>> titles;
         static Dictionary<string, double[]> airports;
+        static List<double[]> towers;   // latitude, longitude, MHz
         static uint nextObjectId, sendId;
         static int inputLines;
         static TimeSpan clockOffset;
@@ -124,6 +125,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
                 SimFolder = FindSimFolder();
                 LoadTitles();
                 LoadAirports();
+                LoadTowers();
                 LoadUser();
             }
             foreach (SimConnect s in old) s.Close();
@@ -329,6 +331,13 @@ namespace LockheedMartin.Prepar3D.SimConnect
             o.Vars["AIRSPEED INDICATED"] = speed;
             o.Vars["GROUND VELOCITY"] = speed;
             o.Vars["IS USER SIM"] = 0.0;
+            // an aircraft listens to the tower of the nearest stand-in airport that has one (BCD16 without the leading 1, as the program reads it)
+            double[] tower = towers.OrderBy(t => Distance(lat, lon, t[0], t[1])).FirstOrDefault();
+            if (tower != null && (o.Category == "Airplane" || o.Category == "Helicopter"))
+            {
+                int digits = (int)Math.Floor((tower[2] - 100) * 100 + 1e-6);
+                o.Vars["COM ACTIVE FREQUENCY:1"] = (double)(digits / 1000 % 10 << 12 | digits / 100 % 10 << 8 | digits / 10 % 10 << 4 | digits % 10);
+            }
             objects[o.Id] = o;
             return o;
         }
@@ -647,6 +656,24 @@ namespace LockheedMartin.Prepar3D.SimConnect
             {
                 string[] p = l.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (p.Length >= 4) airports[p[0]] = new[] { ToDouble(p[1]), ToDouble(p[2]), ToDouble(p[3]) };
+            }
+        }
+
+        /// <summary>The tower frequencies (COM TOWER lines) of the stand-in scenery descriptions, stubs/bglgen/*.txt, at their airports.</summary>
+        static void LoadTowers()
+        {
+            towers = new List<double[]>();
+            string dir = SimFolder == null ? null : Path.Combine(Path.Combine(SimFolder, ".."), "bglgen");
+            if (dir == null || !Directory.Exists(dir)) return;
+            foreach (string f in Directory.GetFiles(dir, "*.txt"))
+            {
+                double[] airport = null;
+                foreach (string l in File.ReadAllLines(f))
+                {
+                    string[] p = l.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (p.Length >= 5 && p[0] == "AIRPORT") airport = new[] { ToDouble(p[3]), ToDouble(p[4]) };
+                    if (p.Length >= 3 && p[0] == "COM" && p[1] == "TOWER" && airport != null) towers.Add(new[] { airport[0], airport[1], ToDouble(p[2]) });
+                }
             }
         }
 
