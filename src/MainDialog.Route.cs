@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Windows.Forms;
 using LockheedMartin.Prepar3D.SimConnect;
 using BellaRia.Database;
@@ -10,7 +9,8 @@ namespace BellaRia
     {
         /// <summary>
         /// Stops a running route finder. Connected in SimAI mode with an airway route type, a new one
-        /// is started on its own thread, and EnqueueRouteRequest sends the flights through it.
+        /// is shown on this thread without a modal state, as the feed window (see OnlineClientSC), and
+        /// EnqueueRouteRequest sends the flights through it.
         /// </summary>
         private void InitRouteFinder()
         {
@@ -20,8 +20,7 @@ namespace BellaRia
                 return;
             OnlineClient.RouteFinderSC finder = new OnlineClient.RouteFinderSC();
             finder.FormClosed += new FormClosedEventHandler(RouteFinderWindow_FormClosed);
-            routeFinderThread = new Thread(() => finder.ShowDialog()) { IsBackground = true };
-            routeFinderThread.Start();
+            finder.Show();
             RouteFinderWindow = finder;
         }
 

@@ -507,13 +507,11 @@ namespace BellaRia
                     // _signal is set before each online client thread starts so the first wait in
                     // that client does not block.
                     _signal.Set();
-                    onlineClientThread = new Thread(new ThreadStart(ThreadProcOpenSky));
-                    onlineClientThread.Start();
+                    ThreadProcOpenSky();
                 }
                 else if (profile.Datasource == DATASOURCE.REALTRAFFIC) {
                     _signal.Set();
-                    onlineClientThread = new Thread(new ThreadStart(ThreadProcRealTraffic));
-                    onlineClientThread.Start();
+                    ThreadProcRealTraffic();
                     ShowWaitWindow();
                 }
                 else if (profile.Datasource == DATASOURCE.FLIGHTAWARE) {
@@ -527,8 +525,7 @@ namespace BellaRia
                         return;
                     }
                     _signal.Set();
-                    onlineClientThread = new Thread(new ThreadStart(ThreadProcFlightAware));
-                    onlineClientThread.Start();
+                    ThreadProcFlightAware();
                 }
             }
             catch (COMException) {
@@ -547,29 +544,29 @@ namespace BellaRia
         }
 
         /// <summary>
-        /// Each ThreadProc runs on its own thread and opens its client window modally there, so
-        /// that thread lives until the window closes; ShutDownClient routes back to the disconnect
-        /// handler.
+        /// Each ThreadProc opens its client window on this thread, without a modal state (see
+        /// OnlineClientSC); the window reads the feed on a thread of its own. ShutDownClient routes
+        /// back to the disconnect handler.
         /// </summary>
         private void ThreadProcFlightAware()
         {
             myOnlineClient = new FlightAwareClient();
             myOnlineClient.ShutDownClient += new EventHandler(MyOnlineClient_ShutDownClient);
-            myOnlineClient.ShowDialog();
+            myOnlineClient.Show();
         }
 
         private void ThreadProcRealTraffic()
         {
             myOnlineClient = new RealTrafficClient();
             myOnlineClient.ShutDownClient += new EventHandler(MyOnlineClient_ShutDownClient);
-            myOnlineClient.ShowDialog();
+            myOnlineClient.Show();
         }
 
         private void ThreadProcOpenSky()
         {
             myOnlineClient = new OpenSkyClient();
             myOnlineClient.ShutDownClient += new EventHandler(MyOnlineClient_ShutDownClient);
-            myOnlineClient.ShowDialog();
+            myOnlineClient.Show();
         }
 
         private void MyOnlineClient_ShutDownClient(object sender, EventArgs e)
@@ -612,7 +609,6 @@ namespace BellaRia
         private List<uint> taxilightIds = new List<uint>();
 
         private OnlineClientSC myOnlineClient;
-        private Thread onlineClientThread;
         private double flightAwareCost;
         private int cycleCounter;
         private int numAircraft;
@@ -673,7 +669,6 @@ namespace BellaRia
 
         private bool backgroundWorkerRunning;
         private OnlineClient.RouteFinderSC RouteFinderWindow;
-        private Thread routeFinderThread;
         private System.Random rnd;
         private PauseWindow myPauseWindow;
 

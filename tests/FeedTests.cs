@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using System.Windows.Forms;
 using BellaRia.OnlineClient;
 using Xunit;
@@ -75,7 +74,7 @@ namespace BellaRia.Tests
             Assert.True(TestSupport.Pump(() => TestSupport.Get<int>(client, "flightsReceived") > 0, 15000));
             main.buttonDisconnect_Click(null, null);
             profile.MainRefreshClock = 15;
-            Assert.True(TestSupport.Get<Thread>(main, "onlineClientThread").Join(5000));
+            Assert.True(client.IsDisposed);
         }
 
         [Fact]
@@ -89,7 +88,29 @@ namespace BellaRia.Tests
             Assert.True(TestSupport.Pump(() => (client = TestSupport.Get<OnlineClientSC>(main, "myOnlineClient")) != null && client.IsHandleCreated));
             client.Invoke(new Action(client.Close));
             Assert.True(TestSupport.Pump(() => TestSupport.Get<Button>(main, "buttonConnect").Enabled));
-            Assert.True(TestSupport.Get<Thread>(main, "onlineClientThread").Join(5000));
+            Assert.True(client.IsDisposed);
+        }
+
+        /// <summary>
+        /// The feed window shares the main window's message loop: a loop of its own on a second thread
+        /// took the X events that the model tree's scrolling waits for, and the main window froze.
+        /// </summary>
+        [Fact]
+        public void OpenSkyFeedWindowRunsOnTheMainLoop_AircraftDatabaseOpensWhileItRuns()
+        {
+            Start("traffic_server.py");
+            profile.Datasource = DATASOURCE.OPENSKY;
+            profile.OpenSkyUrl = "http://127.0.0.1:" + port;
+            TestSupport.Connect(main);
+            OnlineClientSC client = null;
+            Assert.True(TestSupport.Pump(() => (client = TestSupport.Get<OnlineClientSC>(main, "myOnlineClient")) != null && client.Visible));
+            Assert.False(client.InvokeRequired);
+            Assert.True(TestSupport.TakesInput(main));
+            for (int i = 0; i < 10; i++)
+                Assert.Equal(new[] { "Aircraft database" }, TestSupport.Answer(DialogResult.Cancel, () => TestSupport.Call(main, "buttonAcDb_Click", null, EventArgs.Empty)));
+            Assert.True(TestSupport.TakesInput(client));
+            main.buttonDisconnect_Click(null, null);
+            Assert.True(client.IsDisposed);
         }
 
         [Fact]

@@ -168,6 +168,23 @@ namespace BellaRia.Tests
             dlg.buttonDisconnect_Click(null, null);
         }
 
+        /// <summary>
+        /// The route finder window has no modal state, which under Mono would disable the main window:
+        /// Disconnect and the mode buttons take clicks while it is open.
+        /// </summary>
+        [Fact]
+        public void RouteFinderWindowLeavesTheMainWindowTakingInput()
+        {
+            AirwayNetwork();
+            profile.RouteType = ROUTING_TYPE.COMPLEX;
+            MainDialog dlg = Connected(OPERATION_MODE.SIMAI);
+            RouteFinderSC finder = TestSupport.Get<RouteFinderSC>(dlg, "RouteFinderWindow");
+            Assert.True(TestSupport.Pump(() => finder.Visible));
+            Assert.False(finder.InvokeRequired);
+            Assert.True(TestSupport.TakesInput(dlg));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
         [Fact]
         public void HybridFlightTurnsLiveAboveTheDepartureThresholdAndBackToAFlightPlanOnApproach()
         {

@@ -142,6 +142,16 @@ namespace BellaRia.Tests
         }
 
         /// <summary>
+        /// Whether Mono's X driver takes input for the window: a modal loop disables the other windows
+        /// there (their clicks are dropped), which Control.Enabled does not show.
+        /// </summary>
+        public static bool TakesInput(Control c)
+        {
+            Type xplatUI = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+            return (bool)xplatUI.GetMethod("IsEnabled", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { c.Handle });
+        }
+
+        /// <summary>
         /// Answers every modal window (message boxes included) that opens while action runs,
         /// with the given result, and returns the captions of the windows answered.
         /// </summary>
@@ -151,7 +161,7 @@ namespace BellaRia.Tests
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                // windows of other threads (feed, route finder) are left alone
+                // windows of other threads are left alone (the feed and route finder windows are not modal)
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     if (f.Modal && !f.InvokeRequired)
                     {

@@ -6,9 +6,12 @@ using System.Windows.Forms;
 namespace BellaRia.OnlineClient
 {
     /// <summary>
-    /// Window of a live traffic feed, shown on the feed's own thread. Each time the main
-    /// window signals, the flights that the service reports within radar range of the last user
-    /// position go onto the main window's queue. Closing the window by hand disconnects.
+    /// Window of a live traffic feed, shown without a modal state on the main window's thread: under
+    /// Mono a modal loop would also disable the main window, which then could not disconnect, and a
+    /// message loop of a second thread takes X events that the main thread waits for (it froze in
+    /// TreeView scrolling). The feed reads on a thread of its own: each time the main window signals,
+    /// the flights that the service reports within radar range of the last user position go onto the
+    /// main window's queue. Closing the window by hand disconnects.
     /// </summary>
     public partial class OnlineClientSC : Form
     {
@@ -23,16 +26,6 @@ namespace BellaRia.OnlineClient
         {
             InitializeComponent();
             Text = GetType().Name;
-        }
-
-        /// <summary>
-        /// Runs the window's own message loop on the feed thread: under Mono a modal loop would
-        /// also disable the main window, which then could not disconnect.
-        /// </summary>
-        public new DialogResult ShowDialog()
-        {
-            Application.Run(this);
-            return DialogResult;
         }
 
         public void RequestStop()

@@ -7,9 +7,10 @@ using BellaRia.Database;
 namespace BellaRia.OnlineClient
 {
     /// <summary>
-    /// Route finder window, shown modally on routeFinderThread. Its timer takes the flights of the
-    /// main window's route request queue, fills their flight plan waypoints over the airway network as
-    /// profile.RouteType says and puts them on the result queue. Setting _StopMe closes it.
+    /// Route finder window, shown without a modal state on the main window's thread. Its timer takes
+    /// the flights of the main window's route request queue, fills their flight plan waypoints over the
+    /// airway network as profile.RouteType says and puts them on the result queue. Setting _StopMe
+    /// closes it.
     /// </summary>
     public partial class RouteFinderSC : Form
     {
@@ -23,9 +24,6 @@ namespace BellaRia.OnlineClient
             InitializeComponent();
         }
 
-        /// <summary>
-        /// The timer starts here, on the window's own thread, so that its ticks run there too.
-        /// </summary>
         private void RouteFinderSC_Load(object sender, EventArgs e)
         {
             timerRoute.Start();
