@@ -195,7 +195,14 @@ namespace BellaRia
 
             string path = kmlHandler.ExportTaxiMaps(maps);
             // This opens the exported file with the program Windows associates with its type.
-            Process.Start(path);
+            try
+            {
+                Process.Start(path);
+            }
+            catch
+            {
+                MessageBox.Show("Unable to open the taxi maps! They are written to " + path);
+            }
         }
 
         public Map GetAirportMap(String icao)

@@ -22,7 +22,16 @@ namespace BellaRia
             {
                 string startFile = kmlHandler.WriteNetworkLink();
                 if (profile.GeAutoStart)
-                    Process.Start(startFile);
+                {
+                    try
+                    {
+                        Process.Start(startFile);
+                    }
+                    catch
+                    {
+                        MessageBox.Show("Unable to start Google Earth! Open " + startFile + " with it.");
+                    }
+                }
             }
         }
 
