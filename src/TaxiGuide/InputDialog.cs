@@ -204,8 +204,9 @@ namespace BellaRia.TaxiGuide
             airport.Reset(false);
             lbAvailableLinks.Items.Clear();
             Edge lastE = (Edge)lbCurrentRoute.Items[lbCurrentRoute.Items.Count - 1];
-            // After a Type 3 edge the available list stays empty, so the route cannot be extended.
-            if (lastE.Type != 3)
+            // After an edge that reaches a gate the available list stays empty, so the route cannot
+            // be extended. A gate's own link leads away from the gate and goes on from its far end.
+            if (!airport.Gates.Contains(lastE.ConnectedNode))
             {
                List<Edge> l = airport.GetEdgesOnTaxiway((Edge)lbCurrentRoute.Items[lbCurrentRoute.Items.Count - 1]);
                l.Sort(new TaxiWayCompare(userLoc));
@@ -220,10 +221,10 @@ namespace BellaRia.TaxiGuide
                }
             }
             
-            // routeNodes is rebuilt from scratch each time: the nearest gate first if one was
-            // found, then the route in order.
+            // routeNodes is rebuilt from scratch each time: the nearest gate's link first if one was
+            // found and the route does not start with it, then the route in order.
             routeNodes.Clear();
-            if (startFromGate != null) routeNodes.Add(startFromGate);
+            if (startFromGate != null && startFromGate != lbCurrentRoute.Items[0]) routeNodes.Add(startFromGate);
             foreach (object o in lbCurrentRoute.Items) routeNodes.Add((Edge)o);
             MainDialog.Instance.ShowTaxiRoute(airport, routeNodes);
          }
@@ -257,7 +258,7 @@ namespace BellaRia.TaxiGuide
                   lbAvailableLinks.Items.Add(e1);
                }
                routeNodes.Clear();
-               if (startFromGate != null) routeNodes.Add(startFromGate);
+               if (startFromGate != null && startFromGate != lbCurrentRoute.Items[0]) routeNodes.Add(startFromGate);
                foreach (object o in lbCurrentRoute.Items) routeNodes.Add((Edge)o);
                MainDialog.Instance.ShowTaxiRoute(airport, routeNodes);
             }
