@@ -376,8 +376,8 @@ namespace BellaRia
                 lampLocs.AddRange(GetLampsForEdge(edge));
                 last = edge;
             }
-            // Edge type 3 marks the end at a gate, so its node becomes the target gate.
-            if (last != null && last.Type == 3)
+            // A last edge that reaches a gate marks the end, so its node becomes the target gate.
+            if (last != null && airport.Gates.Contains(last.ConnectedNode))
             {
                 myGate = last.ConnectedNode.Point.clone();
             }
