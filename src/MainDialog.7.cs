@@ -351,17 +351,17 @@ namespace BellaRia
                             double dist = GeoCalc.distanceFeet(prev, path[i]);
                             double bearing = GeoCalc.degreeBearing(prev, path[i]);
                             // The number of fill lamps is the segment length divided by the fill
-                            // distance, e.g. 300 ft / 65 = 4.6, which rounds to 5 and gives up to
-                            // 4 extra lamps. Each step moves a fixed 65 ft whatever FillInDistance
-                            // is, and stops once less than FillInDistance is left.
-                            int fillNum = Convert.ToInt32((dist / profile.FillInDistance));
+                            // distance, rounded up, less one: e.g. 300 ft / 65 = 4.6 gives 5 and
+                            // up to 4 extra lamps. Each step moves FillInDistance and stops once
+                            // less than FillInDistance is left, so no gap is longer than that.
+                            int fillNum = Convert.ToInt32(Math.Ceiling(dist / profile.FillInDistance));
                             GeoLocation next = prev.clone();
                             for (int n = 0; n < fillNum - 1; n++)
                             {
                                 dist = GeoCalc.distanceFeet(next, path[i]);
                                 if (dist >= profile.FillInDistance)
                                 {
-                                    next = GeoCalc.FindPointAtDistanceFrom(next, bearing, 65 / Definitions.NmInFeet);
+                                    next = GeoCalc.FindPointAtDistanceFrom(next, bearing, profile.FillInDistance / Definitions.NmInFeet);
                                     lampLocs.Add(next.clone());
                                 }
                             }
@@ -403,8 +403,8 @@ namespace BellaRia
             }
         }
         /// <summary>
-        /// Lamps for a single edge: the source point, optional fill lamps every 65 ft, then the end
-        /// point. A missing node just drops its lamp.
+        /// Lamps for a single edge: the source point, optional fill lamps every FillInDistance ft,
+        /// then the end point. A missing node just drops its lamp.
         /// </summary>
         private List<GeoLocation> GetLampsForEdge(Edge loc)
         {
@@ -420,14 +420,14 @@ namespace BellaRia
                 {
                     double dist = GeoCalc.distanceFeet(loc.SourceNode.Point, loc.ConnectedNode.Point);
                     double bearing = GeoCalc.degreeBearing(loc.SourceNode.Point, loc.ConnectedNode.Point);
-                    int fillNum = Convert.ToInt32((dist / profile.FillInDistance));
+                    int fillNum = Convert.ToInt32(Math.Ceiling(dist / profile.FillInDistance));
                     GeoLocation next = loc.SourceNode.Point.clone();
                     for (int i = 0; i < fillNum -1; i++)
                     {
                         dist = GeoCalc.distanceFeet(next, loc.ConnectedNode.Point);
                         if (dist >= profile.FillInDistance)
                         {
-                            next = GeoCalc.FindPointAtDistanceFrom(next, bearing, 65 / Definitions.NmInFeet);
+                            next = GeoCalc.FindPointAtDistanceFrom(next, bearing, profile.FillInDistance / Definitions.NmInFeet);
                             lmList.Add(next.clone());
                         }
                     }
