@@ -109,6 +109,9 @@ namespace BellaRia
             while (_aircraftList.TryDequeue(out ola))
             {
                 numAircraft++;
+                // The feeds report pressure altitude; the QNH offset makes it the altitude above sea
+                // level. Ground positions come as altitude 0 and stay so.
+                if (ola.position.OnGround == 0) ola.position.Altitude -= profile.GetPressureAltCorrectionQnh();
                 if (removedAi.Contains(ola.icao24) || deletedAi.Contains(ola.icao24)) continue;
                 AiAircraft ac;
                 if (!createAiBuffer.TryGetValue(ola.icao24, out ac)) ac = aiHandler.getAiAircraft(ola.icao24);
