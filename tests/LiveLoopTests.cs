@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using LockheedMartin.Prepar3D.SimConnect;
 using Xunit;
@@ -63,6 +64,32 @@ namespace BellaRia.Tests
             for (int i = 0; i < 15; i++) Feed(dlg, Flight("000000", 52.5, 5000));
             Assert.True(TestSupport.Pump(() => grid.Rows.Count == 0));
             Assert.False(SimWorld.Objects.ContainsKey(id));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void QnhBelowStandardPutsALiveFlightLowerForTheSameFeedAltitude()
+        {
+            MainDialog dlg = Connected();
+            NumericUpDown qnh = TestSupport.Get<NumericUpDown>(dlg, "nudQnH");
+            decimal before = qnh.Value;
+            qnh.Value = 1013;
+            Feed(dlg, Flight("484a73", 52.35, 3000));
+            Feed(dlg, Flight("484a73", 52.3667, 3000));
+            Assert.True(TestSupport.Pump(() => SimWorld.Objects.Values.Any(o => o.Category == "Airplane")));
+            uint id = SimWorld.Objects.Values.Single(o => o.Category == "Airplane").Id;
+            Func<double, double> sent = latitude =>
+            {
+                Feed(dlg, Flight("484a73", latitude, 3000));
+                string call = SimWorld.Calls.Last(c => c.StartsWith("SetDataOnSimObject(AIWAYPOINTS, " + id));
+                return double.Parse(Regex.Match(call, "Altitude=([-0-9.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            };
+            double at1013 = sent(52.40);
+            qnh.Value = 1003;
+            double at1003 = sent(52.4333);
+            qnh.Value = before;
+            Assert.InRange(at1013 - at1003, 270, 285);
+            Assert.InRange(at1013, 2990, 3000);
             dlg.buttonDisconnect_Click(null, null);
         }
 

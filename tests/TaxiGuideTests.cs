@@ -68,6 +68,29 @@ namespace BellaRia.Tests
 
         static int Lamps(string model) { return SimWorld.Objects.Values.Count(o => o.Title.StartsWith(model)); }
 
+        /// <summary>The lamps of a model in the order they were placed, as latitude and longitude.</summary>
+        static List<GeoLocation> LampPlaces(string model)
+        {
+            return SimWorld.Objects.Values.Where(o => o.Title.StartsWith(model)).OrderBy(o => o.Id)
+                .Select(o => new GeoLocation(o.Number("PLANE LATITUDE"), o.Number("PLANE LONGITUDE"))).ToList();
+        }
+
+        /// <summary>The longest step in feet from one lamp to the next along the route.</summary>
+        static double LongestGap(string model)
+        {
+            List<GeoLocation> lamps = LampPlaces(model);
+            return lamps.Skip(1).Select((l, i) => GeoCalc.distanceFeet(lamps[i], l)).Max();
+        }
+
+        /// <summary>Adds a row of the available links once the lamps of the last paint are known.</summary>
+        static void Add(MainDialog dlg, InputDialog guide, int row)
+        {
+            int lamps = Lamps("LLTX_Taxilight_");
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<List<uint>>(dlg, "taxilightIds").Count == lamps));
+            TestSupport.Get<ListBox>(guide, "lbAvailableLinks").SelectedIndex = row;
+            TestSupport.Call(guide, "bAddTaxiway_Click", null, null);
+        }
+
         [Fact]
         public void TaxiGuide_paints_lights_along_the_route_and_removes_them()
         {
@@ -77,13 +100,7 @@ namespace BellaRia.Tests
             profile.FillInDistance = 65;
             InputDialog guide = OpenGuide(dlg);
             Assert.Equal("B,C", string.Join(",", Links(guide, "lbAvailableLinks").Cast<object>().OrderBy(l => l.ToString())));
-            Action<int> add = row =>
-            {
-                int lamps = Lamps("LLTX_Taxilight_");
-                Assert.True(TestSupport.Pump(() => TestSupport.Get<List<uint>>(dlg, "taxilightIds").Count == lamps));
-                TestSupport.Get<ListBox>(guide, "lbAvailableLinks").SelectedIndex = row;
-                TestSupport.Call(guide, "bAddTaxiway_Click", null, null);
-            };
+            Action<int> add = row => Add(dlg, guide, row);
             add(0);
             Assert.Equal(2, Lamps("LLTX_Taxilight_YLW_FLASH"));
             add(0);
@@ -97,9 +114,11 @@ namespace BellaRia.Tests
             TestSupport.Call(guide, "rbConstantRed_Click", null, null);
             Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") > two && Lamps("LLTX_Taxilight_YLW_FLASH") == 0));
             int every65 = Lamps("LLTX_Taxilight_RED");
+            Assert.InRange(LongestGap("LLTX_Taxilight_RED"), 60, 65.5);
             TestSupport.Get<NumericUpDown>(guide, "nudFillIn").Value = 500;
             TestSupport.Call(guide, "mousePanel_MouseLeave", null, null);
             Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_RED") < every65 && Lamps("LLTX_Taxilight_RED") >= two));
+            Assert.InRange(LongestGap("LLTX_Taxilight_RED"), 400, 500.5);
 
             int every500 = Lamps("LLTX_Taxilight_RED");
             TestSupport.Call(guide, "bUndo_Click", null, null);
@@ -113,6 +132,23 @@ namespace BellaRia.Tests
             guide.Close();
             Assert.True(TestSupport.Pump(() => Lamps("LLTX_Taxilight_") == 0));
             Assert.Null(TestSupport.Get<InputDialog>(dlg, "taxiGuideDlg"));
+        }
+
+        [Fact]
+        public void Route_from_a_gate_goes_on_from_the_far_end_of_the_gate_link_and_passes_it_once()
+        {
+            MainDialog dlg = Connected(52.3100, 4.7640);
+            profile.FillInTaxilights = false;
+            InputDialog guide = OpenGuide(dlg);
+            Assert.Equal(new[] { "A" }, Links(guide, "lbAvailableLinks").Cast<object>().Select(l => l.ToString()));
+            Add(dlg, guide, 0);
+            Assert.Equal("B,C,Q", string.Join(",", Links(guide, "lbAvailableLinks").Cast<object>().OrderBy(l => l.ToString())));
+            Assert.Equal(2, Lamps("LLTX_Taxilight_"));
+            Add(dlg, guide, Links(guide, "lbAvailableLinks").Cast<object>().Select(l => l.ToString()).ToList().IndexOf("C"));
+            Assert.Equal("A,C", string.Join(",", Links(guide, "lbCurrentRoute").Cast<object>()));
+            Assert.Single(LampPlaces("LLTX_Taxilight_"), l => GeoCalc.distanceFeet(l, new GeoLocation(52.3100, 4.7640)) < 1);
+            Assert.Equal(52.316, LampPlaces("LLTX_Taxilight_").Last().Latitude, 4);
+            guide.Close();
         }
 
         [Fact]
