@@ -483,6 +483,12 @@ namespace BellaRia
         private void cbStaticAc_Click(object sender, EventArgs e)
         {
             profile.AddStaticAircraft = cbStaticAc.Checked;
+            // Turned on, every airport starts afresh: none stays given up and the updates count anew.
+            if (profile.AddStaticAircraft)
+            {
+                ignoreStaticIcaos.Clear();
+                foreach (Map map in airportMaps.Values) map.UpdateCount = 0;
+            }
             if (!profile.AddStaticAircraft && simconnect != null)
             {
                 // arrivalGate is dereferenced without a check, so every static aircraft is

@@ -60,7 +60,7 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void StaticAircraftTakeTheirShareOfGatesByGateAirlineAndGoWhenTurnedOff()
+        public void StaticAircraftTakeTheirShareOfGatesByGateAirlineGoWhenTurnedOffAndComeBackWhenTurnedOnAgain()
         {
             MainDialog dlg = Connected();
             Map map = Schiphol2(dlg);
@@ -78,9 +78,18 @@ namespace BellaRia.Tests
             Assert.Equal(ac.arrivalGate.Point.Longitude, o.Number("PLANE LONGITUDE"), 1e-6);
             Assert.Contains("EHAM", TestSupport.Get<Dictionary<string, DateTime>>(dlg, "cachedIcaos").Keys);
 
+            // A minute and more of the airport loop with the statics parked.
+            for (int i = 0; i < 12; i++) TestSupport.Call(dlg, "PopulateAirportMap", map);
+
             Click(dlg, "cbStaticAc", false);
-            Assert.True(TestSupport.Pump(() => !dlg.aiHandler.staticAircraft.Any() && !SimWorld.Objects.Values.Any(s => s.Title.StartsWith("Boeing 737-800"))));
+            Func<bool> gone = () => !dlg.aiHandler.staticAircraft.Any() && !SimWorld.Objects.Values.Any(s => s.Title.StartsWith("Boeing 737-800"));
+            Assert.True(TestSupport.Pump(gone));
             Assert.DoesNotContain(map.Gates, g => g.Occupied);
+            // Turned on again, the airport starts afresh instead of being given up for its empty gates.
+            Click(dlg, "cbStaticAc", true);
+            Assert.True(TestSupport.Pump(() => statics().Count == 5, 9000));
+            Click(dlg, "cbStaticAc", false);
+            Assert.True(TestSupport.Pump(gone));
             Definitions.Instance.userAdjustDB.apCorrections.RemoveAll(c => c.icao == "EHTA");
             dlg.buttonDisconnect_Click(null, null);
         }
