@@ -57,8 +57,9 @@ namespace BellaRia
                     aiHandler.DispatchOfflineTrafficOutbound(ac, userAcpSus.windDir);
                     break;
                 case DATA_REQUESTS.REPLACE_OFFLINE_AIRCRAFT_DATA:
-                    // The helicopter that flies takes over from the object standing on the pad.
+                    // The helicopter that flies takes over from the object standing on the pad, whose row goes.
                     simconnect.AIRemoveObject(ac.objectId, DATA_REQUESTS.REQUEST_GENERIC_REMOVE);
+                    ac.removeFromView(dataGridView1);
                     if (ac.departureGate != null) ac.departureGate.Occupied = false;
                     goto case DATA_REQUESTS.REQUEST_OFFLINE_ENROUTE_AIRCRAFT_DATA;
                 case DATA_REQUESTS.REQUEST_OFFLINE_ENROUTE_AIRCRAFT_DATA:

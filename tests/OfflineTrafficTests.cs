@@ -144,9 +144,15 @@ namespace BellaRia.Tests
             uint id = helo().objectId;
             Assert.Equal("Robinson R22", SimWorld.Objects[id].Title);
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("SetDataOnSimObject(AIWAYPOINTS, " + id + ","));
+            // The grid shows the flying helicopter, and no row is left of the one that stood on the pad.
+            DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
+            Func<uint[]> rows = () => grid.Rows.Cast<DataGridViewRow>().Select(r => (uint)r.Cells[0].Value).ToArray();
+            Assert.True(TestSupport.Pump(() => rows().Contains(id)));
+            Assert.All(rows(), row => Assert.True(SimWorld.Objects.ContainsKey(row)));
 
             Click(dlg, "cbHeliMil", false);
             Assert.True(TestSupport.Pump(() => !dlg.aiHandler.offlineTraffic.Any() && !SimWorld.Objects.Values.Any(o => o.Title == "Robinson R22" || o.Title == "LLTX_Helicopter_Rotor"), 9000));
+            Assert.Empty(rows());
             p.offlineDB.helicopters = helicopters;
             dlg.buttonDisconnect_Click(null, null);
         }
