@@ -210,6 +210,13 @@ namespace BellaRia
                 RemoveAiAircraft(ac.objectId, true, 2);
                 return;
             }
+            // Within 2 nm of its runway end a landing live aircraft is sent to touch down 10 to 25 % down the runway.
+            if (ac.mode == OPERATION_MODE.LIVE && ac.trafficState == TRAFFICSTATE.LANDING && ac.runwayPoint != null
+                && GeoCalc.distanceFeet(ac.currentLoc, ac.runwayPoint.MyLocation) < 2 * Definitions.NmInFeet)
+            {
+                ac.AddTouchDown(ac.runwayPoint, rnd.Next(10, 26) / 100.0);
+                aiHandler.SendWaypointsToPlane(ac);
+            }
             if (profile.ShowEngineExhaust) ac.AttachEngineEffects(simconnect);
             GroundServices(ac);
             AiAircraft conflict = aiHandler.GetTrafficConflict(ac);

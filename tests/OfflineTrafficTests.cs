@@ -172,13 +172,27 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void LiveArrivalTaxiesToAnAirlineGateWithTheMarshallerWaitingAndIsParkedThere()
+        public void LiveArrivalOnFinalLandsTaxiesToAnAirlineGateWithTheMarshallerWaitingAndIsParkedThere()
         {
             MainDialog dlg = Connected();
             Schiphol2(dlg);
-            AiAircraft ac = LiveAircraft(dlg, new GeoLocation(52.3262, 4.74) { GroundSpeed = 20, OnGround = 1 }, TRAFFICSTATE.TOUCHDOWN_SET);
-            TestSupport.Call(dlg, "GroundServices", ac);
-            Assert.Equal(TRAFFICSTATE.TAXI_IN, ac.trafficState);
+            double aglLimit = Definitions.Instance.AglLimit;
+            Definitions.Instance.AglLimit = 0;
+            // Runway 09 beside the taxiway, the aircraft 0.2 nm before its threshold at 80 ft, as the feed left it.
+            RunwayInformation rw09 = new RunwayInformation { icao = "EHTA", latitude = 52.326, longitude = 4.735, heading = 90, length = 1000, rwnum = 9, rwid = "9" };
+            GeoLocation final = GeoCalc.FindPointAtDistanceFrom(rw09.MyLocation, 270, 0.2);
+            final.Altitude = 80; final.AirSpeed = 140; final.Heading = 90;
+            AiAircraft ac = new AiAircraft("KLM1", "484b01", 0, "Boeing 737-800 Paint1", final)
+            {
+                mode = OPERATION_MODE.LIVE, trafficState = TRAFFICSTATE.LANDING, runwayPoint = rw09, currentLoc = final, atcAirline = "KLM", fromICAO = "EGLL", toICAO = "EHTA",
+                nextWaypoint = new SIMCONNECT_DATA_WAYPOINT { Latitude = rw09.latitude, Longitude = rw09.longitude, ktsSpeed = 140 }
+            };
+            Assert.True(dlg.aiHandler.dispatchAiAircraft(ac));
+            // Its loop sends it to touch down 10 to 25 % down the runway; once down and slow it taxies in.
+            Assert.True(TestSupport.Pump(() => ac.trafficState == TRAFFICSTATE.TAXI_IN, 20000));
+            Assert.Equal("EHTA", ac.landOnIcao);
+            Assert.InRange(GeoCalc.distanceFeet(rw09.MyLocation, new GeoLocation(ac.nextWaypoint.Latitude, ac.nextWaypoint.Longitude)), 99, 251);
+            Definitions.Instance.AglLimit = aglLimit;
             Assert.Equal("KLM", ac.arrivalGate.IcaoCodes);
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("SetDataOnSimObject(AIWAYPOINTS, " + ac.objectId + ","));
             Assert.True(TestSupport.Pump(() => ac.groundObjects.Count == 1 && SimWorld.Objects[ac.groundObjects[0]].Title == "LLTX_Marshaller"));

@@ -262,7 +262,10 @@ namespace LockheedMartin.Prepar3D.SimConnect
 
         static DateTime lastFly = DateTime.UtcNow;
 
-        /// <summary>AI objects fly straight to the first point of their AI WAYPOINT LIST at its speed; a reached point is dropped.</summary>
+        /// <summary>
+        /// AI objects fly straight to the first point of their AI WAYPOINT LIST at its speed; a reached point is dropped,
+        /// and at the last one the object stops. ON_GROUND points lie on the ground; SIM ON GROUND follows the height.
+        /// </summary>
         static void Fly(DateTime now)
         {
             double seconds = (now - lastFly).TotalSeconds;
@@ -275,12 +278,14 @@ namespace LockheedMartin.Prepar3D.SimConnect
                 var wp = (SIMCONNECT_DATA_WAYPOINT)wps.GetValue(0);
                 double lat = ToDouble(o.Vars["PLANE LATITUDE"]), lon = ToDouble(o.Vars["PLANE LONGITUDE"]), alt = ToDouble(o.Vars["PLANE ALTITUDE"]);
                 double dist = Distance(lat, lon, wp.Latitude, wp.Longitude), step = wp.ktsSpeed * 1852 / 3600 * seconds, f = dist <= step ? 1 : step / dist;
-                double toAlt = wp.Altitude + ((wp.Flags & (uint)SIMCONNECT_WAYPOINT_FLAGS.ALTITUDE_IS_AGL) != 0 ? GroundAltitude : 0);
+                double toAlt = (wp.Flags & (uint)SIMCONNECT_WAYPOINT_FLAGS.ON_GROUND) != 0 ? GroundAltitude
+                    : wp.Altitude + ((wp.Flags & (uint)SIMCONNECT_WAYPOINT_FLAGS.ALTITUDE_IS_AGL) != 0 ? GroundAltitude : 0);
                 if (dist > 0) o.Vars["PLANE HEADING DEGREES TRUE"] = (Math.Atan2((wp.Longitude - lon) * Math.Cos(lat * Math.PI / 180), wp.Latitude - lat) * 180 / Math.PI + 360) % 360;
                 o.Vars["PLANE LATITUDE"] = lat + (wp.Latitude - lat) * f;
                 o.Vars["PLANE LONGITUDE"] = lon + (wp.Longitude - lon) * f;
-                o.Vars["PLANE ALTITUDE"] = alt + (toAlt - alt) * f;
-                o.Vars["AIRSPEED INDICATED"] = o.Vars["GROUND VELOCITY"] = wp.ktsSpeed;
+                o.Vars["PLANE ALTITUDE"] = alt += (toAlt - alt) * f;
+                o.Vars["SIM ON GROUND"] = alt - GroundAltitude < 1 ? 1.0 : 0.0;
+                o.Vars["AIRSPEED INDICATED"] = o.Vars["GROUND VELOCITY"] = f == 1 && wps.Length == 1 ? 0 : wp.ktsSpeed;
                 if (f == 1) o.Vars["AI WAYPOINT LIST"] = wps.Cast<object>().Skip(1).ToArray();
             }
         }
