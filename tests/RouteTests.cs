@@ -112,6 +112,31 @@ namespace BellaRia.Tests
         }
 
         [Fact]
+        public void LevelFlightBetweenUnknownAirportsGetsFillInAirportsWithinTheRangeOfItsType()
+        {
+            AirwayNetwork();
+            // Two hubs (runways long enough for a 737) 200 nm west and east of the flight over the North Sea.
+            foreach (string[] a in new[] { new[] { "EHTW", "-4.5" }, new[] { "EHTE", "6.5" } })
+                if (profile.rwDB.GetAirport(a[0]) == null)
+                    profile.rwDB.AddAirport(new AirportInformation { icao = a[0], latitude = 53.5, longitude = D(a[1]), rwlength = 10000, numpark = 10, civillian = true });
+            MainDialog dlg = Connected(OPERATION_MODE.SIMAI);
+            foreach (double longitude in new[] { 1.0, 1.1 })
+            {
+                OnlineAircraft flight = Flight(null, null, 53.5, longitude, 20000);
+                flight.position.VerticalSpeed = 0;
+                flight.position.Heading = 90;
+                Feed(dlg, flight);
+            }
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Any(a => a.callsign == "KLM1234"), 10000));
+            AiAircraft ac = dlg.aiHandler.liveAI.Single(a => a.callsign == "KLM1234");
+            Assert.Equal(2900 / 2, ac.range);
+            foreach (string icao in new[] { ac.fromICAO, ac.toICAO })
+                Assert.InRange(GeoCalc.distanceFeet(ac.startLoc, profile.rwDB.GetAirport(icao).MyLocation) / Definitions.NmInFeet, 0, ac.range);
+            Assert.Equal(ac.toICAO, Klm().Get("AI TRAFFIC TOAIRPORT"));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
         public void ComplexRoutesWalkTheAirwaysAndTheRouteFinderTakesTheShortestAirwayPath()
         {
             AirwayNetwork();
