@@ -55,7 +55,7 @@ namespace BellaRia.Tests
         {
             profile.rwDB.ClearDatabase();
             Start();
-            Assert.Equal(4, profile.rwDB.GetNumberOfAirports());
+            Assert.Equal(7, profile.rwDB.GetNumberOfAirports());
             Assert.Equal(4, profile.rwDB.GetRunwayPointsForAirport("EHAM").Count);
             Assert.Empty(Start());
         }
