@@ -219,6 +219,8 @@ namespace BellaRia
             }
             if (profile.ShowEngineExhaust) ac.AttachEngineEffects(simconnect);
             GroundServices(ac);
+            // An arrival parked by its ground services has left the live list, and its row stays gone.
+            if (!aiHandler.liveAI.Contains(ac)) return;
             AiAircraft conflict = aiHandler.GetTrafficConflict(ac);
             if (conflict != null && ac.trafficState != TRAFFICSTATE.HOLD_FOR_AI)
             {

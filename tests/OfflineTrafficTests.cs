@@ -198,10 +198,15 @@ namespace BellaRia.Tests
             Assert.True(TestSupport.Pump(() => ac.groundObjects.Count == 1 && SimWorld.Objects[ac.groundObjects[0]].Title == "LLTX_Marshaller"));
             uint marshaller = ac.groundObjects[0], live = ac.objectId;
 
-            ac.currentLoc = new GeoLocation(ac.arrivalGate.Point.Latitude, ac.arrivalGate.Point.Longitude) { OnGround = 1 };
-            TestSupport.Call(dlg, "GroundServices", ac);
+            // The taxi takes a minute in the stand-in: the aircraft is put at the end of it, stopped at its gate.
+            SimObject o = SimWorld.Objects[live];
+            o.Set("AI WAYPOINT LIST", new object[0]);
+            o.Set("PLANE LATITUDE", ac.arrivalGate.Point.Latitude);
+            o.Set("PLANE LONGITUDE", ac.arrivalGate.Point.Longitude);
+            o.Set("GROUND VELOCITY", 0.0);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler.staticAircraft.Contains(ac) && ac.objectId != live));
             Assert.False(SimWorld.Objects.ContainsKey(live) || SimWorld.Objects.ContainsKey(marshaller));
+            Assert.DoesNotContain(TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1").Rows.Cast<DataGridViewRow>(), r => live.Equals(r.Cells[0].Value));
             Assert.True(ac.arrivalGate.Occupied && ac.arrivalGate.OccupiedById == ac.objectId);
             Assert.Equal(ac.arrivalGate.Point.Latitude - 10 / 1852.0 / 60, SimWorld.Objects[ac.objectId].Number("PLANE LATITUDE"), 1e-6);
             dlg.buttonDisconnect_Click(null, null);
