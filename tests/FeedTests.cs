@@ -98,7 +98,7 @@ namespace BellaRia.Tests
             Start("traffic_server.py");
             profile.OpenSkyUrl = "http://127.0.0.1:" + port;
             List<OnlineAircraft> list = Read(new OpenSkyClient());
-            Assert.Equal(new[] { "3c6587", "406a3d", "4841a9", "484506" }, list.Select(a => a.icao24).OrderBy(s => s));
+            Assert.Equal(new[] { "3c6587", "406a3d", "406b2e", "4841a9", "484506" }, list.Select(a => a.icao24).OrderBy(s => s));
             OnlineAircraft klm = list.First(a => a.callsign == "KLM1023");
             Assert.InRange(klm.position.Altitude, 3500, 3700);
             Assert.InRange(klm.position.GroundSpeed, 209, 211);
@@ -115,7 +115,7 @@ namespace BellaRia.Tests
             List<OnlineAircraft> list = Read(client);
             client.Close();
             TestSupport.Get<UdpClient>(client, "udp").Close();
-            Assert.Equal(new[] { "3958151", "4221501", "4735401", "4736262" }, list.Select(a => a.icao24).OrderBy(s => s));
+            Assert.Equal(new[] { "3958151", "4221501", "4221742", "4735401", "4736262" }, list.Select(a => a.icao24).OrderBy(s => s));
             OnlineAircraft ezy = list.First(a => a.callsign == "EZY8865");
             Assert.Equal(new[] { "A320", "EGKK", "EHAM" }, new[] { ezy.type, ezy.from, ezy.to });
             Assert.Equal(1, list.First(a => a.callsign == "KLM1345").position.OnGround);
@@ -132,7 +132,7 @@ namespace BellaRia.Tests
             Assert.Empty(Read(new FlightAwareClient()));
             profile.FlightAwareApiKey = "secret";
             List<OnlineAircraft> list = Read(new FlightAwareClient());
-            Assert.Equal(new[] { "DLH2302", "EZY8865", "KLM1023", "KLM1345" }, list.Select(a => a.callsign).OrderBy(s => s));
+            Assert.Equal(new[] { "DLH2302", "EZY7801", "EZY8865", "KLM1023", "KLM1345" }, list.Select(a => a.callsign).OrderBy(s => s));
             Assert.InRange(list.First(a => a.callsign == "DLH2302").position.Altitude, 8800, 9000);
             Label cost = TestSupport.Get<Label>(main, "labelCost");
             Assert.True(TestSupport.Pump(() => cost.Text.Contains("$0.0099")), cost.Text);
