@@ -52,9 +52,9 @@ namespace BellaRia
         /// <summary> describing the type and number of engines </summary>
         public string Description;
 
-        /// <summary> slang for this type's approx. max runway length </summary>
+        /// <summary> runway length this type needs, in feet </summary>
         public int RunwayLength;
-        /// <summary> max range; range code for this type </summary>
+        /// <summary> max range of this type, in nautical miles </summary>
         public int Range;
     }
 
