@@ -60,7 +60,7 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void StaticAircraftTakeTheirShareOfGatesByGateAirlineAndGoWhenTurnedOff()
+        public void StaticAircraftTakeTheirShareOfGatesByGateAirlineGoWhenTurnedOffAndComeBackWhenTurnedOnAgain()
         {
             MainDialog dlg = Connected();
             Map map = Schiphol2(dlg);
@@ -78,9 +78,18 @@ namespace BellaRia.Tests
             Assert.Equal(ac.arrivalGate.Point.Longitude, o.Number("PLANE LONGITUDE"), 1e-6);
             Assert.Contains("EHAM", TestSupport.Get<Dictionary<string, DateTime>>(dlg, "cachedIcaos").Keys);
 
+            // A minute and more of the airport loop with the statics parked.
+            for (int i = 0; i < 12; i++) TestSupport.Call(dlg, "PopulateAirportMap", map);
+
             Click(dlg, "cbStaticAc", false);
-            Assert.True(TestSupport.Pump(() => !dlg.aiHandler.staticAircraft.Any() && !SimWorld.Objects.Values.Any(s => s.Title.StartsWith("Boeing 737-800"))));
+            Func<bool> gone = () => !dlg.aiHandler.staticAircraft.Any() && !SimWorld.Objects.Values.Any(s => s.Title.StartsWith("Boeing 737-800"));
+            Assert.True(TestSupport.Pump(gone));
             Assert.DoesNotContain(map.Gates, g => g.Occupied);
+            // Turned on again, the airport starts afresh instead of being given up for its empty gates.
+            Click(dlg, "cbStaticAc", true);
+            Assert.True(TestSupport.Pump(() => statics().Count == 5, 9000));
+            Click(dlg, "cbStaticAc", false);
+            Assert.True(TestSupport.Pump(gone));
             Definitions.Instance.userAdjustDB.apCorrections.RemoveAll(c => c.icao == "EHTA");
             dlg.buttonDisconnect_Click(null, null);
         }
@@ -135,9 +144,15 @@ namespace BellaRia.Tests
             uint id = helo().objectId;
             Assert.Equal("Robinson R22", SimWorld.Objects[id].Title);
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("SetDataOnSimObject(AIWAYPOINTS, " + id + ","));
+            // The grid shows the flying helicopter, and no row is left of the one that stood on the pad.
+            DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
+            Func<uint[]> rows = () => grid.Rows.Cast<DataGridViewRow>().Select(r => (uint)r.Cells[0].Value).ToArray();
+            Assert.True(TestSupport.Pump(() => rows().Contains(id)));
+            Assert.All(rows(), row => Assert.True(SimWorld.Objects.ContainsKey(row)));
 
             Click(dlg, "cbHeliMil", false);
             Assert.True(TestSupport.Pump(() => !dlg.aiHandler.offlineTraffic.Any() && !SimWorld.Objects.Values.Any(o => o.Title == "Robinson R22" || o.Title == "LLTX_Helicopter_Rotor"), 9000));
+            Assert.Empty(rows());
             p.offlineDB.helicopters = helicopters;
             dlg.buttonDisconnect_Click(null, null);
         }
@@ -157,22 +172,41 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void LiveArrivalTaxiesToAnAirlineGateWithTheMarshallerWaitingAndIsParkedThere()
+        public void LiveArrivalOnFinalLandsTaxiesToAnAirlineGateWithTheMarshallerWaitingAndIsParkedThere()
         {
             MainDialog dlg = Connected();
             Schiphol2(dlg);
-            AiAircraft ac = LiveAircraft(dlg, new GeoLocation(52.3262, 4.74) { GroundSpeed = 20, OnGround = 1 }, TRAFFICSTATE.TOUCHDOWN_SET);
-            TestSupport.Call(dlg, "GroundServices", ac);
-            Assert.Equal(TRAFFICSTATE.TAXI_IN, ac.trafficState);
+            double aglLimit = Definitions.Instance.AglLimit;
+            Definitions.Instance.AglLimit = 0;
+            // Runway 09 beside the taxiway, the aircraft 0.2 nm before its threshold at 80 ft, as the feed left it.
+            RunwayInformation rw09 = new RunwayInformation { icao = "EHTA", latitude = 52.326, longitude = 4.735, heading = 90, length = 1000, rwnum = 9, rwid = "9" };
+            GeoLocation final = GeoCalc.FindPointAtDistanceFrom(rw09.MyLocation, 270, 0.2);
+            final.Altitude = 80; final.AirSpeed = 140; final.Heading = 90;
+            AiAircraft ac = new AiAircraft("KLM1", "484b01", 0, "Boeing 737-800 Paint1", final)
+            {
+                mode = OPERATION_MODE.LIVE, trafficState = TRAFFICSTATE.LANDING, runwayPoint = rw09, currentLoc = final, atcAirline = "KLM", fromICAO = "EGLL", toICAO = "EHTA",
+                nextWaypoint = new SIMCONNECT_DATA_WAYPOINT { Latitude = rw09.latitude, Longitude = rw09.longitude, ktsSpeed = 140 }
+            };
+            Assert.True(dlg.aiHandler.dispatchAiAircraft(ac));
+            // Its loop sends it to touch down 10 to 25 % down the runway; once down and slow it taxies in.
+            Assert.True(TestSupport.Pump(() => ac.trafficState == TRAFFICSTATE.TAXI_IN, 20000));
+            Assert.Equal("EHTA", ac.landOnIcao);
+            Assert.InRange(GeoCalc.distanceFeet(rw09.MyLocation, new GeoLocation(ac.nextWaypoint.Latitude, ac.nextWaypoint.Longitude)), 99, 251);
+            Definitions.Instance.AglLimit = aglLimit;
             Assert.Equal("KLM", ac.arrivalGate.IcaoCodes);
             Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("SetDataOnSimObject(AIWAYPOINTS, " + ac.objectId + ","));
             Assert.True(TestSupport.Pump(() => ac.groundObjects.Count == 1 && SimWorld.Objects[ac.groundObjects[0]].Title == "LLTX_Marshaller"));
             uint marshaller = ac.groundObjects[0], live = ac.objectId;
 
-            ac.currentLoc = new GeoLocation(ac.arrivalGate.Point.Latitude, ac.arrivalGate.Point.Longitude) { OnGround = 1 };
-            TestSupport.Call(dlg, "GroundServices", ac);
+            // The taxi takes a minute in the stand-in: the aircraft is put at the end of it, stopped at its gate.
+            SimObject o = SimWorld.Objects[live];
+            o.Set("AI WAYPOINT LIST", new object[0]);
+            o.Set("PLANE LATITUDE", ac.arrivalGate.Point.Latitude);
+            o.Set("PLANE LONGITUDE", ac.arrivalGate.Point.Longitude);
+            o.Set("GROUND VELOCITY", 0.0);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler.staticAircraft.Contains(ac) && ac.objectId != live));
             Assert.False(SimWorld.Objects.ContainsKey(live) || SimWorld.Objects.ContainsKey(marshaller));
+            Assert.DoesNotContain(TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1").Rows.Cast<DataGridViewRow>(), r => live.Equals(r.Cells[0].Value));
             Assert.True(ac.arrivalGate.Occupied && ac.arrivalGate.OccupiedById == ac.objectId);
             Assert.Equal(ac.arrivalGate.Point.Latitude - 10 / 1852.0 / 60, SimWorld.Objects[ac.objectId].Number("PLANE LATITUDE"), 1e-6);
             dlg.buttonDisconnect_Click(null, null);
