@@ -17,6 +17,7 @@ namespace BellaRia.Tests
             SimWorld.Reset();
             MainDialog dlg = TestSupport.OpenMainWindow();
             Definitions.Instance.Datasource = DATASOURCE.NONE;
+            Definitions.Instance.mode = OPERATION_MODE.LIVE;
             TestSupport.Connect(dlg);
             Assert.True(TestSupport.Pump(() => dlg.aiHandler != null && dlg.userPosition.Latitude > 50));
             return dlg;
