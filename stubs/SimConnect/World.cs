@@ -159,7 +159,8 @@ namespace LockheedMartin.Prepar3D.SimConnect
         /// <summary>
         /// Lines appended to the file named by SIMCONNECT_STUB_INPUT act as the user in the simulator, so that
         /// a run can choose menu entries: "menu Show available COMs" (an add-on menu item by its text) or
-        /// "menu 3" (the third entry of the open text menu); "pause" and "unpause" pause and resume.
+        /// "menu 3" (the third entry of the open text menu); "pause" and "unpause" pause and resume;
+        /// "quit" quits the simulator; "remove 5" takes the object 5 out of the simulator (ObjectRemoved).
         /// </summary>
         static void ReadInput()
         {
@@ -170,7 +171,10 @@ namespace LockheedMartin.Prepar3D.SimConnect
             {
                 string l = lines[inputLines].Trim(), arg = l.Length > 5 ? l.Substring(5).Trim() : "";
                 int n;
+                uint id;
                 if (l == "pause" || l == "unpause") SetPaused(l == "pause");
+                if (l == "quit") Quit();
+                if (l.StartsWith("remove ") && uint.TryParse(l.Substring(7).Trim(), out id)) RemoveObject(id);
                 if (!l.StartsWith("menu ")) continue;
                 if (int.TryParse(arg, out n)) SelectTextMenu((SIMCONNECT_TEXT_RESULT)(n - 1));
                 else SelectMenu(arg);
