@@ -19,6 +19,9 @@ namespace BellaRia
             closeConnection();
             removedAi.Clear();
             deletedAi.Clear();
+            // The captured flight ends with the session.
+            capturedAircraft = null;
+            lbMyFlightData.Text = "-";
             createAiBuffer.Clear();
             createSimObjectFIFO = new System.Collections.Concurrent.ConcurrentQueue<AiAircraft>();
             airportMaps.Clear();

@@ -470,6 +470,7 @@ namespace BellaRia
                     // so the feed does not create it again next to the user aircraft.
                     RemoveAiAircraft(newUserAc.objectId,false,444);
                     capturedAircraft = newUserAc;
+                    lbMyFlightData.Text = atc.atcId + "  " + atc.atcAirline + " " + atc.flightNumber + "  " + newUserAc.DisplayedType() + "  " + newUserAc.fromICAO + " - " + newUserAc.toICAO;
                     deletedAi.Add(newUserAc.icao24);
                 }
             }

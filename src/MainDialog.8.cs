@@ -125,6 +125,7 @@ namespace BellaRia
 				if (deletedAi.Contains(capturedAircraft.icao24))
 					deletedAi.Remove(capturedAircraft.icao24);
 				capturedAircraft = null;
+				lbMyFlightData.Text = "-";
 			}
 		}
 		public void ClearUserRoute()

@@ -132,6 +132,28 @@ namespace BellaRia.Tests
         }
 
         [Fact]
+        public void MyFlightLineShowsTheCapturedFlightUntilRevivedOrDisconnected()
+        {
+            MainDialog dlg = Connected();
+            Label line = TestSupport.Get<Label>(dlg, "lbMyFlightData");
+            Action capture = () =>
+            {
+                Feed(dlg, Flight("484a73", 52.35, 3000));
+                Feed(dlg, Flight("484a73", 52.3667, 3500));
+                Assert.True(TestSupport.Pump(() => dlg.aiHandler.getAiAircraft("484a73") != null));
+                dlg.menuPreSelectedId = dlg.aiHandler.getAiAircraft("484a73").objectId;
+                TestSupport.Call(dlg, "listboxContextMenu_Click", null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem("This is my flight")));
+                Assert.StartsWith("KLM1234  Klm 1234  B738  ", line.Text);
+            };
+            capture();
+            TestSupport.Call(dlg, "reviveRealFlightToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal("-", line.Text);
+            capture();
+            dlg.buttonDisconnect_Click(null, null);
+            Assert.Equal("-", line.Text);
+        }
+
+        [Fact]
         public void CreateBufferKeepsTheNewestAircraftPerIcao24()
         {
             MainDialog dlg = TestSupport.OpenMainWindow();
