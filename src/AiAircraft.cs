@@ -375,14 +375,16 @@ namespace BellaRia
             //determine at least roughly taxi out
             if ((profile.mode == OPERATION_MODE.LIVE || profile.LiveTaxiOut) && !requestCreate && objectId == 0)
             {
+                // Before creation currentLoc holds the feed position of the update before, or null.
+                GeoLocation lastLoc = currentLoc;
                 currentLoc = ola.position.clone();
                 if (ola.position.Altitude < 100)
                 {
                     if (createOnGround)
                     {
-                        // nextWaypoint still holds the last sent point, or zeros before any. An
-                        // unchanged position on the ground is taken as a parked aircraft.
-                        if (nextWaypoint.Latitude == NextWaypoint.Latitude && nextWaypoint.Longitude == NextWaypoint.Longitude)
+                        // A position on the ground unchanged since the update before is taken as
+                        // a parked aircraft.
+                        if (lastLoc != null && lastLoc.Latitude == NextWaypoint.Latitude && lastLoc.Longitude == NextWaypoint.Longitude)
                         {
                             if (Definitions.logCreates) profile.logIt(callsign + " parked");
                             startLoc = ola.position.clone();

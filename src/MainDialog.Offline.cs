@@ -41,6 +41,8 @@ namespace BellaRia
             {
                 ac.objectId = data.dwObjectID;
                 ParkAtGate(ac, (checkObjectStruct)data.dwData[0]);
+                // A parked flight (not a static one) is listed in the grid once it has its gate.
+                if (request == DATA_REQUESTS.REQUEST_PARKED_AIRCRAFT_DATA && ac.arrivalGate != null) ac.addToView(dataGridView1, userPosition, ac.currentLoc, ac.mode.ToString()[0]);
                 return;
             }
             // Offline traffic removed while its object was being created takes the object along.

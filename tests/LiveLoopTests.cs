@@ -154,6 +154,21 @@ namespace BellaRia.Tests
         }
 
         [Fact]
+        public void FlightStandingStillOnTheGroundBecomesAParkedAircraftInTheGrid()
+        {
+            MainDialog dlg = Connected();
+            OfflineTrafficTests.Schiphol2(dlg);
+            OnlineAircraft parked = new OnlineAircraft { icao24 = "4841a9", callsign = "KLM1345", type = "E190", from = "EHTA", to = "EDDF", position = new GeoLocation(52.3302, 4.7432, 0) };
+            Feed(dlg, parked);
+            Feed(dlg, parked);
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.staticAircraft.Any(a => a.callsign == "KLM1345")));
+            Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("AICreateSimulatedObject(") && c.EndsWith("CREATE_PARKED_AIRCRAFT)"));
+            DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
+            Assert.True(TestSupport.Pump(() => grid.Rows.Cast<DataGridViewRow>().Any(r => "KLM1345".Equals(r.Cells[1].Value))));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
         public void CreateBufferKeepsTheNewestAircraftPerIcao24()
         {
             MainDialog dlg = TestSupport.OpenMainWindow();

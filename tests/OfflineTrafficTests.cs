@@ -48,7 +48,7 @@ namespace BellaRia.Tests
             return dlg.GetAirportMap(icao, true);
         }
 
-        private static Map Schiphol2(MainDialog dlg)
+        internal static Map Schiphol2(MainDialog dlg)
         {
             return Airport(dlg, "EHTA", 52.33, 4.74, false, 10000, "GATE", new[] { "KLM", "KLM", "KLM", "KLM", "KLM", "KLM", "TRA", "TRA", "TRA", "TRA" }, 0);
         }
