@@ -47,8 +47,10 @@ namespace BellaRia
             if (currentAc.modelNotFound)
             {
                 // Aircraft with no usable model go on the removed list so that later updates skip
-                // them.
+                // them, and leave the create buffer: once "Remove default AI" is turned off
+                // (removedAi cleared) the feed brings them in anew.
                 removedAi.Add(currentAc.icao24);
+                RemoveFromCreateBuffer(currentAc.icao24, 3);
             }
             else
             {

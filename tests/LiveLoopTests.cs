@@ -154,6 +154,28 @@ namespace BellaRia.Tests
         }
 
         [Fact]
+        public void FlightSkippedByRemoveDefaultAiComesBackWhenTheOptionIsTurnedOff()
+        {
+            MainDialog dlg = Connected();
+            CheckBox removeDefault = TestSupport.Get<CheckBox>(dlg, "cbRemoveDefault");
+            removeDefault.Checked = true;
+            Func<double, OnlineAircraft> unknownModel = latitude =>
+            {
+                OnlineAircraft f = Flight("a00123", latitude, 3000);
+                f.callsign = "DLH400"; f.type = "MD11";
+                return f;
+            };
+            Feed(dlg, unknownModel(52.35));
+            Feed(dlg, unknownModel(52.3667));
+            Assert.True(TestSupport.Pump(() => dlg.removedAi.Contains("a00123")));
+            removeDefault.Checked = false;
+            Feed(dlg, unknownModel(52.3833));
+            Feed(dlg, unknownModel(52.40));
+            Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AICreateNonATCAircraft(") && c.Contains("\"DLH400\", {Latitude=52.3833,"))));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
         public void FlightStandingStillOnTheGroundBecomesAParkedAircraftInTheGrid()
         {
             MainDialog dlg = Connected();
