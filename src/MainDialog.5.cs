@@ -92,10 +92,25 @@ namespace BellaRia
             List<AiAircraft> delete = new List<AiAircraft>();
             foreach (AiAircraft ac in aiHandler.liveAI)
             {
-                // Only live aircraft whose feed has gone quiet that are not airborne or landing are removed, and only
-                // after missing 15 or more updates, so a short gap in the feed does not delete
-                // them.
-                if (ac.mode == OPERATION_MODE.LIVE && ac.trafficState != TRAFFICSTATE.ENROUTE && ac.trafficState != TRAFFICSTATE.LANDING && ac.trafficState != TRAFFICSTATE.SIMAI_ENROUTE && ac.obsoleteCount >= 15)
+                // Only after missing 15 or more updates, so a short gap in the feed does not delete
+                // them. A live aircraft still enroute or landing then goes offline: with a flight plan
+                // from where it is (UpdateFlightPlan, whose route result sets it on its object) it flies
+                // on to its destination as a SimAI aircraft, as in Hybrid mode near the destination.
+                // One that gets no plan is removed, and so are aircraft not airborne or landing.
+                if (ac.obsoleteCount < 15) continue;
+                if (ac.mode == OPERATION_MODE.LIVE && (ac.trafficState == TRAFFICSTATE.ENROUTE || ac.trafficState == TRAFFICSTATE.LANDING))
+                {
+                    AiFlightPlan plan = ac.aifp;
+                    aiHandler.UpdateFlightPlan(ac, true);
+                    if (ac.aifp == plan) delete.Add(ac);
+                    else
+                    {
+                        if (plan != null) plan.DeleteFile();
+                        ac.mode = OPERATION_MODE.SIMAI;
+                        ac.trafficState = TRAFFICSTATE.SIMAI_ENROUTE;
+                    }
+                }
+                else if (ac.trafficState != TRAFFICSTATE.ENROUTE && ac.trafficState != TRAFFICSTATE.LANDING && ac.trafficState != TRAFFICSTATE.SIMAI_ENROUTE)
                     delete.Add(ac);
             }
             // Removal happens in a second pass because RemoveAiAircraft may change liveAI, and

@@ -116,18 +116,34 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void OnlyLiveGroundAircraftMissing15UpdatesAreRemoved()
+        public void AirborneFlightsTheFeedNoLongerReportsFlyOnWithAFlightPlanOrGo()
         {
             MainDialog dlg = Connected();
-            AiAircraft taxi = Ai(1, TRAFFICSTATE.TAXI_LIVE), enroute = Ai(2, TRAFFICSTATE.ENROUTE), simAi = Ai(3, TRAFFICSTATE.TAXI_LIVE);
-            simAi.mode = OPERATION_MODE.SIMAI;
-            dlg.aiHandler.liveAI.AddRange(new[] { taxi, enroute, simAi });
-            for (int i = 0; i < 14; i++) dlg.PrepareForUpdate();
-            dlg.RemoveObsolete();
-            Assert.Equal(3, dlg.aiHandler.liveAI.Count);
-            dlg.PrepareForUpdate();
-            dlg.RemoveObsolete();
-            Assert.Equal(new[] { enroute, simAi }, dlg.aiHandler.liveAI);
+            OfflineTrafficTests.Schiphol2(dlg);
+            Definitions.Instance.AllowArtificialAi = false;
+            // Level flights: one between known airports, one between airports the database lacks.
+            Func<string, string, double, OnlineAircraft> level = (icao24, from, latitude) =>
+            {
+                OnlineAircraft f = Flight(icao24, latitude, from == "EHTA" ? 3000 : 8000);
+                f.from = from; f.to = from == "EHTA" ? "EHAM" : "XXXY";
+                f.position.VerticalSpeed = 0;
+                return f;
+            };
+            foreach (double latitude in new[] { 52.35, 52.3667 })
+            {
+                dlg._aircraftList.Enqueue(level("484b01", "EHTA", latitude));
+                Feed(dlg, level("484b02", "XXXX", latitude - 0.1));
+            }
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Count == 2 && dlg.aiHandler.liveAI.All(a => a.trafficState == TRAFFICSTATE.ENROUTE)));
+            AiAircraft planned = dlg.aiHandler.getAiAircraft("484b01"), unplanned = dlg.aiHandler.getAiAircraft("484b02");
+            dlg.IgnoreAircraft("000000");
+            for (int i = 0; i < 15; i++) Feed(dlg, Flight("000000", 52.5, 5000));
+            Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AISetAircraftFlightPlan(" + planned.objectId + ", \"" + planned.aifp.flightPlanFile))));
+            Assert.Equal(new[] { planned }, dlg.aiHandler.liveAI);
+            Assert.Equal(OPERATION_MODE.SIMAI, planned.mode);
+            Assert.True(SimWorld.Objects.ContainsKey(planned.objectId));
+            Assert.False(SimWorld.Objects.ContainsKey(unplanned.objectId));
+            Definitions.Instance.AllowArtificialAi = true;
             dlg.buttonDisconnect_Click(null, null);
         }
 
