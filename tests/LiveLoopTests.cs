@@ -143,18 +143,93 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void OnlyLiveGroundAircraftMissing15UpdatesAreRemoved()
+        public void AirborneFlightsTheFeedNoLongerReportsFlyOnWithAFlightPlanOrGo()
         {
             MainDialog dlg = Connected();
-            AiAircraft taxi = Ai(1, TRAFFICSTATE.TAXI_LIVE), enroute = Ai(2, TRAFFICSTATE.ENROUTE), simAi = Ai(3, TRAFFICSTATE.TAXI_LIVE);
-            simAi.mode = OPERATION_MODE.SIMAI;
-            dlg.aiHandler.liveAI.AddRange(new[] { taxi, enroute, simAi });
-            for (int i = 0; i < 14; i++) dlg.PrepareForUpdate();
-            dlg.RemoveObsolete();
-            Assert.Equal(3, dlg.aiHandler.liveAI.Count);
-            dlg.PrepareForUpdate();
-            dlg.RemoveObsolete();
-            Assert.Equal(new[] { enroute, simAi }, dlg.aiHandler.liveAI);
+            OfflineTrafficTests.Schiphol2(dlg);
+            Definitions.Instance.AllowArtificialAi = false;
+            // Level flights: one between known airports, one between airports the database lacks.
+            Func<string, string, double, OnlineAircraft> level = (icao24, from, latitude) =>
+            {
+                OnlineAircraft f = Flight(icao24, latitude, from == "EHTA" ? 3000 : 8000);
+                f.from = from; f.to = from == "EHTA" ? "EHAM" : "XXXY";
+                f.position.VerticalSpeed = 0;
+                return f;
+            };
+            foreach (double latitude in new[] { 52.35, 52.3667 })
+            {
+                dlg._aircraftList.Enqueue(level("484b01", "EHTA", latitude));
+                Feed(dlg, level("484b02", "XXXX", latitude - 0.1));
+            }
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Count == 2 && dlg.aiHandler.liveAI.All(a => a.trafficState == TRAFFICSTATE.ENROUTE)));
+            AiAircraft planned = dlg.aiHandler.getAiAircraft("484b01"), unplanned = dlg.aiHandler.getAiAircraft("484b02");
+            dlg.IgnoreAircraft("000000");
+            for (int i = 0; i < 15; i++) Feed(dlg, Flight("000000", 52.5, 5000));
+            Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AISetAircraftFlightPlan(" + planned.objectId + ", \"" + planned.aifp.flightPlanFile))));
+            Assert.Equal(new[] { planned }, dlg.aiHandler.liveAI);
+            Assert.Equal(OPERATION_MODE.SIMAI, planned.mode);
+            Assert.True(SimWorld.Objects.ContainsKey(planned.objectId));
+            Assert.False(SimWorld.Objects.ContainsKey(unplanned.objectId));
+            Definitions.Instance.AllowArtificialAi = true;
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void MyFlightLineShowsTheCapturedFlightUntilRevivedOrDisconnected()
+        {
+            MainDialog dlg = Connected();
+            Label line = TestSupport.Get<Label>(dlg, "lbMyFlightData");
+            Action capture = () =>
+            {
+                Feed(dlg, Flight("484a73", 52.35, 3000));
+                Feed(dlg, Flight("484a73", 52.3667, 3500));
+                Assert.True(TestSupport.Pump(() => dlg.aiHandler.getAiAircraft("484a73") != null));
+                dlg.menuPreSelectedId = dlg.aiHandler.getAiAircraft("484a73").objectId;
+                TestSupport.Call(dlg, "listboxContextMenu_Click", null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem("This is my flight")));
+                Assert.StartsWith("KLM1234  Klm 1234  B738  ", line.Text);
+            };
+            capture();
+            TestSupport.Call(dlg, "reviveRealFlightToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal("-", line.Text);
+            capture();
+            dlg.buttonDisconnect_Click(null, null);
+            Assert.Equal("-", line.Text);
+        }
+
+        [Fact]
+        public void FlightSkippedByRemoveDefaultAiComesBackWhenTheOptionIsTurnedOff()
+        {
+            MainDialog dlg = Connected();
+            CheckBox removeDefault = TestSupport.Get<CheckBox>(dlg, "cbRemoveDefault");
+            removeDefault.Checked = true;
+            Func<double, OnlineAircraft> unknownModel = latitude =>
+            {
+                OnlineAircraft f = Flight("a00123", latitude, 3000);
+                f.callsign = "DLH400"; f.type = "MD11";
+                return f;
+            };
+            Feed(dlg, unknownModel(52.35));
+            Feed(dlg, unknownModel(52.3667));
+            Assert.True(TestSupport.Pump(() => dlg.removedAi.Contains("a00123")));
+            removeDefault.Checked = false;
+            Feed(dlg, unknownModel(52.3833));
+            Feed(dlg, unknownModel(52.40));
+            Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AICreateNonATCAircraft(") && c.Contains("\"DLH400\", {Latitude=52.3833,"))));
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
+        public void FlightStandingStillOnTheGroundBecomesAParkedAircraftInTheGrid()
+        {
+            MainDialog dlg = Connected();
+            OfflineTrafficTests.Schiphol2(dlg);
+            OnlineAircraft parked = new OnlineAircraft { icao24 = "4841a9", callsign = "KLM1345", type = "E190", from = "EHTA", to = "EDDF", position = new GeoLocation(52.3302, 4.7432, 0) };
+            Feed(dlg, parked);
+            Feed(dlg, parked);
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.staticAircraft.Any(a => a.callsign == "KLM1345")));
+            Assert.Contains(SimWorld.Calls.ToList(), c => c.StartsWith("AICreateSimulatedObject(") && c.EndsWith("CREATE_PARKED_AIRCRAFT)"));
+            DataGridView grid = TestSupport.Get<AmxDataGridView>(dlg, "dataGridView1");
+            Assert.True(TestSupport.Pump(() => grid.Rows.Cast<DataGridViewRow>().Any(r => "KLM1345".Equals(r.Cells[1].Value))));
             dlg.buttonDisconnect_Click(null, null);
         }
 
