@@ -143,34 +143,26 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void AirborneFlightsTheFeedNoLongerReportsFlyOnWithAFlightPlanOrGo()
+        public void AirborneFlightTheFeedNoLongerReportsFliesOnWithAFlightPlan()
         {
             MainDialog dlg = Connected();
             OfflineTrafficTests.Schiphol2(dlg);
-            Definitions.Instance.AllowArtificialAi = false;
-            // Level flights: one between known airports, one between airports the database lacks.
-            Func<string, string, double, OnlineAircraft> level = (icao24, from, latitude) =>
-            {
-                OnlineAircraft f = Flight(icao24, latitude, from == "EHTA" ? 3000 : 8000);
-                f.from = from; f.to = from == "EHTA" ? "EHAM" : "XXXY";
-                f.position.VerticalSpeed = 0;
-                return f;
-            };
+            // A level flight between known airports; the climbing one of the first test goes instead.
             foreach (double latitude in new[] { 52.35, 52.3667 })
             {
-                dlg._aircraftList.Enqueue(level("484b01", "EHTA", latitude));
-                Feed(dlg, level("484b02", "XXXX", latitude - 0.1));
+                OnlineAircraft f = Flight("484b01", latitude, 3000);
+                f.from = "EHTA"; f.to = "EHAM";
+                f.position.VerticalSpeed = 0;
+                Feed(dlg, f);
             }
-            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Count == 2 && dlg.aiHandler.liveAI.All(a => a.trafficState == TRAFFICSTATE.ENROUTE)));
-            AiAircraft planned = dlg.aiHandler.getAiAircraft("484b01"), unplanned = dlg.aiHandler.getAiAircraft("484b02");
+            Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Count == 1 && dlg.aiHandler.liveAI[0].trafficState == TRAFFICSTATE.ENROUTE));
+            AiAircraft planned = dlg.aiHandler.getAiAircraft("484b01");
             dlg.IgnoreAircraft("000000");
             for (int i = 0; i < 15; i++) Feed(dlg, Flight("000000", 52.5, 5000));
             Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AISetAircraftFlightPlan(" + planned.objectId + ", \"" + planned.aifp.flightPlanFile))));
             Assert.Equal(new[] { planned }, dlg.aiHandler.liveAI);
             Assert.Equal(OPERATION_MODE.SIMAI, planned.mode);
             Assert.True(SimWorld.Objects.ContainsKey(planned.objectId));
-            Assert.False(SimWorld.Objects.ContainsKey(unplanned.objectId));
-            Definitions.Instance.AllowArtificialAi = true;
             dlg.buttonDisconnect_Click(null, null);
         }
 
