@@ -425,21 +425,22 @@ namespace LockheedMartin.Prepar3D.SimConnect
         #endregion
 
         #region AI objects
-        void Create(uint sendId, Enum RequestID, string title, string tail, double[] lla, double heading, double pitch, double bank,
+        SimObject Create(uint sendId, Enum RequestID, string title, string tail, double[] lla, double heading, double pitch, double bank,
             bool onGround, double speed, uint? parent, params string[] vars)
         {
-            if (!SimWorld.IsKnownTitle(title)) { Exception(EXCEPTION_CREATE_OBJECT_FAILED, sendId); return; }
+            if (!SimWorld.IsKnownTitle(title)) { Exception(EXCEPTION_CREATE_OBJECT_FAILED, sendId); return null; }
             SimObject o = SimWorld.AddObject(this, title, null, lla[0], lla[1], lla[2], heading, pitch, bank, onGround, speed);
             if (!string.IsNullOrEmpty(tail)) o.Vars["ATC ID"] = tail;
             for (int i = 0; i + 1 < vars.Length; i += 2) o.Vars[vars[i]] = vars[i + 1];
             if (parent != null) { o.AttachedTo = parent; o.RemoveWithParent = true; }
             Assigned(Id(RequestID), o.Id);
             SimWorld.BroadcastAdded(o);
+            return o;
         }
 
         static double[] Position(SimObject o) { return new[] { o.Number("PLANE LATITUDE"), o.Number("PLANE LONGITUDE"), o.Number("PLANE ALTITUDE") }; }
 
-        void Create(uint sendId, string title, string tail, SIMCONNECT_DATA_INITPOSITION p, Enum RequestID) =>
+        SimObject Create(uint sendId, string title, string tail, SIMCONNECT_DATA_INITPOSITION p, Enum RequestID) =>
             Create(sendId, RequestID, title, tail, new[] { p.Latitude, p.Longitude, p.Altitude }, p.Heading, p.Pitch, p.Bank, p.OnGround != 0, p.Airspeed, null);
 
         public void AICreateParkedATCAircraft(string szContainerTitle, string szTailNumber, string szAirportID, Enum RequestID) =>
@@ -454,8 +455,10 @@ namespace LockheedMartin.Prepar3D.SimConnect
                 double[] pos;
                 string from, to;
                 if (!SimWorld.ReadPlan(szFlightPlanPath ?? "", dFlightPlanPosition, out pos, out from, out to)) pos = Position(SimWorld.User);
-                Create(sid, RequestID, szContainerTitle, szTailNumber, pos, 0, 0, 0, dFlightPlanPosition < 1, 0, null, "ATC FLIGHT NUMBER", iFlightNumber.ToString(),
+                SimObject o = Create(sid, RequestID, szContainerTitle, szTailNumber, pos, 0, 0, 0, dFlightPlanPosition < 1, 0, null, "ATC FLIGHT NUMBER", iFlightNumber.ToString(),
                     "AI TRAFFIC FROMAIRPORT", from, "AI TRAFFIC TOAIRPORT", to, "AI TRAFFIC STATE", "init");
+                // an ATC aircraft created enroute flies its plan on from its plan position (one at its departure stays there)
+                if (o != null && dFlightPlanPosition >= 1) o.Set("AI WAYPOINT LIST", SimWorld.PlanWaypoints(szFlightPlanPath ?? "", dFlightPlanPosition, PlanSpeed));
             }, szContainerTitle, szTailNumber, iFlightNumber, szFlightPlanPath, dFlightPlanPosition, bTouchAndGo, RequestID);
 
         public void AICreateNonATCAircraft(string szContainerTitle, string szTailNumber, SIMCONNECT_DATA_INITPOSITION InitPos, Enum RequestID) =>
@@ -477,8 +480,18 @@ namespace LockheedMartin.Prepar3D.SimConnect
                 double[] pos;
                 string from, to;
                 if (o == null) Exception(EXCEPTION_UNRECOGNIZED_ID, sid);
-                else if (SimWorld.ReadPlan(szFlightPlanPath ?? "", 0, out pos, out from, out to)) { o.Set("AI TRAFFIC FROMAIRPORT", from); o.Set("AI TRAFFIC TOAIRPORT", to); }
+                else if (SimWorld.ReadPlan(szFlightPlanPath ?? "", 0, out pos, out from, out to))
+                {
+                    o.Set("AI TRAFFIC FROMAIRPORT", from); o.Set("AI TRAFFIC TOAIRPORT", to);
+                    // the aircraft takes up the new plan at its waypoint nearest to it, at the speed it flies
+                    SIMCONNECT_DATA_WAYPOINT[] wps = SimWorld.PlanWaypoints(szFlightPlanPath, 0, o.Number("AIRSPEED INDICATED") > 0 ? o.Number("AIRSPEED INDICATED") : PlanSpeed);
+                    int next = Enumerable.Range(0, wps.Length).OrderBy(i => SimWorld.Distance(o.Number("PLANE LATITUDE"), o.Number("PLANE LONGITUDE"), wps[i].Latitude, wps[i].Longitude)).FirstOrDefault();
+                    o.Set("AI WAYPOINT LIST", wps.Skip(next).ToArray());
+                }
             }, ObjectID, szFlightPlanPath, RequestID);
+
+        /// <summary>Knots at which an ATC aircraft of the stand-in flies its flight plan where it has no speed of its own.</summary>
+        const double PlanSpeed = 250;
 
         public void AttachObjectToSimObject(uint dwObjectID, SIMCONNECT_DATA_XYZ vecOffsetRel, SIMCONNECT_DATA_PBH rotOffsetRel, string szContainerTitle, SIMCONNECT_DATA_XYZ vecOffsetRel2, SIMCONNECT_DATA_PBH rotOffsetRel2, Enum RequestID) =>
             Do("AttachObjectToSimObject", sid =>

@@ -389,7 +389,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
             return list;
         }
 
-        static double Distance(double lat1, double lon1, double lat2, double lon2)
+        internal static double Distance(double lat1, double lon1, double lat2, double lon2)
         {
             double r = Math.PI / 180, dLat = (lat2 - lat1) * r, dLon = (lon2 - lon1) * r;
             double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(lat1 * r) * Math.Cos(lat2 * r) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
@@ -715,21 +715,48 @@ namespace LockheedMartin.Prepar3D.SimConnect
         /// <summary>Position of the waypoint at the plan position (0: the departure) and first/last waypoint ids of a .pln file.</summary>
         internal static bool ReadPlan(string path, double planPosition, out double[] position, out string from, out string to)
         {
-            position = null; from = to = "";
+            List<double[]> points = PlanPoints(path, out from, out to);
+            position = points.Count == 0 ? null : points[(int)Math.Max(0, Math.Min(planPosition, points.Count - 1))];
+            return position != null && !double.IsNaN(position[0]) && !double.IsNaN(position[1]);
+        }
+
+        /// <summary>
+        /// The waypoints of a .pln file after the plan position, as an AI WAYPOINT LIST that Fly takes the object along
+        /// at the given speed; the last one, the destination, lies on the ground.
+        /// </summary>
+        internal static SIMCONNECT_DATA_WAYPOINT[] PlanWaypoints(string path, double planPosition, double kts)
+        {
+            string from, to;
+            List<double[]> points = PlanPoints(path, out from, out to).Skip((int)Math.Max(0, planPosition) + 1)
+                .Where(p => p != null && !double.IsNaN(p[0]) && !double.IsNaN(p[1])).ToList();
+            return points.Select((p, i) => new SIMCONNECT_DATA_WAYPOINT
+            {
+                Latitude = p[0], Longitude = p[1], Altitude = p[2], ktsSpeed = kts,
+                Flags = i == points.Count - 1 ? (uint)SIMCONNECT_WAYPOINT_FLAGS.ON_GROUND : 0
+            }).ToArray();
+        }
+
+        /// <summary>Latitude, longitude and altitude of each waypoint of a .pln file (null where unreadable), and its first/last waypoint ids.</summary>
+        static List<double[]> PlanPoints(string path, out string from, out string to)
+        {
+            var points = new List<double[]>();
+            from = to = "";
             try
             {
                 string file = File.Exists(path) ? path : File.Exists(path + ".pln") ? path + ".pln" : null;
-                if (file == null) return false;
+                if (file == null) return points;
                 MatchCollection wps = Regex.Matches(File.ReadAllText(file), "<ATCWaypoint id=\"([^\"]*)\">(.*?)</ATCWaypoint>", RegexOptions.Singleline);
-                if (wps.Count == 0) return false;
+                if (wps.Count == 0) return points;
                 from = wps[0].Groups[1].Value;
                 to = wps[wps.Count - 1].Groups[1].Value;
-                string[] p = Regex.Match(wps[(int)Math.Max(0, Math.Min(planPosition, wps.Count - 1))].Groups[2].Value, "<WorldPosition>(.*?)</WorldPosition>").Groups[1].Value.Split(',');
-                if (p.Length < 3) return false;
-                position = new[] { Dms(p[0]), Dms(p[1]), ToDouble(p[2].Trim()) };
-                return !double.IsNaN(position[0]) && !double.IsNaN(position[1]);
+                foreach (Match wp in wps)
+                {
+                    string[] p = Regex.Match(wp.Groups[2].Value, "<WorldPosition>(.*?)</WorldPosition>").Groups[1].Value.Split(',');
+                    points.Add(p.Length < 3 ? null : new[] { Dms(p[0]), Dms(p[1]), ToDouble(p[2].Trim()) });
+                }
             }
-            catch { return false; }
+            catch { }
+            return points;
         }
 
         static double Dms(string s)
