@@ -106,6 +106,9 @@ namespace BellaRia
                     else
                     {
                         if (plan != null) plan.DeleteFile();
+                        // The new plan takes it up where it is, as in HybridLoop (its route result comes later).
+                        ac.aifp.waypoints.Add(ac.currentLoc.clone());
+                        ac.aifp.fpPos = 1;
                         ac.mode = OPERATION_MODE.SIMAI;
                         ac.trafficState = TRAFFICSTATE.SIMAI_ENROUTE;
                     }

@@ -77,26 +77,13 @@ namespace BellaRia.Tests
             Assert.True(client.IsDisposed);
         }
 
-        [Fact]
-        public void OpenSkyConnect_ClosingTheFeedWindowDisconnects()
-        {
-            Start("traffic_server.py");
-            profile.Datasource = DATASOURCE.OPENSKY;
-            profile.OpenSkyUrl = "http://127.0.0.1:" + port;
-            TestSupport.Connect(main);
-            OnlineClientSC client = null;
-            Assert.True(TestSupport.Pump(() => (client = TestSupport.Get<OnlineClientSC>(main, "myOnlineClient")) != null && client.IsHandleCreated));
-            client.Invoke(new Action(client.Close));
-            Assert.True(TestSupport.Pump(() => TestSupport.Get<Button>(main, "buttonConnect").Enabled));
-            Assert.True(client.IsDisposed);
-        }
-
         /// <summary>
         /// The feed window shares the main window's message loop: a loop of its own on a second thread
         /// took the X events that the model tree's scrolling waits for, and the main window froze.
+        /// Closing the feed window by hand disconnects.
         /// </summary>
         [Fact]
-        public void OpenSkyFeedWindowRunsOnTheMainLoop_AircraftDatabaseOpensWhileItRuns()
+        public void OpenSkyFeedWindowRunsOnTheMainLoop_AircraftDatabaseOpensWhileItRuns_ClosingItDisconnects()
         {
             Start("traffic_server.py");
             profile.Datasource = DATASOURCE.OPENSKY;
@@ -109,7 +96,8 @@ namespace BellaRia.Tests
             for (int i = 0; i < 10; i++)
                 Assert.Equal(new[] { "Aircraft database" }, TestSupport.Answer(DialogResult.Cancel, () => TestSupport.Call(main, "buttonAcDb_Click", null, EventArgs.Empty)));
             Assert.True(TestSupport.TakesInput(client));
-            main.buttonDisconnect_Click(null, null);
+            client.Close();
+            Assert.True(TestSupport.Pump(() => TestSupport.Get<Button>(main, "buttonConnect").Enabled));
             Assert.True(client.IsDisposed);
         }
 

@@ -146,12 +146,13 @@ namespace BellaRia.Tests
         public void AirborneFlightTheFeedNoLongerReportsFliesOnWithAFlightPlan()
         {
             MainDialog dlg = Connected();
-            OfflineTrafficTests.Schiphol2(dlg);
-            // A level flight between known airports; the climbing one of the first test goes instead.
+            if (Definitions.Instance.rwDB.GetAirport("EDDF") == null)
+                Definitions.Instance.rwDB.AddAirport(new Database.AirportInformation { icao = "EDDF", latitude = 50.0333, longitude = 8.5706, altitude = 364, rwlength = 13000, numpark = 10, civillian = true });
+            // A level flight between known airports, far from its departure; the climbing one of the first test goes instead.
             foreach (double latitude in new[] { 52.35, 52.3667 })
             {
                 OnlineAircraft f = Flight("484b01", latitude, 3000);
-                f.from = "EHTA"; f.to = "EHAM";
+                f.from = "EDDF"; f.to = "EHAM";
                 f.position.VerticalSpeed = 0;
                 Feed(dlg, f);
             }
