@@ -341,13 +341,15 @@ namespace BellaRia
                     airport.StartNode = edge.SourceNode;
                     List<GeoLocation> path = taxiRoutSearcher.GetShortestPath(airport);
                     path.Reverse();
-                    // Fill in taxilight holes
+                    // Fill in taxilight holes. Both ends of the path are lamps of the edges around
+                    // it, so only the points between them are added.
                     if (profile.FillInTaxilights && path.Count >= 2)
                     {
                         GeoLocation prev = path[0];
                         for (int i = 1; i < path.Count; i++)
                         {
-                            lampLocs.Add(prev);
+                            if (i > 1)
+                                lampLocs.Add(prev);
                             double dist = GeoCalc.distanceFeet(prev, path[i]);
                             double bearing = GeoCalc.degreeBearing(prev, path[i]);
                             // The number of fill lamps is the segment length divided by the fill
@@ -368,12 +370,16 @@ namespace BellaRia
                             prev = path[i].clone();
                         }
                     }
-                    else
+                    else if (path.Count > 2)
                     {
-                        lampLocs.AddRange(path);
+                        lampLocs.AddRange(path.GetRange(1, path.Count - 2));
                     }
                 }
-                lampLocs.AddRange(GetLampsForEdge(edge));
+                List<GeoLocation> edgeLamps = GetLampsForEdge(edge);
+                // Where two edges meet, the joint is already the previous edge's last lamp.
+                if (last != null && last.ConnectedNode == edge.SourceNode)
+                    edgeLamps.RemoveAt(0);
+                lampLocs.AddRange(edgeLamps);
                 last = edge;
             }
             // A last edge that reaches a gate marks the end, so its node becomes the target gate.

@@ -105,7 +105,7 @@ namespace BellaRia.Tests
             Assert.Equal(2, Lamps("LLTX_Taxilight_YLW_FLASH"));
             add(0);
             int two = Lamps("LLTX_Taxilight_YLW_FLASH");
-            Assert.True(two > 4);
+            Assert.True(two > 2);
             Assert.True(TestSupport.Pump(() => TestSupport.Get<List<uint>>(dlg, "taxilightIds").Count == two));
 
             TestSupport.Get<CheckBox>(guide, "cbFill").Checked = true;
@@ -148,6 +148,30 @@ namespace BellaRia.Tests
             Assert.Equal("A,C", string.Join(",", Links(guide, "lbCurrentRoute").Cast<object>()));
             Assert.Single(LampPlaces("LLTX_Taxilight_"), l => GeoCalc.distanceFeet(l, new GeoLocation(52.3100, 4.7640)) < 1);
             Assert.Equal(52.316, LampPlaces("LLTX_Taxilight_").Last().Latitude, 4);
+            guide.Close();
+        }
+
+        [Fact]
+        public void User_exactly_on_a_gate_starts_from_it_and_a_route_paints_each_lamp_once()
+        {
+            Node d7 = Connected(52.3100, 4.7600).GetAirportMap("EHAM", true).Gates.Single(g => g.StrId.EndsWith("D 7"));
+            MainDialog dlg = Connected(d7.Point.Latitude, d7.Point.Longitude);
+            profile.FillInTaxilights = false;
+            profile.FillInDistance = 65;
+            InputDialog guide = OpenGuide(dlg);
+            Assert.EndsWith("D 7", TestSupport.Get<TextBox>(guide, "tbLoc").Text);
+            Add(dlg, guide, 0);
+            Assert.Contains("B", Links(guide, "lbAvailableLinks").Cast<object>().Select(l => l.ToString()));
+            Add(dlg, guide, Links(guide, "lbAvailableLinks").Cast<object>().Select(l => l.ToString()).ToList().IndexOf("B"));
+            Func<bool> painted = () => TestSupport.Get<List<uint>>(dlg, "taxilightIds").Count == Lamps("LLTX_Taxilight_") && Lamps("LLTX_Taxilight_") > 0;
+            Func<int> twice = () => LampPlaces("LLTX_Taxilight_").Count - LampPlaces("LLTX_Taxilight_").Select(l => l.Latitude + "," + l.Longitude).Distinct().Count();
+            Assert.True(TestSupport.Pump(painted));
+            Assert.Equal(0, twice());
+            int without = Lamps("LLTX_Taxilight_");
+            TestSupport.Get<CheckBox>(guide, "cbFill").Checked = true;
+            TestSupport.Call(guide, "cbFill_Click", null, null);
+            Assert.True(TestSupport.Pump(() => painted() && Lamps("LLTX_Taxilight_") > without));
+            Assert.Equal(0, twice());
             guide.Close();
         }
 

@@ -46,7 +46,7 @@ namespace BellaRia.Database
                 double d = GeoCalc.distanceFeet(loc, n.Point);
                 if (d <= radiusFeet)
                 {
-                    if (closestDistance == 0 || d < closestDistance)
+                    if (closestNode == null || d < closestDistance)
                     {
                         closestDistance = d;
                         closestNode = n;
@@ -68,7 +68,7 @@ namespace BellaRia.Database
                 double d = GeoCalc.distanceFeet(loc, n.Point);
                 if (d <= radiusFeet)
                 {
-                    if (closestDistance == 0 || d < closestDistance)
+                    if (closestNode == null || d < closestDistance)
                     {
                         closestDistance = d;
                         closestNode = n;
@@ -513,9 +513,7 @@ namespace BellaRia.Database
             foreach (Node n in Helipads)
             {
                 double d = GeoCalc.distanceFeet(loc, n.Point);
-                // A distance of exactly 0 cannot be told apart from "not set yet", so a later
-                // candidate can replace an exact match.
-                if (closestDistance == 0 || d < closestDistance)
+                if (closestNode == null || d < closestDistance)
                 {
                     closestDistance = d;
                     closestNode = n;
@@ -530,7 +528,7 @@ namespace BellaRia.Database
             foreach (Node n in Gates)
             {
                 double d = GeoCalc.distanceFeet(loc, n.Point);
-                if (closestDistance == 0 || d < closestDistance)
+                if (closestNode == null || d < closestDistance)
                 {
                     closestDistance = d;
                     closestNode = n;
@@ -548,7 +546,7 @@ namespace BellaRia.Database
                 if (n.Type != 2)
                     continue;
                 double d = GeoCalc.distanceFeet(loc, n.Point);
-                if (closestDistance == 0 || d < closestDistance)
+                if (closestNode == null || d < closestDistance)
                 {
                     closestDistance = d;
                     closestNode = n;
@@ -567,7 +565,7 @@ namespace BellaRia.Database
                 if (n.Type != 2 || !n.StrId.Equals(rwid))
                     continue;
                 double d = GeoCalc.distanceFeet(loc, n.Point);
-                if (closestDistance == 0 || d < closestDistance)
+                if (closestNode == null || d < closestDistance)
                 {
                     closestDistance = d;
                     closestNode = n;
@@ -585,7 +583,7 @@ namespace BellaRia.Database
                 if (n.Type == 3)
                     continue;
                 double d = GeoCalc.distanceFeet(loc, n.Point);
-                if (closestDistance == 0 || d < closestDistance)
+                if (closestNode == null || d < closestDistance)
                 {
                     closestDistance = d;
                     closestNode = n;
