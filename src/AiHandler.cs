@@ -3082,8 +3082,8 @@ namespace BellaRia
                 }
                 ac.ClearAttachments(simconnect);
                 ac.RemoveEngineEffects(simconnect);
-                if (ac.arrivalGate != null) ac.arrivalGate.Occupied = false;
-                if (ac.departureGate != null) ac.departureGate.Occupied = false;
+                if (ac.arrivalGate != null) ac.arrivalGate.Occupied = ac.arrivalGate.Static = false;
+                if (ac.departureGate != null) ac.departureGate.Occupied = ac.departureGate.Static = false;
             }
         }
 

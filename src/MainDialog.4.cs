@@ -487,8 +487,8 @@ namespace BellaRia
                 aiHandler.removeAI(objectId, (uint)(200 + who));   // 200 unknown, 201 removeAI
                 if (ai.aifp != null) ai.aifp.DeleteFile();
                 if (suppress) removedAi.Add(ai.icao24);
-                if (ai.arrivalGate != null) ai.arrivalGate.Occupied = false;
-                if (ai.departureGate != null) ai.departureGate.Occupied = false;
+                if (ai.arrivalGate != null) ai.arrivalGate.Occupied = ai.arrivalGate.Static = false;
+                if (ai.departureGate != null) ai.departureGate.Occupied = ai.departureGate.Static = false;
                 if (createAiBuffer.ContainsKey(ai.icao24)) createAiBuffer.Remove(ai.icao24);
             }
         }

@@ -496,7 +496,7 @@ namespace BellaRia
                 foreach (AiAircraft ac in aiHandler.staticAircraft)
                 {
                     simconnect.AIRemoveObject(ac.objectId, DATA_REQUESTS.REQUEST_GENERIC_REMOVE);
-                    ac.arrivalGate.Occupied = false;
+                    ac.arrivalGate.Occupied = ac.arrivalGate.Static = false;
                 }
             }
         }

@@ -96,6 +96,43 @@ namespace BellaRia.Tests
         }
 
         [Fact]
+        public void GatesThatStaticAircraftLeftTakeOfflineTrafficWhichIsNotTakenOverAsStaticLater()
+        {
+            MainDialog dlg = Connected();
+            Definitions p = Definitions.Instance;
+            OfflineModelDB models = p.offlineDB;
+            double[] percentages = { p.OfflineTrafficPercent, p.OfflineTrafficPercentGA };
+            Map map = Airport(dlg, "EHTS", 52.36, 4.70, false, 6000, "PARKING", Enumerable.Repeat("KLM", 10).ToArray(), 0);
+            NumericUpDown staticCount = TestSupport.Get<NumericUpDown>(dlg, "nudStaticCount");
+            decimal staticPercent = staticCount.Value;
+            staticCount.Value = 100;
+            Click(dlg, "cbStaticAc", true);
+            Assert.True(TestSupport.Pump(() => map.Gates.All(g => g.Occupied && g.Static), 9000));
+            Click(dlg, "cbStaticAc", false);
+            Assert.True(TestSupport.Pump(() => !dlg.aiHandler.staticAircraft.Any() && !map.Gates.Any(g => g.Occupied)));
+
+            p.offlineDB = new OfflineModelDB
+            {
+                helicopters = new List<OfflineModel>(), militaryplanes = new List<OfflineModel>(),
+                gaplanes = new List<OfflineModel> { new OfflineModel("Piper Cherokee 180", "P28A", false) }, virtualHelipads = models.virtualHelipads
+            };
+            p.OfflineTrafficPercent = 100; p.OfflineTrafficPercentGA = 50;
+            Func<List<AiAircraft>> offline = () => dlg.aiHandler.offlineTraffic.Where(a => a.fromICAO == "EHTS").ToList();
+            TestSupport.Call(dlg, "DispatchOfflineTraffic", map);
+            List<AiAircraft> first = offline();
+            Assert.Equal(5, first.Count);
+            p.OfflineTrafficPercentGA = 100;
+            TestSupport.Call(dlg, "DispatchOfflineTraffic", map);
+            Assert.Equal(10, offline().Count);
+            Assert.Empty(first.Except(offline()));
+
+            p.offlineDB = models;
+            p.OfflineTrafficPercent = percentages[0]; p.OfflineTrafficPercentGA = percentages[1];
+            staticCount.Value = staticPercent;
+            dlg.buttonDisconnect_Click(null, null);
+        }
+
+        [Fact]
         public void OfflineTrafficTakesItsShareWithAHelicopterOnEveryPadFieldAndMilitaryOnlyAtMilitaryFields()
         {
             MainDialog dlg = Connected();
