@@ -112,7 +112,8 @@ namespace BellaRia
                 // The feeds report pressure altitude; the QNH offset makes it the altitude above sea
                 // level. Ground positions come as altitude 0 and stay so.
                 if (ola.position.OnGround == 0) ola.position.Altitude -= profile.GetPressureAltCorrectionQnh();
-                if (removedAi.Contains(ola.icao24) || deletedAi.Contains(ola.icao24)) continue;
+                // The user's captured flight stays out until it is revived, whatever deletedAi's expiry.
+                if (removedAi.Contains(ola.icao24) || deletedAi.Contains(ola.icao24) || (capturedAircraft != null && ola.icao24 == capturedAircraft.icao24)) continue;
                 AiAircraft ac;
                 if (!createAiBuffer.TryGetValue(ola.icao24, out ac)) ac = aiHandler.getAiAircraft(ola.icao24);
                 if (ac == null)

@@ -168,7 +168,7 @@ namespace BellaRia.Tests
         }
 
         [Fact]
-        public void MyFlightLineShowsTheCapturedFlightUntilRevivedOrDisconnected()
+        public void MyFlightLineShowsTheCapturedFlightUntilRevivedOrDisconnected_TheFeedCreatesNoCopyOfIt()
         {
             MainDialog dlg = Connected();
             Label line = TestSupport.Get<Label>(dlg, "lbMyFlightData");
@@ -182,6 +182,14 @@ namespace BellaRia.Tests
                 Assert.StartsWith("KLM1234  Klm 1234  B738  ", line.Text);
             };
             capture();
+            // The refresh timer's expiry of deleted flights does not let the feed create the captured one again.
+            Func<int> creates = () => SimWorld.Calls.Count(c => c.StartsWith("AICreate") && c.Contains("\"KLM1234\""));
+            int created = creates();
+            TestSupport.Call(dlg, "RefreshTimer_Tick", null, EventArgs.Empty);
+            Feed(dlg, Flight("484a73", 52.3833, 4000));
+            Feed(dlg, Flight("484a73", 52.40, 4500));
+            TestSupport.Pump(() => false, 3000);
+            Assert.Equal(created, creates());
             TestSupport.Call(dlg, "reviveRealFlightToolStripMenuItem_Click", null, EventArgs.Empty);
             Assert.Equal("-", line.Text);
             capture();

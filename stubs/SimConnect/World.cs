@@ -101,7 +101,13 @@ namespace LockheedMartin.Prepar3D.SimConnect
         static Timer timer;
         static int ticking;
 
-        static SimWorld() { Reset(); }
+        static SimWorld()
+        {
+            Reset();
+            // Lines written before this process started are no input to this run.
+            string f = Environment.GetEnvironmentVariable("SIMCONNECT_STUB_INPUT");
+            if (!string.IsNullOrEmpty(f) && File.Exists(f)) inputLines = File.ReadAllLines(f).Length;
+        }
 
         /// <summary>Closes every session and reloads the world from the stubs/sim files.</summary>
         public static void Reset()
@@ -159,7 +165,7 @@ namespace LockheedMartin.Prepar3D.SimConnect
         }
 
         /// <summary>
-        /// Lines appended to the file named by SIMCONNECT_STUB_INPUT act as the user in the simulator, so that
+        /// Lines appended to the file named by SIMCONNECT_STUB_INPUT after the stand-in started act as the user in the simulator, so that
         /// a run can choose menu entries: "menu Show available COMs" (an add-on menu item by its text) or
         /// "menu 3" (the third entry of the open text menu); "pause" and "unpause" pause and resume;
         /// "quit" quits the simulator; "remove 5" takes the object 5 out of the simulator (ObjectRemoved).
