@@ -561,7 +561,8 @@ namespace BellaRia
                                     departureGate.Occupied = true;
                                     // Dead-end runway nodes are walked forward until a node with
                                     // more than one connection is reached.
-                                    while (startNode.Connections.Count == 1)
+                                    HashSet<Node> walkedNodes = new HashSet<Node>();
+                                    while (startNode.Connections.Count == 1 && walkedNodes.Add(startNode))
                                     {
                                         startNode = startNode.Connections[0].ConnectedNode;
                                     }
@@ -762,7 +763,7 @@ namespace BellaRia
             // Skipped on the very first waypoint, when nothing has been sent yet.
             if (lastWaypoint.Latitude != 0)
             {
-                TimeSpan span = new TimeSpan(DateTime.Now.Ticks - lastUpdate.Ticks);
+                TimeSpan span = new TimeSpan(DateTime.Now.Ticks - nextWaypointSet.Ticks);
                 double sec = span.TotalSeconds;
                 if (sec > 0)
                 {
@@ -835,7 +836,7 @@ namespace BellaRia
                             } else
                             {
                                 double track = GeoCalc.degreeBearing(LastWaypoint, NextWaypoint);
-                                double headingDiff = GeoCalc.GetAngleBetween360(runwayPoint.heading, track);
+                                double headingDiff = GeoCalc.GetAngleBetween360(wpinf.heading, track);
                                 // Prefers the runway end best aligned with the track. A tie on
                                 // heading is broken by the shorter distance.
                                 if ((headingDiff == minHedDiff && thisDist < minRwpDist) || headingDiff < minHedDiff )

@@ -158,6 +158,13 @@ namespace BellaRia.Tests
             }
             Assert.True(TestSupport.Pump(() => dlg.aiHandler.liveAI.Count == 1 && dlg.aiHandler.liveAI[0].trafficState == TRAFFICSTATE.ENROUTE));
             AiAircraft planned = dlg.aiHandler.getAiAircraft("484b01");
+            // 5 ft lower three seconds later is no descent to land.
+            TestSupport.Pump(() => false, 3000);
+            OnlineAircraft lower = Flight("484b01", 52.3833, 2995);
+            lower.from = "EDDF"; lower.to = "EHAM";
+            lower.position.VerticalSpeed = 0;
+            Feed(dlg, lower);
+            Assert.Equal(TRAFFICSTATE.ENROUTE, planned.trafficState);
             dlg.IgnoreAircraft("000000");
             for (int i = 0; i < 15; i++) Feed(dlg, Flight("000000", 52.5, 5000));
             Assert.True(TestSupport.Pump(() => SimWorld.Calls.Any(c => c.StartsWith("AISetAircraftFlightPlan(" + planned.objectId + ", \"" + planned.aifp.flightPlanFile))));
