@@ -78,9 +78,8 @@ namespace BellaRia
             string flightnumber,
             string tailnumber)
         {
-            // The check is exact equality, so a liveAI count already past max_AI would not block
-            // creation.
-            if (liveAI.Count == max_AI) return null;
+            // Creation is blocked once the liveAI count reaches or passes max_AI.
+            if (liveAI.Count >= max_AI) return null;
             AiAircraft newAc = new AiAircraft(
                 callsign,
                 icao24,
@@ -183,6 +182,7 @@ namespace BellaRia
             }
             else
             {
+                newAc.startLocation.Altitude = newAc.startLoc.Altitude;
                 newAc.startLocation.Latitude = newAc.startLoc.Latitude;
                 newAc.startLocation.Longitude = newAc.startLoc.Longitude;
             }
