@@ -134,12 +134,15 @@ namespace BellaRia.Tests
             SceneryDisplay display = Application.OpenForms.OfType<SceneryDisplay>().Last();
             Assert.Equal(new[] { "2", "1" }, TestSupport.Get<ListView>(display, "lvScenery").Items.Cast<ListViewItem>().Select(i => i.Text));
             Timer fileDialog = new Timer { Interval = 100 };
-            fileDialog.Tick += (s, e) => OpenFile(Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal), Path.Combine(TestSupport.SimFolder, "runways.csv"));
+            // Headings may come with decimals.
+            string csv = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "runways.csv");
+            File.WriteAllText(csv, File.ReadAllText(Path.Combine(TestSupport.SimFolder, "runways.csv")).Replace(",-12,88,", ",-12,87.6,"));
+            fileDialog.Tick += (s, e) => OpenFile(Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal), csv);
             fileDialog.Start();
             try { TestSupport.Call(new MakerwysImporter(), "bImport_Click", null, EventArgs.Empty); }
             finally { fileDialog.Stop(); }
             Assert.Equal(4, profile.rwDB.GetNumberOfRunways());
-            Assert.Equal(new double[] { 183, 3, 88, 268 }, profile.rwDB.GetRunwayPointsForAirport("EHAM").Select(r => r.Heading));
+            Assert.Equal(new double[] { 183, 3, 87.6, 268 }, profile.rwDB.GetRunwayPointsForAirport("EHAM").Select(r => r.Heading));
             Assert.Empty(profile.rwDB.GetGatesForAirport("EHAM"));
             display.Close();
             Scan();

@@ -84,7 +84,7 @@ namespace BellaRia.Database
                             latitude = Convert.ToDouble(decimal.Parse(strarr[2], profile.numberFormat)),
                             longitude = Convert.ToDouble(decimal.Parse(strarr[3], profile.numberFormat)),
                             heading = Convert.ToDouble(decimal.Parse(strarr[5], profile.numberFormat)),
-                            rwnum = (int.Parse(strarr[5])/ 10)
+                            rwnum = (int)(decimal.Parse(strarr[5], profile.numberFormat) / 10)
                         };
                         count++;
                         profile.rwDB.AddRunway(runway);
