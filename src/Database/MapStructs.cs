@@ -46,8 +46,10 @@ namespace BellaRia.Database
             double c2 = a2 * line2P1.Latitude + b2 * line2P1.Longitude;
 
             GeoLocation crossSection = new GeoLocation(0, 0);
-            // Parallel or overlapping edges make the denominator zero. The result is then NaN or
-            // infinity, and with NaN every range check below is false, so a point is returned.
+            // Parallel or overlapping edges make the denominator zero. There is then no single
+            // intersection point, so null is returned.
+            if (a1 * b2 - a2 * b1 == 0)
+                return null;
             crossSection.Latitude = (c1 * b2 - c2 * b1) / (a1 * b2 - a2 * b1);
             crossSection.Longitude = (a1 * c2 - a2 * c1) / (a1 * b2 - a2 * b1);
             // check if intersection point is on boundaries of both lines
