@@ -144,9 +144,9 @@ namespace BellaRia.Database
 
                 double dist = GeoCalc.distanceFeet(new GeoLocation(wp.latitude, wp.longitude), pos);
 
-                // A mindist of 0 is treated as not yet set. A waypoint exactly at pos therefore
-                // gets replaced by the next row. With no rows the result is null.
-                if (mindist == 0 || dist < mindist)
+                // The first row sets mindist; later rows replace it only when strictly closer.
+                // With no rows the result is null.
+                if (ret == null || dist < mindist)
                 {
                     mindist = dist;
                     ret = wp;
@@ -201,7 +201,7 @@ namespace BellaRia.Database
                 // not used.
                 double dist = GeoCalc.distanceFeet(new GeoLocation(wp.latitude, wp.longitude), target);
 
-                if (mindist == 0 || dist < mindist)
+                if (ret == null || dist < mindist)
                 {
                     mindist = dist;
                     ret = wp;
