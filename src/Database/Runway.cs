@@ -56,12 +56,12 @@ namespace BellaRia.Database
 
                 if (lr.Length > 0)
                 {
-                    // Any suffix other than exactly "L" turns into "L", so "C" also becomes "L".
+                    // "L" and "R" swap; any other suffix, such as "C", is kept.
                     if (lr.Equals("L"))
                     {
                         lr = "R";
                     }
-                    else
+                    else if (lr.Equals("R"))
                     {
                         lr = "L";
                     }
