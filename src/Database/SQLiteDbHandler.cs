@@ -88,7 +88,7 @@ namespace BellaRia.Database
         protected int getIntField(SQLiteDataReader reader, string fieldName)
         {
             object obValue = reader[fieldName];
-            if (obValue != null)
+            if (obValue != null && obValue != DBNull.Value)
                 return Int32.Parse(obValue.ToString());
             else
                 return 0;
@@ -97,7 +97,7 @@ namespace BellaRia.Database
         protected double getDoubleField(SQLiteDataReader reader, string fieldName)
         {
             object obValue = reader[fieldName];
-            if (obValue != null)
+            if (obValue != null && obValue != DBNull.Value)
                 return Double.Parse(obValue.ToString());
             else
                 return 0;
@@ -109,7 +109,7 @@ namespace BellaRia.Database
         protected DateTime getDateTimeField(SQLiteDataReader reader, string fieldName)
         {
             object obValue = reader[fieldName];
-            if (obValue != null)
+            if (obValue != null && obValue != DBNull.Value)
                 return DateTime.Parse(obValue.ToString());
             else
                 return DateTime.MinValue;
