@@ -1460,9 +1460,8 @@ namespace BellaRia
 				}
 			}
 
-			// This step also runs when aiDB is null. In that case the loop below dereferences
-			// aiDB.models.
-			if (AllowArtificialAi && aicft.displayedType != null && aicft.displayedType.Length > 0)
+			// This step is skipped when aiDB is null.
+			if (aiDB != null && AllowArtificialAi && aicft.displayedType != null && aicft.displayedType.Length > 0)
 			{
 				// nothing found, we check if we have a generic one required, even if there is no airline given
 				if (logCreates)
