@@ -147,9 +147,9 @@ namespace BellaRia
             // Each notch moves by exactly one Increment regardless of the size of Delta, and only
             // while the value is inside Minimum..Maximum.
             if (e.Delta > 0 && this.Value < this.Maximum)
-                this.Value += this.Increment;
+                this.Value = Math.Min(this.Value + this.Increment, this.Maximum);
             else if (e.Delta < 0 && this.Value > this.Minimum)
-                this.Value -= this.Increment;
+                this.Value = Math.Max(this.Value - this.Increment, this.Minimum);
         }
     }
 
