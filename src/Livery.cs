@@ -53,7 +53,7 @@ namespace BellaRia
 
         public bool hasThumbnailFile()
         {
-
+            if (thumbFile == null && (thumbnailName == null || thumbnailName.Length == 0) && textureName == null) return false;
             return File.Exists(getThumbnailFile());
         }
 
