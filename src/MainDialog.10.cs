@@ -672,9 +672,13 @@ namespace BellaRia
             byte[] buffer = new byte[msgLength];
             ms.Position = 0;
             GZipStream zip = new GZipStream(ms, CompressionMode.Decompress);
-            // A single Read call is assumed to fill the whole buffer; if fewer bytes come back,
-            // the tail of the buffer stays zero.
-            zip.Read(buffer, 0, buffer.Length);
+            // Read is called repeatedly until the buffer is full or the stream ends.
+            int offset = 0;
+            int read;
+            while (offset < buffer.Length && (read = zip.Read(buffer, offset, buffer.Length - offset)) > 0)
+            {
+                offset += read;
+            }
             return buffer;
         }
     }
