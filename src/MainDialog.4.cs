@@ -629,7 +629,6 @@ namespace BellaRia
         void FrequencySelectionMenu()
         {
             int showentries = 0;
-            int retrievedEntries = 0;
             int skipEntries = lastMenuEntry;
             int currentIdx = 0;
             menuFrequencies.Clear();
@@ -637,7 +636,6 @@ namespace BellaRia
             menuText.text = "LLTX\0COM:\0";
             foreach (ComRadioInformation tmp in allFrequencies)
             {
-                retrievedEntries++;
                 // lastMenuEntry counts every entry already shown across pages. Entries before it
                 // are skipped, so each call shows the following page of at most nine.
                 if (currentIdx++ >= skipEntries)
@@ -659,7 +657,7 @@ namespace BellaRia
             }
             // Lines not yet shown are padded with "." placeholders up to nine. That keeps Next in
             // slot 10, which ComsMenuClicked reads as MENU_SELECT_10.
-            if (retrievedEntries < allFrequencies.Count)
+            if (lastMenuEntry < allFrequencies.Count)
             {
                 for (int i = showentries; i < 9; i++) menuText.text += ".\0";
                 menuText.text += "Next\0";

@@ -304,8 +304,24 @@ namespace BellaRia.Tests
                 Assert.StartsWith("LLTX\0COM:\0EHTC GROUND: 120.500\0", SimWorld.LastText);
                 Assert.True(SimWorld.SelectTextMenu(SIMCONNECT_TEXT_RESULT.MENU_SELECT_1));
                 Assert.True(TestSupport.Pump(() => Math.Abs(SimWorld.User.Number("COM ACTIVE FREQUENCY:1") - 120.5) < 0.001));
+
+                // A last entry too long for the rest of its page comes after Next on its own page.
+                profile.rwDB.DeleteAirport("EHTC");
+                profile.rwDB.AddAirport(new AirportInformation { icao = "EHTD", latitude = 52.3600, longitude = 4.7639 });
+                for (int i = 0; i < 9; i++)
+                    profile.rwDB.AddComRadio(new ComRadioInformation { icao = "EHTD", frequency = 121.1 + i * 0.1, type = 15, name = "DELIVERY" });
+                string last = "EHTD REMOTE_CLEARANCE_DELIVERY: 121.900\0";
+                Assert.True(SimWorld.SelectMenu("Show available COMs"));
+                Assert.True(TestSupport.Pump(() => SimWorld.LastText.Contains("EHAM TOWER")));
+                while (!SimWorld.LastText.Contains(last) && SimWorld.LastText.EndsWith("Next\0\0"))
+                {
+                    string page = SimWorld.LastText;
+                    Assert.True(SimWorld.SelectTextMenu(SIMCONNECT_TEXT_RESULT.MENU_SELECT_10));
+                    Assert.True(TestSupport.Pump(() => SimWorld.LastText != page));
+                }
+                Assert.Contains(last, SimWorld.LastText);
             }
-            finally { profile.rwDB.DeleteAirport("EHTC"); }
+            finally { profile.rwDB.DeleteAirport("EHTC"); profile.rwDB.DeleteAirport("EHTD"); }
         }
 
         [Fact]
