@@ -185,19 +185,21 @@ namespace BellaRia
                     OfflineTraffic.OfflineModel ofMod = null;
                     if (n.Occupied && n.Static && rnd.Next(100) <= (profile.OfflineTrafficPercentMil * profile.OfflineTrafficPercent / 100))  // move static to offline to save one aircraft
                     {
-                        // No null check is made here, unlike the helicopter path. This relies on
-                        // OccupiedById resolving to a live aircraft.
+                        // As in the helicopter path, the conversion is skipped when OccupiedById
+                        // does not resolve to a live aircraft.
                         AiAircraft ac = aiHandler.getAiAircraft(n.OccupiedById);
+                        if (ac != null)
+                        {
+                            ofMod = new OfflineTraffic.OfflineModel();
+                            ofMod.title = ac.title;
+                            ofMod.icaoCode = ac.displayedType;
+                            ofMod.isMilitary = ac.isMilitary;
 
-                        ofMod = new OfflineTraffic.OfflineModel();
-                        ofMod.title = ac.title;
-                        ofMod.icaoCode = ac.displayedType;
-                        ofMod.isMilitary = ac.isMilitary;
-
-                        aiHandler.removeAI(n.OccupiedById, 11);
-                        n.Occupied = false;
-                        n.Static = false;
-                        mils--;
+                            aiHandler.removeAI(n.OccupiedById, 11);
+                            n.Occupied = false;
+                            n.Static = false;
+                            mils--;
+                        }
                     }
                     double distanceFeet = GeoCalc.distanceFeet(userPosition, n.Point);
                     if (distanceFeet < 100) continue; // //dont spawn just under the user
@@ -287,16 +289,18 @@ namespace BellaRia
                     if (n.Occupied && n.Static && rnd.Next(100) <= (profile.OfflineTrafficPercentGA * profile.OfflineTrafficPercent / 100))  // move static to offline to save one aircraft
                     {
                         AiAircraft ac = aiHandler.getAiAircraft(n.OccupiedById);
+                        if (ac != null)
+                        {
+                            ofMod = new OfflineTraffic.OfflineModel();
+                            ofMod.title = ac.title;
+                            ofMod.icaoCode = ac.displayedType;
+                            ofMod.isMilitary = ac.isMilitary;
 
-                        ofMod = new OfflineTraffic.OfflineModel();
-                        ofMod.title = ac.title;
-                        ofMod.icaoCode = ac.displayedType;
-                        ofMod.isMilitary = ac.isMilitary;
-
-                        aiHandler.removeAI(n.OccupiedById, 12);
-                        n.Occupied = false;
-                        n.Static = false;
-                        gas--;
+                            aiHandler.removeAI(n.OccupiedById, 12);
+                            n.Occupied = false;
+                            n.Static = false;
+                            gas--;
+                        }
                     }
                     double distanceFeet = GeoCalc.distanceFeet(userPosition, n.Point);
                     if (distanceFeet < 100) continue; // //dont spawn just under the user
