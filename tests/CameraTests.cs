@@ -111,6 +111,7 @@ namespace BellaRia.Tests
                     profile.rwDB.AddRunway(new Database.RunwayInformation { icao = "EHAM", latitude = end[0], longitude = end[1], heading = end[2], rwid = "18R" });
             MainDialog dlg = Connected(out string cfg);
             Observer saved = null;
+            Exception unknownAirport = null;
             Timer use = new Timer { Interval = 100 };
             use.Tick += (s, e) =>
             {
@@ -124,12 +125,16 @@ namespace BellaRia.Tests
                 saved = (Observer)cameras.SelectedItem;
                 TestSupport.Call(rc, "pbUp_Click", null, EventArgs.Empty);
                 TestSupport.Call(rc, "bAddToDb_Click", null, EventArgs.Empty);
+                // A code that names no airport leaves the listed runways without one to create cameras for.
+                TestSupport.Get<TextBox>(rc, "tbIcao").Text = "ZZZZ";
+                unknownAirport = Record.Exception(() => TestSupport.Call(rc, "bCreateObs_Click", null, EventArgs.Empty));
                 rc.Close();
             };
             use.Start();
             TestSupport.Call(dlg, "bRunwayCameras_Click", null, EventArgs.Empty);
             Assert.Equal(saved.ownLoc.Latitude, SimWorld.Observers[saved.szName].Position.Latitude);
             Assert.Equal(new[] { saved }, profile.SavedObservers);
+            Assert.Null(unknownAirport);
 
             dlg.buttonDisconnect_Click(null, null);
             Connected(out cfg);

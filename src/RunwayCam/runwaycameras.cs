@@ -87,7 +87,7 @@ namespace BellaRia.RunwayCam
 
         private void bCreateObs_Click(object sender, EventArgs e)
         {
-            if (currentRunways != null && cbRunways.SelectedItem != null)
+            if (currentAirport != null && currentRunways != null && cbRunways.SelectedItem != null)
             {
                 List<GeoLocation> currentCreationObs = new List<GeoLocation>();
                 foreach (GeoLocation singleLocation in currentRunways)
