@@ -78,17 +78,18 @@ namespace BellaRia
         }
 
         /// <summary>
-        /// Moves currentAltRate toward target in steps of target/changeFactor and snaps to target
-        /// once within one step.
+        /// Moves currentAltRate toward target in steps of the larger magnitude of target and
+        /// currentAltRate divided by changeFactor, and snaps to target once within one step.
         /// </summary>
         public double AcceleratedAltChange(double target, double changeFactor)
         {
             double diff = Math.Abs(target - currentAltRate);
-            if (diff < target / changeFactor) return target;
+            double step = Math.Max(Math.Abs(target), Math.Abs(currentAltRate)) / changeFactor;
+            if (diff < step) return target;
             if (currentAltRate > target)
-                currentAltRate -= target / changeFactor;
-            if (currentAltRate < target)
-                currentAltRate += target / changeFactor;
+                currentAltRate -= step;
+            else if (currentAltRate < target)
+                currentAltRate += step;
             return currentAltRate;
         }
 
@@ -98,11 +99,12 @@ namespace BellaRia
         public double AcceleratedSpeedChange(double target, double changeFactor)
         {
             double diff = Math.Abs(target - currentSpeedRate);
-            if (diff < target / changeFactor) return target;
+            double step = Math.Max(Math.Abs(target), Math.Abs(currentSpeedRate)) / changeFactor;
+            if (diff < step) return target;
             if (currentSpeedRate > target)
-                currentSpeedRate -= target / changeFactor;
-            if (currentSpeedRate < target)
-                currentSpeedRate += target / changeFactor;
+                currentSpeedRate -= step;
+            else if (currentSpeedRate < target)
+                currentSpeedRate += step;
             return currentSpeedRate;
         }
     }
