@@ -43,9 +43,14 @@ namespace BellaRia.TaxiGuide
                 }
                 else if (string.IsNullOrEmpty(e1.TaxiWayName) && !string.IsNullOrEmpty(e2.TaxiWayName))
                 {
-                    // An unnamed edge sorts after any named edge, even a gate or parking one, so
-                    // the order is not symmetric with the branch above.
-                    return 1;
+                    // An unnamed edge sorts before a named gate or parking edge and after any
+                    // other named edge, mirroring the branch above.
+                    if (e2.TaxiWayName.Contains("GATE") || e2.TaxiWayName.Contains("PARK"))
+                    {
+                        return -1;
+                    }
+                    else
+                        return 1;
                 }
                 else
                 {
