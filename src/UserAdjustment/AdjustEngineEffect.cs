@@ -227,6 +227,9 @@ namespace BellaRia.UserAdjustment
 
         private void bApply_Click(object sender, EventArgs e)
         {
+            toEdit.shiftY = Convert.ToDouble(nudUD.Value);
+            toEdit.shiftZ = Convert.ToDouble(nudFB.Value);
+            toEdit.shiftX = Convert.ToDouble(nudLR.Value);
             profile.AddEngEffectAdjust(toEdit);
             Close();          
         }
