@@ -292,9 +292,9 @@ namespace BellaRia.Database
 
                 double dist = GeoCalc.distanceFeet(pos, rwinfo.MyLocation);
 
-                // A refDist of 0 means nothing has been chosen yet, so the first qualifying row is
-                // always taken.
-                if (rwinfo.RwId != null && (refDist == 0 || dist < refDist))
+                // The first qualifying row is always taken; later ones replace it only when
+                // strictly closer.
+                if (rwinfo.RwId != null && (rw == null || dist < refDist))
                 {
                     refDist = dist;
                     rw = rwinfo;
@@ -594,8 +594,7 @@ namespace BellaRia.Database
             {
                 GeoLocation gl = new GeoLocation(getDoubleField(reader, "latitude"), getDoubleField(reader, "longitude"));
                 double newdistance = GeoCalc.distanceFeet(refpos, gl);
-                // A refdistance of 0 is the "none yet" marker, as in the runway search.
-                if (refdistance == 0 || newdistance < refdistance)
+                if (result == null || newdistance < refdistance)
                 {
                     refdistance = newdistance;
                     result = new AirportInformation();
@@ -697,7 +696,7 @@ namespace BellaRia.Database
             {
                 GeoLocation gl = new GeoLocation(getDoubleField(reader, "latitude"), getDoubleField(reader, "longitude"));
                 double newdistance = GeoCalc.distanceFeet(pos, gl);
-                if (refdistance == 0 || newdistance < refdistance)
+                if (result == null || newdistance < refdistance)
                 {
                     refdistance = newdistance;
                     result = new AirportInformation();
