@@ -119,8 +119,8 @@ namespace BellaRia.RunwayCam
                     // Converts the length from feet into the distance unit FindPointAtDistanceFrom
                     // takes. The midpoint lies half that distance from the first point, along the
                     // bearing towards the second.
-                    double rw_lenGHT = rw_feet / Definitions.NmInFeet;
-                    GeoLocation midPoint = GeoCalc.FindPointAtDistanceFrom(currentCreationObs[0], heading, rw_lenGHT/2);
+                    double runwayLengthNm = rw_feet / Definitions.NmInFeet;
+                    GeoLocation midPoint = GeoCalc.FindPointAtDistanceFrom(currentCreationObs[0], heading, runwayLengthNm/2);
 
                     //create left obs
                     double direction = heading + 90;
