@@ -2587,7 +2587,7 @@ namespace BellaRia
             umrechnung = LinearizeRate(Convert.ToInt32(
                     System.Math.Sqrt(
                     System.Math.Abs(
-                    umfaktor * 0.3048 * 3.084e6
+                    umfaktor * Definitions.FeetInMeters * 3.084e6
                     ))));
             if (umfaktor > 0) umrechnung *= -1;
             // The early stop requires e < 0, and distanceFeet does not return a negative distance
@@ -2640,7 +2640,7 @@ namespace BellaRia
                 umrechnung = LinearizeRate(Convert.ToInt32(
                         System.Math.Sqrt(
                         System.Math.Abs(
-                        umfaktor * 0.3048 * 45678
+                        umfaktor * Definitions.FeetInMeters * 45678
                         ))));
                 // P3D bug: a plane won't go backwards when driving along a flightplan route
                 if (umfaktor < 0)
@@ -2748,7 +2748,7 @@ namespace BellaRia
                 yumrechnung = LinearizeRate(Convert.ToInt32(
                         System.Math.Sqrt(
                         System.Math.Abs(
-                        yumfaktor * 0.3048 * 3.084e6
+                        yumfaktor * Definitions.FeetInMeters * 3.084e6
                         ))));
               
                 // Vertical rates are averaged only on climbs of more than 5 ft. Any other change
@@ -2799,7 +2799,7 @@ namespace BellaRia
                 yumrechnung = LinearizeRate(Convert.ToInt32(
                         System.Math.Sqrt(
                         System.Math.Abs(
-                        yumfaktor * 0.3048 * 45678
+                        yumfaktor * Definitions.FeetInMeters * 45678
                         ))));
 
                 // The forward rate is averaged before the sign is applied, so the average works on
@@ -2826,7 +2826,7 @@ namespace BellaRia
                 yumrechnung = LinearizeRate(Convert.ToInt32(
                         System.Math.Sqrt(
                         System.Math.Abs(
-                        yumfaktor * 0.3048 * 45678
+                        yumfaktor * Definitions.FeetInMeters * 45678
                         ))));
 
                 yumrechnung = retSet.AverageValue(retSet.dampenSideways, yumrechnung,
