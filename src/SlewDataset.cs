@@ -71,7 +71,7 @@ namespace BellaRia
             }
             double acc = 0;
             for (int i = 0; i < colCount; i++)
-                acc = acc + (double)collection[i];
+                acc = acc + collection[i];
             acc = acc + accuracyFactor * value;
             collection.Add(value);
             return acc / (accuracyFactor + colCount);
