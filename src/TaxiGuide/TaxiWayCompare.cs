@@ -6,8 +6,8 @@ using System.Linq;
 namespace BellaRia.TaxiGuide
 {
     /// <summary>
-    /// Orders edges for guidance: unnamed edges by distance from refLoc, then named taxiways, with
-    /// gate and parking names placed after other named ones.
+    /// Orders edges for guidance: named taxiways first, then unnamed edges by distance from refLoc,
+    /// then gate and parking names.
     /// </summary>
     public class TaxiWayCompare : IComparer<Edge>
     {
