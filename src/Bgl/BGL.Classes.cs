@@ -449,10 +449,10 @@ namespace BellaRia.Bgl
                 route.routeIdent = route.routeIdent.Replace("\0", "");
                 data = BitConverter.ToInt32(buffer, offset + 37);
                 // The low 5 bits of each neighbour field are dropped before the ident is decoded.
-                data >>= 5;
+                data = (int)((uint)data >> 5);
                 route.nextIdent = BglCalc.IcaoFromDword(data, false);
                 data = BitConverter.ToInt32(buffer, offset + 49);
-                data >>= 5;
+                data = (int)((uint)data >> 5);
                 route.previousIdent = BglCalc.IcaoFromDword(data, false);
                 routes.Add(route);
                 // Each route entry takes 33 bytes; the first starts at byte 28 of the record.

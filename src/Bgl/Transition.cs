@@ -31,11 +31,11 @@ namespace BellaRia.Bgl
             int dword = BitConverter.ToInt32(dataStream, offset + 8);
             // The low 4 bits give the fix type. The ident packed above starts at bit 5.
             fixType = dword & 15;
-            dword >>= 5;
+            dword = (int)((uint)dword >> 5);
             fixIdent = BglCalc.IcaoFromDword(dword, false);
             dword = BitConverter.ToInt32(dataStream, offset + 12);
             fixRegion = dword & 1023;
-            dword >>= 11;
+            dword = (int)((uint)dword >> 11);
             apIcao = BglCalc.IcaoFromDword(dword, false);
             // The altitude is stored in meters as a float and converted to feet here.
             altitude = (0.0 + System.BitConverter.ToSingle(dataStream, offset + 16)) / Definitions.FeetInMeters;
@@ -88,11 +88,11 @@ namespace BellaRia.Bgl
             flags = BitConverter.ToInt16(dataStream, offset + 2);
             int dword = BitConverter.ToInt32(dataStream, offset + 4);
             fixType = dword & 15;
-            dword >>= 5;
+            dword = (int)((uint)dword >> 5);
             fixIdent = BglCalc.IcaoFromDword(dword, false);
             dword = BitConverter.ToInt32(dataStream, offset + 8);
             fixRegion = dword & 1023;
-            dword >>= 11;
+            dword = (int)((uint)dword >> 11);
             apIcao = BglCalc.IcaoFromDword(dword, false);
             this.altitude1 = (0.0 + System.BitConverter.ToSingle(dataStream, offset + 36)) / Definitions.FeetInMeters;
             this.altitude2 = (0.0 + System.BitConverter.ToSingle(dataStream, offset + 40)) / Definitions.FeetInMeters;
@@ -154,11 +154,11 @@ namespace BellaRia.Bgl
             int dword = BitConverter.ToInt32(buffer, 12);
             // This masks 5 bits, where the transition and leg records mask 4.
             fixType = dword & 31;
-            dword >>= 5;
+            dword = (int)((uint)dword >> 5);
             fixIdent = BglCalc.IcaoFromDword(dword, false);
             dword = BitConverter.ToInt32(buffer, 16);
             fixRegion = dword & 1023;
-            dword >>= 11;
+            dword = (int)((uint)dword >> 11);
             apIcao = BglCalc.IcaoFromDword(dword, false);
             altitude = (0.0 + System.BitConverter.ToSingle(buffer, 20)) / Definitions.FeetInMeters;
             heading = 0.0 + System.BitConverter.ToSingle(buffer, 24);
@@ -338,7 +338,7 @@ namespace BellaRia.Bgl
             fsSource.Seek(-6, System.IO.SeekOrigin.Current);
 
             // Airport types 3 and 60 have a 56-byte header, and type 171 has a 60-byte one. The
-            // remaining-bytes count below always takes off 56.
+            // remaining-bytes count below takes off the header that was read.
             if (type == 3 || type == 60)
             {
                 buffer = new byte[56];
@@ -373,7 +373,7 @@ namespace BellaRia.Bgl
 
             // Unsigned arithmetic: if the children add up to more than left, it wraps to a large
             // value instead of reaching 0.
-            UInt32 left = size - 56;
+            UInt32 left = size - (UInt32)buffer.Length;
 
             int taxiWayPointIndex = 0;
             int parkingIndex = 0;
@@ -503,7 +503,7 @@ namespace BellaRia.Bgl
             int val = dword;
             if (fromAirportRecord)
             {
-                val >>= 5;
+                val = (int)((uint)val >> 5);
             }
             List<int> ids = new List<int>();
             // A value of 37 or less gives an empty string, because nothing is added to ids.
