@@ -34,14 +34,30 @@ namespace BellaRia.Tests
         }
 
         /// <summary>
-        /// Types the file name into an open file dialog and presses its Open button.
+        /// Types the file name into an open file dialog and presses its Open button. Any other
+        /// window (a message box) is answered with OK, and its caption is kept in told.
         /// </summary>
-        private static void OpenFile(Form dialog, string file)
+        private static void OpenFile(Form dialog, string file, List<string> told)
         {
             if (dialog == null)
                 return;
-            dialog.Controls.OfType<ComboBox>().First(c => c.Text == "runways.csv").Text = file;
+            ComboBox name = dialog.Controls.OfType<ComboBox>().FirstOrDefault(c => c.Text == "runways.csv");
+            if (name == null)
+            {
+                told.Add(dialog.Text);
+                dialog.DialogResult = DialogResult.OK;
+                return;
+            }
+            name.Text = file;
             dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+        }
+
+        /// <summary>
+        /// Packs a name the way the scenery files do: base 38, space 0, digits from 2, letters from 12.
+        /// </summary>
+        private static int Ident(string name)
+        {
+            return name.Aggregate(0, (v, c) => v * 38 + (char.IsDigit(c) ? c - '0' + 2 : c - 'A' + 12));
         }
 
         private static void Scan()
@@ -127,6 +143,53 @@ namespace BellaRia.Tests
         }
 
         [Fact]
+        public void BglIdentsWithTheTopBitSetAndTheLongAirportHeaderAreRead()
+        {
+            // An airport of type 171 (60-byte header) with one approach: its fix, one leg and one
+            // transition name fixes and an airport whose packed values set the top bit. The
+            // waypoint record VAXOS follows the airport.
+            byte[] airport = new byte[60 + 112];
+            BitConverter.GetBytes((short)171).CopyTo(airport, 0);
+            BitConverter.GetBytes(airport.Length).CopyTo(airport, 2);
+            BitConverter.GetBytes(Ident("LFPG") << 5).CopyTo(airport, 40);
+            byte[] approach = new byte[112];
+            BitConverter.GetBytes((short)0x24).CopyTo(approach, 0);
+            BitConverter.GetBytes(approach.Length).CopyTo(approach, 2);
+            approach[9] = 1;
+            approach[10] = 1;
+            BitConverter.GetBytes(Ident("VAXOS") << 5).CopyTo(approach, 12);
+            BitConverter.GetBytes(Ident("LFPG") << 11).CopyTo(approach, 16);
+            BitConverter.GetBytes((short)45).CopyTo(approach, 32);
+            BitConverter.GetBytes((short)1).CopyTo(approach, 38);
+            BitConverter.GetBytes(Ident("WOODY") << 5).CopyTo(approach, 44);
+            BitConverter.GetBytes(Ident("LFPG") << 11).CopyTo(approach, 48);
+            BitConverter.GetBytes((short)28).CopyTo(approach, 86);
+            BitConverter.GetBytes(Ident("ZAPPY") << 5).CopyTo(approach, 92);
+            BitConverter.GetBytes(Ident("LFPG") << 11).CopyTo(approach, 96);
+            BitConverter.GetBytes((short)47).CopyTo(approach, 104);
+            approach.CopyTo(airport, 60);
+            byte[] waypoint = new byte[28 + 33];
+            BitConverter.GetBytes((short)0x22).CopyTo(waypoint, 0);
+            BitConverter.GetBytes(waypoint.Length).CopyTo(waypoint, 2);
+            waypoint[7] = 1;
+            BitConverter.GetBytes(Ident("VAXOS") << 5).CopyTo(waypoint, 20);
+            BitConverter.GetBytes(Ident("WOODY") << 5).CopyTo(waypoint, 37);
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, airport.Concat(waypoint).ToArray());
+            using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
+            {
+                AirportSubSection ap = new AirportSubSection(fs);
+                Assert.Empty(ap.wayPoints);
+                ApproachSubSection app = ap.approaches[0];
+                Assert.Equal(new[] { "VAXOS", "LFPG", "WOODY", "LFPG", "ZAPPY", "LFPG" },
+                    new[] { app.fixIdent, app.apIcao, app.appLegs[0].fixIdent, app.appLegs[0].apIcao, app.transitions[0].fixIdent, app.transitions[0].apIcao });
+                fs.Seek(ap.size, SeekOrigin.Begin);
+                WayPointSubSection wp = new WayPointSubSection(fs);
+                Assert.Equal(new[] { "VAXOS", "WOODY" }, new[] { wp.ident, wp.routes[0].nextIdent });
+            }
+        }
+
+        [Fact]
         public void SceneryWindowListsTheAreasAndMakerwysImportReplacesTheRunways()
         {
             MainDialog dlg = TestSupport.OpenMainWindow();
@@ -137,13 +200,22 @@ namespace BellaRia.Tests
             // Headings may come with decimals.
             string csv = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "runways.csv");
             File.WriteAllText(csv, File.ReadAllText(Path.Combine(TestSupport.SimFolder, "runways.csv")).Replace(",-12,88,", ",-12,87.6,"));
-            fileDialog.Tick += (s, e) => OpenFile(Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal), csv);
+            List<string> told = new List<string>();
+            fileDialog.Tick += (s, e) => OpenFile(Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal), csv, told);
             fileDialog.Start();
             try { TestSupport.Call(new MakerwysImporter(), "bImport_Click", null, EventArgs.Empty); }
             finally { fileDialog.Stop(); }
             Assert.Equal(4, profile.rwDB.GetNumberOfRunways());
             Assert.Equal(new double[] { 183, 3, 87.6, 268 }, profile.rwDB.GetRunwayPointsForAirport("EHAM").Select(r => r.Heading));
             Assert.Empty(profile.rwDB.GetGatesForAirport("EHAM"));
+            Assert.Empty(told);
+
+            // A line that cannot be read ends the import, and the user is told so.
+            File.WriteAllText(csv, File.ReadAllText(csv).Replace(",57,7218,", ",57,,"));
+            fileDialog.Start();
+            try { TestSupport.Call(new MakerwysImporter(), "bImport_Click", null, EventArgs.Empty); }
+            finally { fileDialog.Stop(); }
+            Assert.Contains("BellaRia", told);
             display.Close();
             Scan();
         }

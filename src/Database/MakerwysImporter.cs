@@ -137,6 +137,7 @@ namespace BellaRia.Database
                 {
                     profile.logIt("Import failed: " + ex.Message);
                     profile.logIt("Import failed: " + ex.StackTrace);
+                    MessageBox.Show("Import failed: " + ex.Message, "BellaRia");
                 }
                 finally
                 {
