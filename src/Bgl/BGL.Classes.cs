@@ -496,7 +496,7 @@ namespace BellaRia.Bgl
                     // types take 12 bytes and leave the altitude at 0.
                     if (sType == 0xac)
                     {
-                        tp.altitude = 0.0 + BitConverter.ToUInt32(buffer, offset + 12) / 1000.0 / Definitions.FeetInMeters;
+                        tp.altitude = 0.0 + BitConverter.ToInt32(buffer, offset + 12) / 1000.0 / Definitions.FeetInMeters;
 
                         offset += 16;
                     }

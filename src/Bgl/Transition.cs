@@ -681,7 +681,7 @@ namespace BellaRia.Bgl
                     // 0x28 bytes instead of 0x24.
                     if (sType == 0xAD)
                     {
-                        p.altitude = 0.0 + System.BitConverter.ToUInt32(buffer, start2 + 0x24) / 1000.0 / Definitions.FeetInMeters;
+                        p.altitude = 0.0 + System.BitConverter.ToInt32(buffer, start2 + 0x24) / 1000.0 / Definitions.FeetInMeters;
                         start2 += 0x28;
                     }
                     else
