@@ -34,22 +34,24 @@ namespace BellaRia.Tests
         }
 
         /// <summary>
-        /// Types the file name into an open file dialog and presses its Open button. Any other
-        /// window (a message box) is answered with OK, and its caption is kept in told.
+        /// Types the file name into an open file dialog and presses its Open button. A message box
+        /// is answered with OK, and its caption is kept in told.
         /// </summary>
         private static void OpenFile(Form dialog, string file, List<string> told)
         {
             if (dialog == null)
                 return;
             ComboBox name = dialog.Controls.OfType<ComboBox>().FirstOrDefault(c => c.Text == "runways.csv");
-            if (name == null)
+            if (name != null)
+            {
+                name.Text = file;
+                dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            }
+            else if (!dialog.Controls.OfType<ComboBox>().Any())
             {
                 told.Add(dialog.Text);
                 dialog.DialogResult = DialogResult.OK;
-                return;
             }
-            name.Text = file;
-            dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
         }
 
         /// <summary>
